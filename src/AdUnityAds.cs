@@ -1,0 +1,13 @@
+using UnityEngine;
+using UnityEngine.Advertisements;
+
+/// <summary>
+/// Ad unity.
+/// </summary>
+public class AdUnityAds : AdCom
+{
+    public AdUnityAds() : base()
+    {
+
+    }
+}

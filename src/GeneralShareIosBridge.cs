@@ -1,0 +1,7 @@
+using UnityEngine;
+using System.Net.Mail;
+
+public class GeneralShareIosBridge
+{
+
+}

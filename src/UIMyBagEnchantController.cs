@@ -1,0 +1,649 @@
+using System.Collections;
+using System.Collections.Generic;
+using Zenderex;
+using UnityEngine;
+
+public class UIMyBagEnchantController : ViewController
+{
+	[SerializeField]
+	private UIMyBagDetailData m_bagDetailData;
+
+	public UILabel m_uiTitle;
+
+	public UILabel m_uiTap1Name;
+
+	public UILabel m_uiTap2Name;
+
+	public UILabel m_uiTap3Name;
+
+	public UILabel m_uiItemName;
+
+	public UITexture m_uiItemIcon;
+
+	public UILabel m_uiRare;
+
+	public List<UIButton> m_enchantButtons = new List<UIButton>();
+
+	public UnityEngine.GameObject m_enchantItemSuccessEffect;
+
+	public UnityEngine.GameObject m_enchantItemFailEffect;
+
+	public UnityEngine.GameObject m_enchantEffectPosition;
+
+	public UISprite m_uiBlock;
+
+	private long m_enchantGold;
+
+	private long m_enchantPremiumTicket;
+
+	private long m_enchantMasterTicket;
+
+	public List<UnityEngine.GameObject> m_uiRootStats = new List<UnityEngine.GameObject>();
+
+	public List<UnityEngine.GameObject> m_uiRootToggleView = new List<UnityEngine.GameObject>();
+
+	public bool m_isCheckCreateContents = true;
+
+	private bool m_isCheckPro;
+
+	private bool m_isCheckLuxury;
+
+	private bool m_isCheckIntentReturn;
+
+	public UIButton m_uiEvolutionButton;
+
+	/// <summary>
+	/// m_uiBlock is turned on at the start. Only the ticket shop path turns it off in this class.
+	/// </summary>
+	public override void CreateContents()
+	{
+		m_uiBlock.gameObject.SetActive(true);
+		m_uiTap1Name.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_tab_01");
+		m_uiTap2Name.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_tab_02");
+		m_uiTap3Name.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_tab_03");
+		m_uiTitle.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_common_button_02");
+		// Intent is cleared once read, so a later CreateContents keeps the current m_bagDetailData
+		// instead of the stale one that was passed in.
+		if (Intent != null && Intent.ContainsKey("detail_data"))
+		{
+			m_bagDetailData = (UIMyBagDetailData)Intent["detail_data"];
+			Intent = null;
+		}
+		// The view is drawn from the ticket reply, not here, so labels stay unset until
+		// ToolEnchantTicketCallBack succeeds.
+		SetUserEnChantTicketPacket();
+		updateEvolutionButtonEnable();
+		checkEnableEnchant();
+	}
+
+	/// <summary>
+	/// Turns every enchant button on or off from the table flag for this item's idx. For a type
+	/// that is neither rod nor reel it returns early and the buttons keep their state.
+	/// </summary>
+	private void checkEnableEnchant()
+	{
+		bool enable = false;
+		if (m_bagDetailData.m_type == Global.ItemType.rod.ToString())
+		{
+			enable = SingletonMonoBehaviour<TableManager>.Instance.GetEnableRodEnchant(m_bagDetailData.m_idx);
+		}
+		else
+		{
+			if (!(m_bagDetailData.m_type == Global.ItemType.reel.ToString()))
+			{
+				return;
+			}
+			enable = SingletonMonoBehaviour<TableManager>.Instance.GetEnableReelEnchant(m_bagDetailData.m_idx);
+		}
+
+		foreach (var button in m_enchantButtons)
+		{
+			button.isEnabled = enable;
+		}
+	}
+
+	/// <summary>
+	/// Hands back the possibly upgraded item data under "enchant_data" so the screen that opened
+	/// this one can refresh.
+	/// </summary>
+	public override void DestroyContents()
+	{
+		m_isCheckIntentReturn = true;
+		Dictionary<string, object> dictionary = new Dictionary<string, object>();
+		dictionary.Add("check_return", m_isCheckIntentReturn);
+		dictionary.Add("enchant_data", m_bagDetailData);
+		IntentReturn = dictionary;
+	}
+
+	public void OnCancelClick()
+	{
+		SingletonMonoBehaviour<ViewControllerManager>.Instance.RemoveViewController(this);
+	}
+
+	public void OnNormalOKClick()
+	{
+		if (m_bagDetailData.m_type == Global.ItemType.rod.ToString())
+		{
+			TBRodEnchant rodEnchant = SingletonMonoBehaviour<TableManager>.Instance.GetRodEnchant(m_bagDetailData.m_idx);
+			m_enchantGold = rodEnchant.NMatCount;
+		}
+		else if (m_bagDetailData.m_type == Global.ItemType.reel.ToString())
+		{
+			TBReelEnchant reelEnchant = SingletonMonoBehaviour<TableManager>.Instance.GetReelEnchant(m_bagDetailData.m_idx);
+			m_enchantGold = reelEnchant.NMatCount;
+		}
+		// The gold check happens only on the client and only for gold attempts. Ticket attempts go
+		// straight to the server, and a shortage comes back as code 2071 or 2072.
+		if (SingletonMonoBehaviour<AppController>.Instance.Gold < m_enchantGold)
+		{
+			string text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_common_button_02");
+			string gold = SingletonMonoBehaviour<TableManager>.Instance.GetString("name_item_currency_gold");
+			// The message shows "not enough gold" plus a prompt to go to the store. The OK button
+			// opens the gold store, and cancel does nothing.
+			string text2 = SingletonMonoBehaviour<TableManager>.Instance.GetString("system_message_emety", gold) + "\n\n" + SingletonMonoBehaviour<TableManager>.Instance.GetString("system_message_qucikgoing");
+			UIMessageBoxController.DelegateOk delegateOk = delegate
+			{
+				SingletonMonoBehaviour<ViewControllerManager>.Instance.CreateViewController("Panel(UIGoldStore)", null, null);
+				// Set after opening the gold store so this screen's CreateContents is not run
+				// again when the store closes.
+				SingletonMonoBehaviour<ViewControllerManager>.Instance.IsCheckDontCreateContents = true;
+			};
+			UIMessageBoxController.DelegateCancel delegateCancel = delegate
+			{
+				return;
+			};
+			SingletonMonoBehaviour<ViewControllerManager>.Instance.ShowMessageBox(text, text2, base.gameObject, delegateOk, delegateCancel, Global.MessageBoxType.message_ads_gold, 0L, 0L, "Panel(MessageBox)");
+		}
+		else
+		{
+			long uIdx = SingletonMonoBehaviour<AppController>.Instance.UIdx;
+			string admitCode = SingletonMonoBehaviour<AppController>.Instance.AdmitCode;
+			Zenderex.Network.Packet.ItemEnchant(uIdx, admitCode, "n", m_bagDetailData.m_userItemIdx, m_bagDetailData.m_type, base.gameObject, ItemEnchantCallBack);
+		}
+	}
+
+	/// <summary>
+	/// Handles every enchant attempt (gold "n", premium "p", master "m"). Code 1000 means the
+	/// request was processed; the "enchant" field then says "s" for success or "f" for failure. On
+	/// success the item steps to the table row named by NextIdx.
+	/// </summary>
+	private void ItemEnchantCallBack(IDictionary json)
+	{
+		long num = (long)json["code"];
+		if (num == 1000)
+		{
+			string text = (string)json["enchant"];
+			if (text == "s")
+			{
+				if (m_enchantItemSuccessEffect != null)
+				{
+					UnityEngine.GameObject particle = NGUITools.AddChild(m_enchantEffectPosition, m_enchantItemSuccessEffect);
+					StartCoroutine(coDestroyParticle(particle));
+				}
+				SingletonMonoBehaviour<ViewControllerManager>.Instance.ShowToast(SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_popup_06"), Global.ToastType.toast_default, 1f, 0f, null, true, 0.1f, true, string.Empty);
+				if (m_bagDetailData.m_type == Global.ItemType.rod.ToString())
+				{
+					TBRodEnchant rodEnchant = SingletonMonoBehaviour<TableManager>.Instance.GetRodEnchant(m_bagDetailData.m_idx);
+					TBRodEnchant rodEnchant2 = SingletonMonoBehaviour<TableManager>.Instance.GetRodEnchant(rodEnchant.NextIdx);
+					// When NextIdx has no row, GetRodEnchant returns null and the item keeps its
+					// current idx, level and count.
+					if (rodEnchant != null && rodEnchant2 != null)
+					{
+						// m_count takes the new level's full durability, so a successful enchant
+						// also resets wear.
+						m_bagDetailData.m_idx = rodEnchant2.Idx;
+						m_bagDetailData.m_level = rodEnchant2.Level;
+						m_bagDetailData.m_count = rodEnchant2.Durability;
+						// An equipped item must be pushed to AppController too, or the equipped
+						// copy keeps the old idx and count.
+						if (m_bagDetailData.m_equipped == "y")
+						{
+							long userItemIdx = m_bagDetailData.m_userItemIdx;
+							long idx = m_bagDetailData.m_idx;
+							long count = m_bagDetailData.m_count;
+							string type = m_bagDetailData.m_type;
+							SingletonMonoBehaviour<AppController>.Instance.SetEquipItem(userItemIdx, idx, count, type);
+						}
+					}
+					// A NextIdx of zero or below marks the top level; buttons are then disabled
+					// because no further step exists.
+					if (rodEnchant2.NextIdx <= 0)
+					{
+						checkEnableEnchant();
+					}
+				}
+				else if (m_bagDetailData.m_type == Global.ItemType.reel.ToString())
+				{
+					TBReelEnchant reelEnchant = SingletonMonoBehaviour<TableManager>.Instance.GetReelEnchant(m_bagDetailData.m_idx);
+					TBReelEnchant reelEnchant2 = SingletonMonoBehaviour<TableManager>.Instance.GetReelEnchant(reelEnchant.NextIdx);
+					if (reelEnchant != null && reelEnchant2 != null)
+					{
+						m_bagDetailData.m_idx = reelEnchant2.Idx;
+						m_bagDetailData.m_level = reelEnchant2.Level;
+						m_bagDetailData.m_count = reelEnchant2.Durability;
+						if (m_bagDetailData.m_equipped == "y")
+						{
+							long userItemIdx2 = m_bagDetailData.m_userItemIdx;
+							long idx2 = m_bagDetailData.m_idx;
+							long count2 = m_bagDetailData.m_count;
+							string type2 = m_bagDetailData.m_type;
+							SingletonMonoBehaviour<AppController>.Instance.SetEquipItem(userItemIdx2, idx2, count2, type2);
+						}
+					}
+					if (reelEnchant2.NextIdx <= 0)
+					{
+						checkEnableEnchant();
+					}
+				}
+				// Ticket counts are fetched again after each attempt. That callback redraws the
+				// view, so labels update only once the reply arrives.
+				SetUserEnChantTicketPacket();
+				SingletonMonoBehaviour<SoundManager>.Instance.PlayOneShot("enchant_success");
+			}
+			else if (text == "f")
+			{
+				if (m_enchantItemFailEffect != null)
+				{
+					UnityEngine.GameObject particle2 = NGUITools.AddChild(m_enchantEffectPosition, m_enchantItemFailEffect);
+					StartCoroutine(coDestroyParticle(particle2));
+				}
+				SingletonMonoBehaviour<ViewControllerManager>.Instance.ShowToast(SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_popup_07"), Global.ToastType.toast_default, 1f, 0f, null, true, 0.1f, true, string.Empty);
+				SetUserEnChantTicketPacket();
+				SingletonMonoBehaviour<SoundManager>.Instance.PlayOneShot("enchant_fail");
+			}
+			// Gold is only deducted locally for a gold attempt; a ticket attempt just clears its
+			// flags. Both success and failure charge the cost, so m_enchantGold is zeroed after
+			// use so a later response cannot charge it twice.
+			if (!m_isCheckPro && !m_isCheckLuxury)
+			{
+				if (m_enchantGold > 0)
+				{
+					// Example: Gold 5,000 and NMatCount 1,200 leaves 3,800, then UpdateCash
+					// refreshes the shown balance.
+					SingletonMonoBehaviour<AppController>.Instance.Gold -= m_enchantGold;
+					SingletonMonoBehaviour<ViewControllerManager>.Instance.UpdateCash();
+					m_enchantGold = 0L;
+				}
+			}
+			else
+			{
+				m_isCheckPro = false;
+				m_isCheckLuxury = false;
+			}
+		}
+		else
+		{
+			// 2071 and 2072 are the codes that open the ticket shop offer. The ticket name shown
+			// depends on whichever of m_isCheckPro or m_isCheckLuxury is set at that moment.
+			if (num == 2071 || num == 2072)
+			{
+				string text2 = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_common_button_02");
+				string empty = string.Empty;
+				if (m_isCheckPro)
+				{
+					empty = SingletonMonoBehaviour<TableManager>.Instance.GetString("name_item_tiket_streng_nomal");
+				}
+				else if (m_isCheckLuxury)
+				{
+					empty = SingletonMonoBehaviour<TableManager>.Instance.GetString("name_item_tiket_streng_premi");
+				}
+				string text3 = SingletonMonoBehaviour<TableManager>.Instance.GetString("system_message_emety", empty) + "\n\n" + SingletonMonoBehaviour<TableManager>.Instance.GetString("system_message_qucikgoing");
+				UIMessageBoxController.DelegateOk delegateOk = delegate
+				{
+					m_uiBlock.gameObject.SetActive(false);
+					Dictionary<string, object> dictionary = new Dictionary<string, object>();
+					dictionary.Add("item_states", Global.ItemType.ticket);
+					dictionary.Add("shop_create_contents", false);
+					SingletonMonoBehaviour<ViewControllerManager>.Instance.CreateViewController("Panel(UIShop)", dictionary, null);
+				};
+				UIMessageBoxController.DelegateCancel delegateCancel = delegate
+				{
+					return;
+				};
+				SingletonMonoBehaviour<ViewControllerManager>.Instance.ShowMessageBox(text2, text3, base.gameObject, delegateOk, delegateCancel, Global.MessageBoxType.message_default, 0L, 0L, "Panel(MessageBox)");
+			}
+			else
+			{
+				SingletonMonoBehaviour<AppController>.Instance.DefaultErrorHandler(json);
+			}
+			// Every error path clears all three attempt markers, so the next click starts from a
+			// clean state.
+			m_isCheckPro = false;
+			m_isCheckLuxury = false;
+			m_enchantGold = 0L;
+		}
+	}
+
+	/// <summary>
+	/// Leaves an effect on screen for two seconds before removing it. The null check covers an
+	/// effect that was already destroyed, for example when its parent went away.
+	/// </summary>
+	private IEnumerator coDestroyParticle(UnityEngine.GameObject particle)
+	{
+		yield return new WaitForSeconds(2f);
+		if (particle != null)
+		{
+			NGUITools.DestroyImmediate(particle);
+		}
+	}
+
+	/// <summary>
+	/// Sets the flag before sending so the callback can tell a ticket attempt from a gold attempt.
+	/// Double clicks send two requests but share one flag.
+	/// </summary>
+	public void OnProOKClick()
+	{
+		m_isCheckPro = true;
+		long uIdx = SingletonMonoBehaviour<AppController>.Instance.UIdx;
+		string admitCode = SingletonMonoBehaviour<AppController>.Instance.AdmitCode;
+		Zenderex.Network.Packet.ItemEnchant(uIdx, admitCode, "p", m_bagDetailData.m_userItemIdx, m_bagDetailData.m_type, base.gameObject, ItemEnchantCallBack);
+	}
+
+	public void OnLuxuryOKClick()
+	{
+		m_isCheckLuxury = true;
+		long uIdx = SingletonMonoBehaviour<AppController>.Instance.UIdx;
+		string admitCode = SingletonMonoBehaviour<AppController>.Instance.AdmitCode;
+		Zenderex.Network.Packet.ItemEnchant(uIdx, admitCode, "m", m_bagDetailData.m_userItemIdx, m_bagDetailData.m_type, base.gameObject, ItemEnchantCallBack);
+	}
+
+	/// <summary>
+	/// Hides every stat row first, then shows only the rows that have values. A row left over from
+	/// a previous item or level stays hidden at max level.
+	/// </summary>
+	private void UpdateView()
+	{
+		for (int i = 0; i < m_uiRootStats.Count; i++)
+		{
+			m_uiRootStats[i].SetActive(false);
+		}
+		Texture2D mainTexture = SingletonMonoBehaviour<ResourceManager>.Instance.LoadItemIcon(m_bagDetailData.m_type, m_bagDetailData.m_idx);
+		m_uiItemIcon.mainTexture = mainTexture;
+		if (m_bagDetailData.m_type == Global.ItemType.rod.ToString())
+		{
+			TBRodEnchant rodEnchant = SingletonMonoBehaviour<TableManager>.Instance.GetRodEnchant(m_bagDetailData.m_idx);
+			TBRodEnchant rodEnchant2 = null;
+			TBRod rod = SingletonMonoBehaviour<TableManager>.Instance.GetRod(rodEnchant.RodIdx);
+			// NextIdx of zero or below is the top level. The next-row stays null, and no
+			// current-versus-next comparison is drawn.
+			if (rodEnchant.NextIdx > 0)
+			{
+				rodEnchant2 = SingletonMonoBehaviour<TableManager>.Instance.GetRodEnchant(rodEnchant.NextIdx);
+			}
+			if (rod != null && rodEnchant != null)
+			{
+				m_uiItemName.text = "+" + m_bagDetailData.m_level + " " + SingletonMonoBehaviour<TableManager>.Instance.GetString(rod.NameCode);
+				m_uiRare.text = Util.GetRare((int)rod.Rare);
+				UILabel componentInChildren = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[0], "Label(Name)");
+				UILabel componentInChildren2 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[0], "Label(Count)");
+				UILabel componentInChildren3 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[0], "Label(DicePercent)");
+				UILabel componentInChildren4 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[0], "Label(NeedCountName)");
+				UILabel componentInChildren5 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[1], "Label(Name)");
+				UILabel componentInChildren6 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[1], "Label(Count)");
+				UILabel componentInChildren7 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[1], "Label(DicePercent)");
+				UILabel componentInChildren8 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[1], "Label(NeedCountName)");
+				UILabel componentInChildren9 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[2], "Label(Name)");
+				UILabel componentInChildren10 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[2], "Label(Count)");
+				UILabel componentInChildren11 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[2], "Label(DicePercent)");
+				UILabel componentInChildren12 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[2], "Label(NeedCountName)");
+				// Toggle views are ordered master, premium, then gold, matching the "m", "p" and
+				// "n" attempts. Gold shows only the cost; tickets show "owned / needed".
+				if (componentInChildren != null && componentInChildren2 != null && componentInChildren3 != null)
+				{
+					componentInChildren.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_common_button_01");
+					componentInChildren2.text = SetEnchantTicketCount(m_enchantMasterTicket, rodEnchant.MMatCount);
+					componentInChildren3.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_common_button_02") + " " + rodEnchant.MPtg + "%";
+					componentInChildren4.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_ticket_01");
+				}
+				if (componentInChildren5 != null && componentInChildren6 != null && componentInChildren7 != null)
+				{
+					componentInChildren5.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_common_button_01");
+					componentInChildren6.text = SetEnchantTicketCount(m_enchantPremiumTicket, rodEnchant.PMatCount);
+					componentInChildren7.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_common_button_02") + " " + rodEnchant.PPtg + "%";
+					componentInChildren8.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_ticket_02");
+				}
+				if (componentInChildren9 != null && componentInChildren10 != null && componentInChildren11 != null)
+				{
+					componentInChildren9.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_common_button_01");
+					componentInChildren10.text = Util.GetComma(rodEnchant.NMatCount);
+					componentInChildren11.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_common_button_02") + " " + rodEnchant.NPtg + "%";
+					componentInChildren12.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_ticket_03");
+				}
+				if (rodEnchant2 != null)
+				{
+					if (m_uiRootStats[0] != null)
+					{
+						UILabel componentInChildren13 = Util.GetComponentInChildren<UILabel>(m_uiRootStats[0], "Label(Cur)");
+						UILabel componentInChildren14 = Util.GetComponentInChildren<UILabel>(m_uiRootStats[0], "Label(Next)");
+						componentInChildren13.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_common_des_03") + " : " + rodEnchant.Damage;
+						componentInChildren14.text = rodEnchant2.Damage.ToString();
+						m_uiRootStats[0].SetActive(true);
+					}
+					if (m_uiRootStats[1] != null)
+					{
+						UILabel componentInChildren15 = Util.GetComponentInChildren<UILabel>(m_uiRootStats[1], "Label(Cur)");
+						UILabel componentInChildren16 = Util.GetComponentInChildren<UILabel>(m_uiRootStats[1], "Label(Next)");
+						componentInChildren15.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_common_des_02") + " : " + rodEnchant.Durability;
+						componentInChildren16.text = rodEnchant2.Durability.ToString();
+						m_uiRootStats[1].SetActive(true);
+					}
+					// Option rows begin at index 2, after damage and durability. m_uiRootStats
+					// needs at least OptionExplainList.Count + 2 entries, and the next level's
+					// list must be at least as long.
+					for (int j = 0; j < rodEnchant.OptionExplainList.Count; j++)
+					{
+						List<TBRodEnchant.OptionExplain> optionExplainList = rodEnchant.OptionExplainList;
+						UnityEngine.GameObject gameObject = m_uiRootStats[j + 2];
+						UILabel componentInChildren17 = Util.GetComponentInChildren<UILabel>(gameObject, "Label(Cur)");
+						UILabel componentInChildren18 = Util.GetComponentInChildren<UILabel>(gameObject, "Label(Next)");
+						componentInChildren17.text = optionExplainList[j].ExplainFullString;
+						List<TBRodEnchant.OptionExplain> optionExplainList2 = rodEnchant2.OptionExplainList;
+						componentInChildren18.text = optionExplainList2[j].percent;
+						gameObject.SetActive(true);
+					}
+				}
+			}
+		}
+		else if (m_bagDetailData.m_type == Global.ItemType.reel.ToString())
+		{
+			TBReelEnchant reelEnchant = SingletonMonoBehaviour<TableManager>.Instance.GetReelEnchant(m_bagDetailData.m_idx);
+			TBReelEnchant reelEnchant2 = null;
+			TBReel reel = SingletonMonoBehaviour<TableManager>.Instance.GetReel(reelEnchant.ReelIdx);
+			if (reelEnchant.NextIdx > 0)
+			{
+				reelEnchant2 = SingletonMonoBehaviour<TableManager>.Instance.GetReelEnchant(reelEnchant.NextIdx);
+			}
+			if (reel != null && reelEnchant != null)
+			{
+				m_uiItemName.text = "+" + m_bagDetailData.m_level + " " + SingletonMonoBehaviour<TableManager>.Instance.GetString(reel.NameCode);
+				m_uiRare.text = Util.GetRare((int)reel.Rare);
+				UILabel componentInChildren19 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[0], "Label(Name)");
+				UILabel componentInChildren20 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[0], "Label(Count)");
+				UILabel componentInChildren21 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[0], "Label(DicePercent)");
+				UILabel componentInChildren22 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[0], "Label(NeedCountName)");
+				UILabel componentInChildren23 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[1], "Label(Name)");
+				UILabel componentInChildren24 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[1], "Label(Count)");
+				UILabel componentInChildren25 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[1], "Label(DicePercent)");
+				UILabel componentInChildren26 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[1], "Label(NeedCountName)");
+				UILabel componentInChildren27 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[2], "Label(Name)");
+				UILabel componentInChildren28 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[2], "Label(Count)");
+				UILabel componentInChildren29 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[2], "Label(DicePercent)");
+				UILabel componentInChildren30 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[2], "Label(NeedCountName)");
+				if (componentInChildren19 != null && componentInChildren20 != null && componentInChildren21 != null)
+				{
+					componentInChildren19.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_common_button_01");
+					componentInChildren20.text = SetEnchantTicketCount(m_enchantMasterTicket, reelEnchant.MMatCount);
+					componentInChildren21.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_common_button_02") + " " + reelEnchant.MPtg + "%";
+					componentInChildren22.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_ticket_01");
+				}
+				if (componentInChildren23 != null && componentInChildren24 != null && componentInChildren25 != null)
+				{
+					componentInChildren23.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_common_button_01");
+					componentInChildren24.text = SetEnchantTicketCount(m_enchantPremiumTicket, reelEnchant.PMatCount);
+					componentInChildren25.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_common_button_02") + " " + reelEnchant.PPtg + "%";
+					componentInChildren26.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_ticket_02");
+				}
+				if (componentInChildren27 != null && componentInChildren28 != null && componentInChildren29 != null)
+				{
+					componentInChildren27.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_common_button_01");
+					componentInChildren28.text = Util.GetComma(reelEnchant.NMatCount);
+					componentInChildren29.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_common_button_02") + " " + reelEnchant.NPtg + "%";
+					componentInChildren30.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_ticket_03");
+				}
+				if (reelEnchant2 != null)
+				{
+					if (m_uiRootStats[0] != null)
+					{
+						UILabel componentInChildren31 = Util.GetComponentInChildren<UILabel>(m_uiRootStats[0], "Label(Cur)");
+						UILabel componentInChildren32 = Util.GetComponentInChildren<UILabel>(m_uiRootStats[0], "Label(Next)");
+						componentInChildren31.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_common_des_03") + " : " + reelEnchant.Damage;
+						componentInChildren32.text = reelEnchant2.Damage.ToString();
+						m_uiRootStats[0].SetActive(true);
+					}
+					if (m_uiRootStats[1] != null)
+					{
+						UILabel componentInChildren33 = Util.GetComponentInChildren<UILabel>(m_uiRootStats[1], "Label(Cur)");
+						UILabel componentInChildren34 = Util.GetComponentInChildren<UILabel>(m_uiRootStats[1], "Label(Next)");
+						componentInChildren33.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_common_des_02") + " : " + reelEnchant.Durability;
+						componentInChildren34.text = reelEnchant2.Durability.ToString();
+						m_uiRootStats[1].SetActive(true);
+					}
+					for (int k = 0; k < reelEnchant.OptionExplainList.Count; k++)
+					{
+						List<TBReelEnchant.OptionExplain> optionExplainList = reelEnchant.OptionExplainList;
+						UnityEngine.GameObject gameObject2 = m_uiRootStats[k + 2];
+						UILabel componentInChildren35 = Util.GetComponentInChildren<UILabel>(gameObject2, "Label(Cur)");
+						UILabel componentInChildren36 = Util.GetComponentInChildren<UILabel>(gameObject2, "Label(Next)");
+						componentInChildren35.text = optionExplainList[k].ExplainFullString;
+						List<TBReelEnchant.OptionExplain> optionExplainList2 = reelEnchant2.OptionExplainList;
+						componentInChildren36.text = optionExplainList2[k].percent;
+						gameObject2.SetActive(true);
+					}
+				}
+			}
+		}
+	}
+
+	private void SetUserEnChantTicketPacket()
+	{
+		long uIdx = SingletonMonoBehaviour<AppController>.Instance.UIdx;
+		string admitCode = SingletonMonoBehaviour<AppController>.Instance.AdmitCode;
+		Zenderex.Network.Packet.ToolEnchantTicket(uIdx, admitCode, base.gameObject, ToolEnchantTicketCallBack);
+	}
+
+	/// <summary>
+	/// Success stores both ticket counts before redrawing, because UpdateView reads them for the
+	/// "owned / needed" labels.
+	/// </summary>
+	private void ToolEnchantTicketCallBack(IDictionary json)
+	{
+		long num = (long)json["code"];
+		if (num == 1000)
+		{
+			m_enchantPremiumTicket = (long)json["premium"];
+			m_enchantMasterTicket = (long)json["master"];
+			UpdateView();
+			updateEvolutionButtonEnable();
+		}
+		else
+		{
+			SingletonMonoBehaviour<AppController>.Instance.DefaultErrorHandler(json);
+		}
+	}
+
+	/// <summary>
+	/// Builds an NGUI colour-tagged "owned / needed" string. It is red when short and white
+	/// otherwise. Example: 3 owned, 5 needed gives "[FF5F5FFF]3 / 5".
+	/// </summary>
+	private string SetEnchantTicketCount(long userTicketCount, long needTicketCount)
+	{
+		string empty = string.Empty;
+		if (userTicketCount < needTicketCount)
+		{
+			empty += "[FF5F5FFF]";
+		}
+		else
+		{
+			empty += "[FFFFFFFF]";
+		}
+		empty += Util.GetComma(userTicketCount) + " / " + Util.GetComma(needTicketCount);
+		return empty;
+	}
+
+	/// <summary>
+	/// Evolution is allowed or blocked by item level alone. When no data is set the button is left
+	/// as it is.
+	/// </summary>
+	private void updateEvolutionButtonEnable()
+	{
+		if (null == m_bagDetailData)
+		{
+			return;
+		}
+		m_uiEvolutionButton.isEnabled = UIHelper.isEnablItemEvolution(m_bagDetailData.m_level);
+	}
+
+	/// <summary>
+	/// Level is checked again on click, so a click that arrives after the state changes does not
+	/// open evolution.
+	/// </summary>
+	public void OnEvolutionClick()
+	{
+		if (UIHelper.isEnablItemEvolution(m_bagDetailData.m_level))
+		{
+			Dictionary<string, object> dictionary = new Dictionary<string, object>();
+			dictionary.Add("detail_data", m_bagDetailData);
+			SingletonMonoBehaviour<ViewControllerManager>.Instance.CreateViewController("Panel(MyBagEvolution)", dictionary, CheckEvolutionPopupCallBack);
+		}
+	}
+
+	/// <summary>
+	/// Reads the evolution screen's reply. The keys are checked in order enchant, evolution,
+	/// repair, so a later key overrides the item data set by an earlier one.
+	/// </summary>
+	private void CheckEvolutionPopupCallBack(Dictionary<string, object> dic)
+	{
+		if (dic != null)
+		{
+			if (dic.ContainsKey("check_return"))
+			{
+				m_isCheckCreateContents = (bool)dic["check_return"];
+			}
+			if (dic.ContainsKey("enchant_data"))
+			{
+				m_bagDetailData = (UIMyBagDetailData)dic["enchant_data"];
+			}
+			if (dic.ContainsKey("evoluton_data"))
+			{
+				m_bagDetailData = (UIMyBagDetailData)dic["evoluton_data"];
+			}
+			if (dic.ContainsKey("repair_data"))
+			{
+				m_bagDetailData = (UIMyBagDetailData)dic["repair_data"];
+			}
+			UpdateView();
+			updateEvolutionButtonEnable();
+		}
+		// Runs even when dic is null. It rebuilds the 3D tackle and total damage on the bag screen
+		// from the current idx; a reel passes its idx in the second slot with the rod slot zero.
+		if (m_bagDetailData.m_root3DMyBag != null && m_bagDetailData.m_uiDamageValue != null)
+		{
+			if (m_bagDetailData.m_type == Global.ItemType.rod.ToString())
+			{
+				m_bagDetailData.m_Rod3DMyBag = Util.GetTackle3D(m_bagDetailData.m_root3DMyBag, m_bagDetailData.m_Rod3DMyBag, m_bagDetailData.m_idx, 0L, true);
+				m_bagDetailData.m_uiDamageValue.text = Util.GetComma(UIHelper.GetItemTotalDamage(m_bagDetailData.m_idx, 0L, 0L));
+			}
+			else if (m_bagDetailData.m_type == Global.ItemType.reel.ToString())
+			{
+				UIMyBagDetailData uIMyBagDetailData = m_bagDetailData;
+				UnityEngine.GameObject root3DMyBag = m_bagDetailData.m_root3DMyBag;
+				UnityEngine.GameObject rod3DMyBag = m_bagDetailData.m_Rod3DMyBag;
+				long num = m_bagDetailData.m_idx;
+				uIMyBagDetailData.m_Rod3DMyBag = Util.GetTackle3D(root3DMyBag, rod3DMyBag, 0L, num, true);
+				UILabel uiDamageValue = m_bagDetailData.m_uiDamageValue;
+				num = m_bagDetailData.m_idx;
+				uiDamageValue.text = Util.GetComma(UIHelper.GetItemTotalDamage(0L, num, 0L));
+			}
+		}
+	}
+}

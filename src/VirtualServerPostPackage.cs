@@ -1,0 +1,15 @@
+using SmartMath_Core;
+using UnityEngine;
+using SmartMath;
+
+
+public class VirtualServerPostPackage : VirtualServerPost {
+	public VirtualServerPostPackage() : base() {
+	}
+	
+	public override string post(string sendPacket) {
+		return JsonUtility.ToJson (new SC_Package () {
+			code = 1000,
+		});
+	}
+}
