@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
 using GoogleMobileAds;
@@ -348,7 +347,7 @@ public class AdMobClient : AdCom
     {
         CDebug.log("HandleRewardClosed event received");
 
-        eCallBackResult result = m_isRecvedReward == true ? eCallBackResult.Done : eCallBackResult.Cancel;
+        eCallBackResult result = m_isRecvedReward == true ? eCallBackResult.Done : eCallBackResult.Stop;
         runCallBack(result, adCom);
         clearCallBack();
 

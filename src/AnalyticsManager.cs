@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using GoogleAnalyticsV4;
-using PN;
 
 /// <summary>
 /// Analytics manager.
@@ -25,7 +24,7 @@ public class AnalyticsManager : SingletonMonoBehaviour<AnalyticsManager>
     public const string CATEGORY_ATTENDANCE = "attendance";
     public const string CATEGORY_SHARE = "share";
 
-    SupportLanguage m_logLanguage = SupportLanguage.KOREAN;
+    SupportLanguage m_logLanguage = SupportLanguage.kr;
 
     #region private methods
     void Awake()

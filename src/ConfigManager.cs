@@ -92,13 +92,13 @@ public class ConfigManager : SingletonMonoBehaviour<ConfigManager>
     }
 
     /// <summary>
-    /// Korean system language gives Metric; every other language gives Japanese.
+    /// Korean system language gives meter; every other language gives inch_yard.
     /// </summary>
     Global.eStandardUnit DefaultStandardUnit
     {
         get
         {
-            return Application.systemLanguage == SystemLanguage.Korean ? Global.eStandardUnit.Metric : Global.eStandardUnit.Japanese;
+            return Application.systemLanguage == SystemLanguage.Korean ? Global.eStandardUnit.meter : Global.eStandardUnit.inch_yard;
         }
     }
 

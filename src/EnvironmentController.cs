@@ -1,9 +1,6 @@
 using UnityEngine;
-using UnityEngine.UI;
 using Zenderex;
-using Zenderex.EasyAssetBundle;
 using Zenderex.StateMachine;
-using Zenderex.CSharp;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -607,7 +607,7 @@ public class FishController : Zenderex.StateMachine.StateBehaviour {
         }
         else
         {
-            if ((damageType == Global.DamageType.NormalHit) ||
+            if ((damageType == Global.DamageType.Normal) ||
                 (damageType == Global.DamageType.Critical))
             {
                 m_damageCount++;

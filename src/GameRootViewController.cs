@@ -1,4 +1,3 @@
-using LR;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -2600,7 +2599,7 @@ public class GameRootViewController : ViewStateController
                );
 
             // fail
-            if (ret != AdCom.eReturn.OK)
+            if (ret != AdManager.eResult.Show)
             {
                 // If the ad cannot be shown, the coroutine ends at once so the waiting loop below
                 // does not run.

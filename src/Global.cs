@@ -100,6 +100,22 @@ public class Global
 		rewardCompleted, // 보상 받음
 	}
 	
+	// Server reply codes the shop screens compare with json["code"].
+	public enum CodeCommand
+	{
+		Success		= 1000,
+		Error_2014	= 2014,
+		Error_2089	= 2089,
+		Error_2091	= 2091,
+		Error_2092	= 2092,
+	}
+	
+	// TBTicket.Type values.
+	public enum TicketType
+	{
+		tower_strengthen	= 6,
+	}
+	
 	// MyBag UI 화면 혹은 컨텐츠 이름
 	public const string SHOP_ITEM_MAIN					= "Panel(UIShop)";
 	/// <summary>

@@ -272,7 +272,7 @@ public class IntroRootViewController : MonoBehaviour
 
     private void PatchRecvCallBack(PatchManager.States curState, int total, int cur, float progress)
     {
-        if (curState == PatchManager.States.CheckVersion)
+        if (curState == PatchManager.States.RecvPatchInfo)
         {
             // Progress goes straight into the NGUI fill amount, which runs from 0 to 1; the label
             // shows e.g. "3/10" files.

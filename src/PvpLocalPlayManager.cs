@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Zenderex;
 using UnityEngine;
-using Global = Zenderex.Global;
 using Zenderex.Network;
 using MiniJSON;
 using UnityEngine.SceneManagement;

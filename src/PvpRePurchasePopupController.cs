@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Zenderex;
 using Zenderex.Network;
-using GameServer;
+using static GameServer;
 
 public class PvpRePurchasePopupController : ViewController
 {
@@ -128,7 +128,7 @@ public class PvpRePurchasePopupController : ViewController
     {
         // The "code" entry is unboxed straight to long, so it must be present and boxed as a long.
         long code = (long)json["code"];
-        if (code == (long)GameServer.ErrorCode.success)     // ErrorCode.success = 1000 = 성공
+        if (code == (long)Global.CodeCommand.Success)     // CodeCommand.Success = 1000 = 성공
         {
             SoundManager.Instance.PlayOneShot("game_buy_or_repair_ok");
 
@@ -190,7 +190,7 @@ public class PvpRePurchasePopupController : ViewController
     private void ItemBuyCallBack(IDictionary json)
     {
         long code = (long)json["code"];
-        if (code == (long)GameServer.ErrorCode.success)     // ErrorCode.success = 1000 = 성공
+        if (code == (long)Global.CodeCommand.Success)     // CodeCommand.Success = 1000 = 성공
         {
             SoundManager.Instance.PlayOneShot("game_buy_or_repair_ok");
 

@@ -1,4 +1,4 @@
-using Global;
+using static Global;
 using Zenderex;
 using Zenderex.Network;
 using System.Collections;

@@ -356,7 +356,7 @@ public class ResultSuccessController : ViewSegmentController
             if (!TutorialManager.Instance.IsCheckTutorial)
             {
                 SocialDefaultManager.Instance.ReportScore(size / 100);
-                SocialDefaultManager.Instance.ReportProgress(fishGrade.Grade);
+                SocialDefaultManager.Instance.ReportProgress(fishGrade.Grade, 100.0);
             }
         }
     }
@@ -893,7 +893,7 @@ public class ResultSuccessController : ViewSegmentController
                 ViewControllerManager.Instance.ShowToast(TableManager.Instance.GetDefaultOrString("need_connect_internet"));
             }
 
-            if (result != AdManager.eResult.Success)
+            if (result != AdManager.eResult.Show)
             {
                 SingletonMonoBehaviour<ViewControllerManager>.Instance.isDontShowApplicationPauseMessageBox = false;
             }
@@ -937,7 +937,7 @@ public class ResultSuccessController : ViewSegmentController
 
     private void adDoubleRewardCallBack(AdCom.eCallBackResult result, AdCom.eAdCom adCom)
     {
-        if(result != AdCom.eCallBackResult.SUCCESS)
+        if(result != AdCom.eCallBackResult.Done)
         {
             return;
         }

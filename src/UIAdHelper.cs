@@ -102,12 +102,12 @@ public class UIAdHelper : MonoBehaviour
     }
 
     /// <summary>
-    /// Success claims the reward from the server. Stop means the ad was closed early: a toast is
+    /// Done claims the reward from the server. Stop means the ad was closed early: a toast is
     /// shown and there is no reward.
     /// </summary>
     private void AdsGoldReward(AdCom.eCallBackResult result, AdCom.eAdCom adCom)
     {
-        if (AdCom.eCallBackResult.Success == result)
+        if (AdCom.eCallBackResult.Done == result)
         {
             long uIdx = SingletonMonoBehaviour<AppController>.Instance.UIdx;
             string admitCode = SingletonMonoBehaviour<AppController>.Instance.AdmitCode;
@@ -171,7 +171,7 @@ public class UIAdHelper : MonoBehaviour
 
     private void AdsCashReward(AdCom.eCallBackResult result, AdCom.eAdCom adCom)
     {
-        if (AdCom.eCallBackResult.Success == result)
+        if (AdCom.eCallBackResult.Done == result)
         {
             long uIdx = SingletonMonoBehaviour<AppController>.Instance.UIdx;
             string admitCode = SingletonMonoBehaviour<AppController>.Instance.AdmitCode;
@@ -237,7 +237,7 @@ public class UIAdHelper : MonoBehaviour
 
     private void AdsHookReward(AdCom.eCallBackResult result, AdCom.eAdCom adCom)
     {
-        if (AdCom.eCallBackResult.Success == result)
+        if (AdCom.eCallBackResult.Done == result)
         {
             long uIdx = SingletonMonoBehaviour<AppController>.Instance.UIdx;
             string admitCode = SingletonMonoBehaviour<AppController>.Instance.AdmitCode;

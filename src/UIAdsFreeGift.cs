@@ -130,7 +130,7 @@ public class UIAdsFreeGift : MonoBehaviour
 		// Kept for the analytics event sent after the server reply.
 		m_adCom = adCom;
 
-		if (result == AdCom.eCallBackResult.Success)
+		if (result == AdCom.eCallBackResult.Done)
 		{
 			Zenderex.Network.Packet.AdsFreeGift(SingletonMonoBehaviour<AppController>.Instance.UIdx, SingletonMonoBehaviour<AppController>.Instance.AdmitCode, gameObject, recvFreeGiftRewardCallBack);
 		}

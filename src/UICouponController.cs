@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using LitJson;
 
 /// <summary>
 /// Dialog that sends the typed coupon code to the server and closes once the redemption succeeds.

@@ -384,7 +384,7 @@ public class UICurrencyCashController : UICurrencyBaseController
 			// block
 			m_allBlock.gameObject.SetActive(true);
 
-			if(m_storeShopData.m_storeIdx == (long)Global.eShopKey.remove_ads_pack)
+			if(m_storeShopData.m_storeIdx == Global.NO_ADS_STORE_IDX)
 			{
 				// Holds back the pause ad while the remove-ads purchase is in flight. The callback
 				// clears it whatever the result.
@@ -554,7 +554,7 @@ public class UICurrencyCashController : UICurrencyBaseController
 		
 	private void adsCallback(AdCom.eCallBackResult result,AdCom.eAdCom adCom)
 	{
-		if(result == AdCom.eCallBackResult.OK)
+		if(result == AdCom.eCallBackResult.Done)
 		{		
 			long	uIdx	= SingletonMonoBehaviour<AppController>.Instance.UIdx;
 			string	admitCode	= SingletonMonoBehaviour<AppController>.Instance.AdmitCode;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Zenderex.URLRequest;
 using Zenderex.Network;
 
 /// <summary>
@@ -140,8 +139,8 @@ public class UIGameRoulette : UIRoulette {
 
     private void adsRetryCallback(AdCom.eCallBackResult result, AdCom.eAdCom adCom)
     {
-        // Only a closed ad requests a new spin; Stop restores Close and shows a toast.
-        if (result == AdCom.eCallBackResult.ComClose)
+        // Only a watched ad (Done) requests a new spin; Stop restores Close and shows a toast.
+        if (result == AdCom.eCallBackResult.Done)
         {
             //Network
             long UIdx = SingletonMonoBehaviour<AppController>.Instance.UIdx;

@@ -1,4 +1,3 @@
-using GameDataInfo;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -281,7 +280,7 @@ public class UIMessageBoxController : ViewController {
     /// </summary>
     void SetTypeMessageBox(string message, long value1, long value2 = 0)
     {
-        if (m_messageBoxType == Global.MessageBoxType.message_normal ||
+        if (m_messageBoxType == Global.MessageBoxType.message_default ||
             m_messageBoxType == Global.MessageBoxType.message_error ||
             m_messageBoxType == Global.MessageBoxType.message_fail_enchant ||
             m_messageBoxType == Global.MessageBoxType.message_fail_evolution) {

@@ -2,10 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
-using Global;
+using static Global;
 using Zenderex;
-using GameServer;
-using DG.Tweening;
+using static GameServer;
 
 public class UIMyBagDetailController : ViewController
 {
@@ -290,7 +289,7 @@ public class UIMyBagDetailController : ViewController
 
         // If no enchant row exists for m_idx, every text below stays empty and the labels are
         // cleared rather than left showing the previous item.
-        Zenderex.TBRodEnchant tableRodEnchant = SingletonMonoBehaviour<TableManager>.Instance.GetRodEnchant(userItemIdx);
+        TBRodEnchant tableRodEnchant = SingletonMonoBehaviour<TableManager>.Instance.GetRodEnchant(userItemIdx);
         if (tableRodEnchant != null)
         {
             // Shows current durability over the maximum. For example, count 45 with Durability 100
@@ -317,7 +316,7 @@ public class UIMyBagDetailController : ViewController
                     }
                 }
 
-                Zenderex.TBRod tableRod = SingletonMonoBehaviour<TableManager>.Instance.GetRod(tableRodEnchant.RodIdx);
+                TBRod tableRod = SingletonMonoBehaviour<TableManager>.Instance.GetRod(tableRodEnchant.RodIdx);
                 if (tableRod != null)
                 {
                     // A base rod with NextIdx 0 greys out the evolution button found under the
@@ -346,7 +345,7 @@ public class UIMyBagDetailController : ViewController
                 }
 
                 // 진화가능한 지 체크
-                Zenderex.TBEvolutionMaterial tableEvolution = SingletonMonoBehaviour<TableManager>.Instance.GetEvolutionMaterial(m_uiMyBagDetailData.m_type, tableRodEnchant.Idx);
+                TBEvolutionMaterial tableEvolution = SingletonMonoBehaviour<TableManager>.Instance.GetEvolutionMaterial(m_uiMyBagDetailData.m_type, tableRodEnchant.Idx);
                 if (tableEvolution != null)
                 {
                     if (tableEvolution.NextIdx > 0)
@@ -423,7 +422,7 @@ public class UIMyBagDetailController : ViewController
         string myBagDescription     = string.Empty;
 
 
-        Zenderex.TBReelEnchant tableReelEnchant = SingletonMonoBehaviour<TableManager>.Instance.GetReelEnchant(userItemIdx);
+        TBReelEnchant tableReelEnchant = SingletonMonoBehaviour<TableManager>.Instance.GetReelEnchant(userItemIdx);
         if (tableReelEnchant != null)
         {
             // Same shape as the rod: count over the table's maximum durability.
@@ -444,7 +443,7 @@ public class UIMyBagDetailController : ViewController
                     }
                 }
 
-                Zenderex.TBReel tableReel = SingletonMonoBehaviour<TableManager>.Instance.GetReel(tableReelEnchant.ReelIdx);
+                TBReel tableReel = SingletonMonoBehaviour<TableManager>.Instance.GetReel(tableReelEnchant.ReelIdx);
                 if (tableReel != null)
                 {
                     // A base reel with NextIdx 0 greys out the evolution button. Nothing in this
@@ -472,7 +471,7 @@ public class UIMyBagDetailController : ViewController
                 }
 
                 // 진화가능한 지 체크
-                Zenderex.TBEvolutionMaterial tableEvolution = SingletonMonoBehaviour<TableManager>.Instance.GetEvolutionMaterial(m_uiMyBagDetailData.m_type, tableReelEnchant.Idx);
+                TBEvolutionMaterial tableEvolution = SingletonMonoBehaviour<TableManager>.Instance.GetEvolutionMaterial(m_uiMyBagDetailData.m_type, tableReelEnchant.Idx);
                 if (tableEvolution != null)
                 {
                     if (tableEvolution.NextIdx > 0)
@@ -549,7 +548,7 @@ public class UIMyBagDetailController : ViewController
         string myBagDurability      = string.Empty;
         string myBagItemDamage      = string.Empty;
         string myBagDescription     = string.Empty;
-        Zenderex.TBFishLine tableFishLine = SingletonMonoBehaviour<TableManager>.Instance.GetFishLine(userItemIdx);
+        TBFishLine tableFishLine = SingletonMonoBehaviour<TableManager>.Instance.GetFishLine(userItemIdx);
         if (tableFishLine != null)
         {
             myBagItemName       = SingletonMonoBehaviour<TableManager>.Instance.GetString(tableFishLine.NameCode);
@@ -635,7 +634,7 @@ public class UIMyBagDetailController : ViewController
         uiItemCountLabel.text   = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_common_des_01") + " : " + count.ToString();  // 개수
 
         // 미끼
-        Zenderex.TBFishBait tableFishBait = SingletonMonoBehaviour<TableManager>.Instance.GetFishBait(userItemIdx);
+        TBFishBait tableFishBait = SingletonMonoBehaviour<TableManager>.Instance.GetFishBait(userItemIdx);
         string myBagItemName    = string.Empty;
         string myBagDescription = string.Empty;
         if (tableFishBait != null)
@@ -725,7 +724,7 @@ public class UIMyBagDetailController : ViewController
         uiItemCountLabel.text   = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_common_des_01") + " : " + count.ToString();  // 개수
 
         // 미끼
-        Zenderex.TBGroundBait tableGroundBait = SingletonMonoBehaviour<TableManager>.Instance.GetGroundBait(userItemIdx);
+        TBGroundBait tableGroundBait = SingletonMonoBehaviour<TableManager>.Instance.GetGroundBait(userItemIdx);
         string myBagItemName    = string.Empty;
         string myBagDescription = string.Empty;
 
@@ -805,7 +804,7 @@ public class UIMyBagDetailController : ViewController
         
         uiItemCountLabel.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_common_des_01") + " : " + count.ToString(); // 개수
 
-        Zenderex.TBTicket tableTicket = SingletonMonoBehaviour<TableManager>.Instance.GetTicket(userItemIdx);
+        TBTicket tableTicket = SingletonMonoBehaviour<TableManager>.Instance.GetTicket(userItemIdx);
         string myBagItemName = string.Empty;
         string myBagDescription = string.Empty;
         if (tableTicket != null)
@@ -1105,10 +1104,10 @@ public class UIMyBagDetailController : ViewController
 
         if (itemType == ItemType.rod.ToString())
         {
-            Zenderex.TBRodEnchant tableRodEnchant = SingletonMonoBehaviour<TableManager>.Instance.GetRodEnchant(nonUserItemIdx);
+            TBRodEnchant tableRodEnchant = SingletonMonoBehaviour<TableManager>.Instance.GetRodEnchant(nonUserItemIdx);
             if (tableRodEnchant != null)
             {
-                Zenderex.TBRod tableRod = SingletonMonoBehaviour<TableManager>.Instance.GetRod(tableRodEnchant.RodIdx);
+                TBRod tableRod = SingletonMonoBehaviour<TableManager>.Instance.GetRod(tableRodEnchant.RodIdx);
                 if (tableRod != null) 
                 {
                     // The name here uses m_level from the item data rather than the table's Level,
@@ -1119,10 +1118,10 @@ public class UIMyBagDetailController : ViewController
         }
         else if (itemType == ItemType.reel.ToString())
         {
-            Zenderex.TBReelEnchant tableReelEnchant = SingletonMonoBehaviour< TableManager >.Instance.GetReelEnchant(nonUserItemIdx);
+            TBReelEnchant tableReelEnchant = SingletonMonoBehaviour< TableManager >.Instance.GetReelEnchant(nonUserItemIdx);
             if (tableReelEnchant != null)
             {
-                Zenderex.TBReel tableReel = SingletonMonoBehaviour<TableManager>.Instance.GetReel(tableReelEnchant.ReelIdx);
+                TBReel tableReel = SingletonMonoBehaviour<TableManager>.Instance.GetReel(tableReelEnchant.ReelIdx);
                 if (tableReel != null) 
                 {
                     itemName = "+" + level.ToString() + SingletonMonoBehaviour<TableManager>.Instance.GetString(tableReel.NameCode);
@@ -1131,7 +1130,7 @@ public class UIMyBagDetailController : ViewController
         }
         else if (itemType == ItemType.fish_line.ToString())
         {
-            Zenderex.TBFishLine tableFishLine = SingletonMonoBehaviour<TableManager>.Instance.GetFishLine(nonUserItemIdx);
+            TBFishLine tableFishLine = SingletonMonoBehaviour<TableManager>.Instance.GetFishLine(nonUserItemIdx);
             if(tableFishLine != null) 
             {
                 itemName = SingletonMonoBehaviour<TableManager>.Instance.GetString(tableFishLine.NameCode);
@@ -1139,7 +1138,7 @@ public class UIMyBagDetailController : ViewController
         }
         else if (itemType == ItemType.fish_bait.ToString())
         {
-            Zenderex.TBFishBait tableFishBait = SingletonMonoBehaviour<TableManager>.Instance.GetFishBait(nonUserItemIdx);
+            TBFishBait tableFishBait = SingletonMonoBehaviour<TableManager>.Instance.GetFishBait(nonUserItemIdx);
             if (tableFishBait != null)
             {
                 itemName = SingletonMonoBehaviour<TableManager>.Instance.GetString(tableFishBait.NameCode);
@@ -1147,7 +1146,7 @@ public class UIMyBagDetailController : ViewController
         }
         else if (itemType == ItemType.ground_bait.ToString())
         {
-            Zenderex.TBGroundBait tableGroundBait = SingletonMonoBehaviour<TableManager>.Instance.GetGroundBait(nonUserItemIdx);
+            TBGroundBait tableGroundBait = SingletonMonoBehaviour<TableManager>.Instance.GetGroundBait(nonUserItemIdx);
             if (tableGroundBait != null)
             {
                 itemName = SingletonMonoBehaviour<TableManager>.Instance.GetString(tableGroundBait.NameCode);
@@ -1155,7 +1154,7 @@ public class UIMyBagDetailController : ViewController
         }
         else if (itemType == ItemType.ticket.ToString())
         {
-            Zenderex.TBTicket tableTicket = SingletonMonoBehaviour<TableManager>.Instance.GetTicket(nonUserItemIdx);
+            TBTicket tableTicket = SingletonMonoBehaviour<TableManager>.Instance.GetTicket(nonUserItemIdx);
             if (tableTicket != null)
             {
                 if (tableTicket.Type == 6)
@@ -1340,7 +1339,7 @@ public class UIMyBagDetailController : ViewController
 
         if (itemType == ItemType.rod.ToString())
         {
-            Zenderex.TBRodEnchant tableRodEnchant = SingletonMonoBehaviour<TableManager>.Instance.GetRodEnchant(nonUserItemIdx);
+            TBRodEnchant tableRodEnchant = SingletonMonoBehaviour<TableManager>.Instance.GetRodEnchant(nonUserItemIdx);
             if (tableRodEnchant != null)
             {
                 maxDurability = tableRodEnchant.Durability;
@@ -1348,7 +1347,7 @@ public class UIMyBagDetailController : ViewController
         }
         else if (itemType == ItemType.reel.ToString())
         {
-            Zenderex.TBReelEnchant tableReelEnchant = SingletonMonoBehaviour<TableManager>.Instance.GetReelEnchant(nonUserItemIdx);
+            TBReelEnchant tableReelEnchant = SingletonMonoBehaviour<TableManager>.Instance.GetReelEnchant(nonUserItemIdx);
             if (tableReelEnchant != null)
             {
                 maxDurability = tableReelEnchant.Durability;
@@ -1442,7 +1441,7 @@ public class UIMyBagDetailController : ViewController
         string titleContext     = string.Empty;
         string messageContext2  = string.Empty;
 
-        Zenderex.TBTicket tableTicket = SingletonMonoBehaviour<TableManager>.Instance.GetTicket(nonUserItemIdx);
+        TBTicket tableTicket = SingletonMonoBehaviour<TableManager>.Instance.GetTicket(nonUserItemIdx);
         if (tableTicket != null)
         {
             itemName = SingletonMonoBehaviour<TableManager>.Instance.GetString(tableTicket.NameCode);
@@ -1533,7 +1532,7 @@ public class UIMyBagDetailController : ViewController
         string titleContext     = string.Empty;
         string messageContext2  = string.Empty;
 
-        Zenderex.TBTicket tableTicket = SingletonMonoBehaviour<TableManager>.Instance.GetTicket(nonUserItemIdx);
+        TBTicket tableTicket = SingletonMonoBehaviour<TableManager>.Instance.GetTicket(nonUserItemIdx);
         if (tableTicket != null)
         {
             itemName = SingletonMonoBehaviour<TableManager>.Instance.GetString(tableTicket.NameCode);
@@ -1617,7 +1616,7 @@ public class UIMyBagDetailController : ViewController
         string messageContext2  = string.Empty;
         string treasureType     = "normal"; // "normal", "luxury"
 
-        Zenderex.TBTicket tableTicket = SingletonMonoBehaviour<TableManager>.Instance.GetTicket(nonUserItemIdx);
+        TBTicket tableTicket = SingletonMonoBehaviour<TableManager>.Instance.GetTicket(nonUserItemIdx);
         if (tableTicket != null)
         {
             itemName = SingletonMonoBehaviour<TableManager>.Instance.GetString(tableTicket.NameCode);

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Global;
+using static Global;
 
 /// <summary>
 /// Lists every material from the table with the player's owned count; counts come from the intent's

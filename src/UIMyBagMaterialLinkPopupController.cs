@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Global;
+using static Global;
 
 /// <summary>
 /// Popup listing the fishing grounds where one material can be caught, each with a go button that

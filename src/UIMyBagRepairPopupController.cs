@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Global;
+using static Global;
 
 /// <summary>
 /// Popup showing one rod or reel with its durability and repair cost, and sending the repair

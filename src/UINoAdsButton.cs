@@ -1,5 +1,5 @@
 using UnityEngine;
-using Global;
+using static Global;
 
 /// <summary>
 /// Button that buys store product 8 and hides itself when the bought product removes ads.

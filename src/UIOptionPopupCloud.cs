@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using Global;
+using static Global;
 
 /// <summary>
 /// Saves and loads player data through the cloud, logging the player in first when needed. m_block
@@ -59,7 +59,7 @@ public class UIOptionPopupCloud
 		{
 			m_block.SetActive(false);
 			string str = string.Empty;
-			if(result == PlatformCloud.eResult.OK)
+			if(result == PlatformCloud.eResult.SUCCESS)
 				str = "data_save_success";
 			else if(result == PlatformCloud.eResult.INTERNET_REACHABLE)
 				str = "need_connect_internet";
@@ -143,7 +143,7 @@ public class UIOptionPopupCloud
 			m_block.SetActive(false);
 			
 			string str = string.Empty;
-			if(result == PlatformCloud.eResult.OK)
+			if(result == PlatformCloud.eResult.SUCCESS)
 			{
 				str = "data_load_success";
 			}
@@ -164,7 +164,7 @@ public class UIOptionPopupCloud
 			string title = SingletonMonoBehaviour<TableManager>.Instance.GetString("data_load");
 			string contents = SingletonMonoBehaviour<TableManager>.Instance.GetString(str);
 			
-			if(result == PlatformCloud.eResult.OK)
+			if(result == PlatformCloud.eResult.SUCCESS)
 			{
 				UIMessageBoxController.DelegateOk callOk = delegate { 
 					// After a successful load the app goes through the quit flow.

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Holoville.HOTween;
 using LanviZa;
-using ClientMessage;
-using DarkTonic.MasterAudio;
-using Global;
+using static Global;
 
 /// <summary>
 /// Name : UIOptionIPopupController

@@ -1,8 +1,5 @@
 using UnityEngine;
-using ClientMessage;
-using Holoville.HOTween;
-using DarkTonic.MasterAudio;
-using Global;
+using static Global;
 
 /// <summary>
 /// Name : UIPVPMatchUserPopupController

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Zenderex.Network;
-using SC_Lobby;
+using static SC_Lobby;
 
 /// <summary>
 /// Fills the package slots with a button for each listed package that is active for the player's
@@ -63,7 +63,7 @@ public class UIPackage : MonoBehaviour
 
             // Packages missing from the player's own package state are skipped too, so the table
             // row alone is not enough to show a button.
-            Package package = SingletonMonoBehaviour<AppController>.Instance.package.getPackage(packageIndex);
+            SC_Lobby.Package package = SingletonMonoBehaviour<AppController>.Instance.package.getPackage(packageIndex);
             if (package == null)
             {
                 continue;

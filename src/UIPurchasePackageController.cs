@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Zenderex.Network;
-using SC_Lobby;
+using static SC_Lobby;
 
 /// <summary>
 /// Purchase panel for one package. It shows the contents, price and countdown, checks bag space
@@ -263,7 +263,7 @@ public class UIPurchasePackageController : ViewController
 
     private void setRemainTime(long packageIdx)
     {
-        Package package = SingletonMonoBehaviour<AppController>.Instance.package.getPackage(packageIdx);
+        SC_Lobby.Package package = SingletonMonoBehaviour<AppController>.Instance.package.getPackage(packageIdx);
         if(null == package)
         {
             m_remainTime.gameObject.SetActive(false);

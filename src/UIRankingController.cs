@@ -122,11 +122,11 @@ public class UIRankingController : ViewController
 		}
 		else
 		{
-			// The callback starts loading only on Success. Any other result leaves the screen
+			// The callback starts loading only on Done. Any other result leaves the screen
 			// blocked.
 			AdManager.eResult errorResult = SingletonMonoBehaviour<AdManager>.Instance.showPackage(AdCom.eAdType.Video, (AdCom.eCallBackResult callbackResult, AdCom.eAdCom adCom) =>
 			{
-				if (callbackResult == AdCom.eCallBackResult.Success)
+				if (callbackResult == AdCom.eCallBackResult.Done)
 				{
 					StartCoroutine(coInitialize());
 				}

@@ -232,9 +232,9 @@ public class UIRouletteButton : MonoBehaviour
 	/// <param name="result">コールバックの結果</param>
 	private void adsCallback(AdCom.eCallBackResult result, AdCom.eAdCom adCom)
 	{
-		// Only a completed view reports the spin to the server; any result other than Complete or
+		// Only a completed view reports the spin to the server; any result other than Done or
 		// Stop leaves the pause state as is.
-		if (AdCom.eCallBackResult.Complete == result)
+		if (AdCom.eCallBackResult.Done == result)
         {
 			long uIdx 	= SingletonMonoBehaviour<AppController>.Instance.UIdx;
 			string admitCode 	= SingletonMonoBehaviour<AppController>.Instance.AdmitCode;

@@ -1,4 +1,3 @@
-using GameDataInfo;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -50,7 +49,7 @@ public class UIToastController : ViewController {
         m_toastType = toastType;
 
         GameObject targetObject = null;
-        if (m_toastType == Global.ToastType.normal)
+        if (m_toastType == Global.ToastType.toast_default)
         {
             targetObject = m_toastDefault;
             SetToastDefault(message);

@@ -2,13 +2,8 @@ using UnityEngine;
 using System.Collections;
 using System.Text;
 using System.Collections.Generic;
-using BestHTTP.SocketIO;
 using Zenderex;
 using System.Security.Cryptography;
-using GlobalDefine;
-using PathologicalGames;
-using Holoville.HOTween;
-using Holoville.HOTween.Plugins;
 
 public class UITopController : MonoBehaviour
 {
@@ -513,7 +508,7 @@ public class UITopController : MonoBehaviour
 	}
 
 	private void levelupAdsRewardCallback(AdCom.eCallBackResult result, AdCom.eAdCom adCom) {
-		if (result == AdCom.eCallBackResult.Success) {
+		if (result == AdCom.eCallBackResult.Done) {
 			reqAdsLevelUp ();
 		} else {
 			ShowReview ();

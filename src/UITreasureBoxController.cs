@@ -313,7 +313,7 @@ public class UITreasureBoxController : ViewController
 		
 		// Only a successful show keeps the block and cooldown. Every other result, including
 		// Exhausted and no internet, undoes both so the screen stays usable.
-		if(result != AdManager.eResult.Success)
+		if(result != AdManager.eResult.Show)
 		{
 			m_allBlock.SetActive(false);
 			SingletonMonoBehaviour<ViewControllerManager>.Instance.isDontShowApplicationPauseMessageBox = false;
@@ -351,7 +351,7 @@ public class UITreasureBoxController : ViewController
 	/// </summary>
 	void reqAdsChestLuxueryCallback(AdCom.eCallBackResult result, AdCom.eAdCom adCom)
 	{
-		if(result == AdCom.eCallBackResult.Success)
+		if(result == AdCom.eCallBackResult.Done)
 		{
 			reqChestLuxury();
 		}

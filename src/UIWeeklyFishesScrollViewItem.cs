@@ -97,17 +97,17 @@ public class UIWeeklyFishesScrollViewItem : MonoBehaviour {
 				ViewControllerManager.Instance.ShowToast(message, Global.ToastType.toast_default, 1f, 0f, null, true, 0.1f, true, string.Empty);
 			}
 
-			// Any result other than Ok clears the flag that suppresses the pause message box,
+			// Any result other than Show clears the flag that suppresses the pause message box,
 			// because no ad will take focus away from the app.
-			if (result != AdManager.eResult.Ok) {
+			if (result != AdManager.eResult.Show) {
 				ViewControllerManager.Instance.isDontShowApplicationPauseMessageBox = false;
 			}
 		}
 
 		private void AdsCallback(AdCom.eCallBackResult result, AdCom.eAdCom adCom) {
-			// The reward is requested only after the ad reports Ok; a skipped or failed ad sends
+			// The reward is requested only after the ad reports Done; a skipped or failed ad sends
 			// no request.
-			if (result == AdCom.eCallBackResult.Ok) {// 성공하면 보상을 요청한다.
+			if (result == AdCom.eCallBackResult.Done) {// 성공하면 보상을 요청한다.
 				AppController ac = AppController.Instance;
 				Packet.WeeklyFishesReward(ac.UIdx, ac.AdmitCode, this.gameObject, m_fishIdx, this.PacketCallback);
 			}

@@ -14,7 +14,8 @@ public class ViewController : MonoBehaviour
     public enum RenderType
     {
         Opaque,
-        Transparent
+        Transparent,
+        Override
     }
 
     /// <summary>

@@ -26,5 +26,18 @@ public class VirtualBoostersDAO
 		public long type;
 		public long value;
 
+		// Values of type; 6 (the gold booster) was dropped.
+		public enum eType
+		{
+			GRADE_A = 1,
+			GRADE_S,
+			GRADE_SS,
+			GRADE_SSS,
+			RARE_4,
+			REEL_DAMAGE = 7,
+			ROD_DAMAGE,
+			POWER_SKILL,
+		}
+
 	}
 }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using LitJson;
 
 /// <summary>
 /// Names of the stored records. Each string is used as the PlayerPrefs key and as the key in

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using LitJson;
 
 /// <summary>
 /// Holds every loaded record by key and tracks which ones are marked as changed. Changed records

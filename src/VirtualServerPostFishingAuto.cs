@@ -54,7 +54,7 @@ public class VirtualServerPostFishingAuto : VirtualServerPost
         int entered_map_idx = virtualUserMapsDAO.readUserEnteredMap(cs.uidx);
         if (entered_map_idx == 0)
         {
-            return toJson(new SC_Base() { code = eServerError.ERR_USER_NOT_ENTERED_MAP_YET });
+            return toJson(new SC_Base() { code = (int)eServerError.ERR_USER_NOT_ENTERED_MAP_YET });
         }
 
         VirtualUserItemInventoriesDAO virtualUserItemInventoriesDAO = new VirtualUserItemInventoriesDAO();

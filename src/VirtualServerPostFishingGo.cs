@@ -16,7 +16,7 @@ public class VirtualServerPostFishingGo : VirtualServerPost
 
         if(canEnterMapIdx == 0)
         {
-            return toJson(new SC_Base() { code = eServerError.ERR_USER_MAP_LEVEL_NOT_ENOUGH });
+            return toJson(new SC_Base() { code = (int)eServerError.ERR_USER_MAP_LEVEL_NOT_ENOUGH });
         }
 
         int enteredMapIdx = virtualUserMapsDAO.readUserEnteredMap(cs.uidx);

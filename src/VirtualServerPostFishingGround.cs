@@ -10,7 +10,7 @@ public class VirtualServerPostFishingGround : VirtualServerPost
         // map unchanged.
         if (virtualUserMapsDAO.checkUserCanEnterMap(cs.uidx, cs.map_idx) == false)
         {
-            return toJson(new SC_Base() { code = eServerError.ERR_USER_CAN_NOT_ENTER_MAP });
+            return toJson(new SC_Base() { code = (int)eServerError.ERR_USER_CAN_NOT_ENTER_MAP });
         }
 
         VirtualLogUserCaughtFishesDAO virtualLogUserCaughtFishesDAO = new VirtualLogUserCaughtFishesDAO();

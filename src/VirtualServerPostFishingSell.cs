@@ -14,7 +14,7 @@ public class VirtualServerPostFishingSell : VirtualServerPost
         // The temporary fish saved by the throw is required, so a sell without a catch is refused.
         if (getFish == null)
         {
-            return toJson(new SC_Base() { code = eServerError.ERR_USER_NOT_CAUGHT_FISH_YET });
+            return toJson(new SC_Base() { code = (int)eServerError.ERR_USER_NOT_CAUGHT_FISH_YET });
         }
 
         // Fish of type "m" cannot be sold, and the temporary catch is kept when this is refused.

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using TbData;
 
 /// <summary>
 /// Handles a cast: it checks entry, hooks and gear, adds up the modifiers from gear and boosters,

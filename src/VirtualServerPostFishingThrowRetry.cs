@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using TbData;
 
 /// <summary>
 /// Replays the pending catch for a cash price. No new fish is rolled, and only skill and damage

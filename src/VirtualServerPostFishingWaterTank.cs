@@ -1,5 +1,4 @@
 using System;
-using TbData;
 
 /// <summary>
 /// Stores the pending catch. Type "m" goes to evolution materials and every other type goes into an

@@ -1,5 +1,4 @@
 using System;
-using TbData;
 using UnityEngine;
 
 /// <summary>

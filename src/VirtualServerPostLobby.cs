@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using SmartMath_Core;
 using UnityEngine;
-using SmartMath;
 
 
 public class VirtualServerPostLobby : VirtualServerPost {

@@ -1,6 +1,4 @@
-using SmartMath_Core;
 using UnityEngine;
-using SmartMath;
 
 
 public class VirtualServerPostShareCount : VirtualServerPost {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Global;
+using static Global;
 
 /// <summary>
 /// Handles a shop purchase: validates the item, bag room and price, buys it, then returns fresh

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Global;
+using static Global;
 
 /// <summary>
 /// Returns the hook shop list plus the range and next time for the ad hook reward.

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Global;
+using static Global;
 
 /// <summary>
 /// Returns the cash store goods and the ad cash reward range and next time.

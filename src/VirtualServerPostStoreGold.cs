@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Global;
+using static Global;
 
 /// <summary>
 /// Returns gold shop entries and the ad gold reward range and next time.

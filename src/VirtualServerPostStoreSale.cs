@@ -1,5 +1,5 @@
 using UnityEngine;
-using Global;
+using static Global;
 
 /// <summary>
 /// Reads the sale point, but the response carries only the base code.

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using Global;
+using static Global;
 
 /// <summary>
 /// Enchants a tool with one of three modes: "m" and "p" need tickets, any other type pays gold.

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Global;
+using static Global;
 
 /// <summary>
 /// Evolves a rod or reel into its next idx after checking every required item and material.

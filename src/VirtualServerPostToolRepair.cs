@@ -1,5 +1,5 @@
 using UnityEngine;
-using Global;
+using static Global;
 
 /// <summary>
 /// Repairs a rod or reel to full durability for gold and returns the tool afterwards.

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Global;
+using static Global;
 
 /// <summary>
 /// Returns the user's counts of premium and master enchant tickets.

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Global;
+using static Global;
 
 /// <summary>
 /// Moves the tutorial step only forward; an equal or lower step answers code 1002 and changes

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Global;
+using static Global;
 
 /// <summary>
 /// Grants the tutorial finish reward once, and only when the stored step equals the finish step.

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Global;
+using static Global;
 
 /// <summary>
 /// Lists every weekly fish with its status after applying any pending weekly reset.

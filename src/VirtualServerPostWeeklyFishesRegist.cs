@@ -1,5 +1,5 @@
 using UnityEngine;
-using Global;
+using static Global;
 
 /// <summary>
 /// Marks a weekly fish accomplished when a grade 7 catch is registered.
@@ -36,12 +36,12 @@ public class VirtualServerPostWeeklyFishesRegist : VirtualServerPost
     }
 
     /// <summary>
-    /// Only unconfirmed or unaccomplished fish can register, so an accomplished or rewarded fish
+    /// Only none or unaccomplished fish can register, so an accomplished or rewarded fish
     /// cannot be set back.
     /// </summary>
     private bool isEnableRegist(Global.eWeeklyFishesStatus status)
     {
-        if (status == Global.eWeeklyFishesStatus.unconfirmed || status == Global.eWeeklyFishesStatus.unaccomplished)
+        if (status == Global.eWeeklyFishesStatus.none || status == Global.eWeeklyFishesStatus.unaccomplished)
         {
             return true;
         }

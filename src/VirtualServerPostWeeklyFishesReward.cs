@@ -1,5 +1,5 @@
 using UnityEngine;
-using Global;
+using static Global;
 
 /// <summary>
 /// Grants the weekly fish cash reward once per accomplished fish.
@@ -25,7 +25,7 @@ public class VirtualServerPostWeeklyFishesReward : VirtualServerPost
             return toJson(new SC_Base { code = 2024 }); // unaccomplished
         }
 
-        if (status == eWeeklyFishesStatus.unconfirmed)
+        if (status == eWeeklyFishesStatus.none)
         {
             return toJson(new SC_Base { code = 1008 }); // invalid request
         }

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UniLinq;
+using System.Linq;
 
 /// <summary>
 /// Shared row type for item and tool inventories; deleted and equipped use "y"/"n" style strings.

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UniLinq;
 
 /// <summary>
 /// Unlike the item inventory, tools never stack: each add is a new row with its own idx.

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Networking;
+using NetworkSystem = UnityEngine.Networking.NetworkSystem;
 using MiniJSON;
 
 public class ZenderexNetworkPlayerController : NetworkBehaviour

@@ -224,7 +224,7 @@ namespace RankingServer
             // The numeric code is appended, e.g. code 1001 shows as "<text>(1001)".
             string _message = string.Format("{0}({1})", SingletonMonoBehaviour<TableManager>.Instance.GetString(errorToStringCode(error)), error);
 
-            SingletonMonoBehaviour<ViewControllerManager>.Instance.ShowMessageBox(_title, _message, this.gameObject);
+            SingletonMonoBehaviour<ViewControllerManager>.Instance.ShowMessageBox(_title, _message, this.gameObject, null);
         }
 
         /// <summary>

@@ -1,0 +1,9 @@
+public enum GameMode
+{
+    Tour,
+    Contest,
+    Test,
+    Pvp,
+    Arena,
+    Write,
+}

@@ -1,0 +1,7 @@
+public class NetTable
+{
+    public enum ResultInfo
+    {
+        success = 1000,
+    }
+}

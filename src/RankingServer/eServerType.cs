@@ -1,0 +1,7 @@
+namespace RankingServer
+{
+	public enum eServerType
+	{
+		real,
+	}
+}

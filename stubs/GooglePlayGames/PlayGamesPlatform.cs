@@ -1,0 +1,61 @@
+// Stands in for Google Play Games plug-in (GooglePlayGames, GooglePlayGames.BasicApi): a social platform whose local user is never signed in.
+using System;
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+using GooglePlayGames.BasicApi;
+
+namespace GooglePlayGames
+{
+    public class PlayGamesPlatform : ISocialPlatform
+    {
+        public static PlayGamesPlatform Instance { get; private set; }
+
+        readonly PlayGamesLocalUser m_localUser = new PlayGamesLocalUser();
+
+        public PlayGamesClientConfiguration Configuration { get; private set; }
+        public ILocalUser localUser => m_localUser;
+
+        public static void InitializeInstance(PlayGamesClientConfiguration configuration)
+        {
+            Instance = new PlayGamesPlatform { Configuration = configuration };
+        }
+
+        public static PlayGamesPlatform Activate()
+        {
+            if (Instance == null) InitializeInstance(new PlayGamesClientConfiguration.Builder().Build());
+            Social.Active = Instance;
+            return Instance;
+        }
+    }
+
+    public class PlayGamesLocalUser : ILocalUser
+    {
+        public string userName => "";
+        public string id => "0";
+        public bool authenticated => false;
+        public bool underage => false;
+        public string AvatarURL => "";
+        public void Authenticate(Action<bool> callback) => callback?.Invoke(false);
+    }
+}
+
+namespace GooglePlayGames.BasicApi
+{
+    public struct PlayGamesClientConfiguration
+    {
+        public bool EnableSavedGames { get; private set; }
+
+        public class Builder
+        {
+            bool m_enableSavedGames;
+
+            public Builder EnableSavedGames()
+            {
+                m_enableSavedGames = true;
+                return this;
+            }
+
+            public PlayGamesClientConfiguration Build() => new PlayGamesClientConfiguration { EnableSavedGames = m_enableSavedGames };
+        }
+    }
+}

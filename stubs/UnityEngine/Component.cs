@@ -1,0 +1,50 @@
+// Stands in for UnityEngine.Component and UnityEngine.Behaviour.
+using System;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        internal GameObject m_gameObject;
+        public GameObject gameObject => m_gameObject;
+        public Transform transform => m_gameObject?.transform;
+        public string tag { get => m_gameObject.tag; set => m_gameObject.tag = value; }
+        internal override string GetName() => m_gameObject != null ? m_gameObject.name : base.GetName();
+        internal override void SetName(string value) { if (m_gameObject != null) m_gameObject.name = value; else base.SetName(value); }
+
+        public T GetComponent<T>() => m_gameObject.GetComponent<T>();
+        public Component GetComponent(Type type) => m_gameObject.GetComponent(type);
+        public Component GetComponent(string type) => m_gameObject.GetComponent(type);
+        public T[] GetComponents<T>() => m_gameObject.GetComponents<T>();
+        public T GetComponentInChildren<T>() => m_gameObject.GetComponentInChildren<T>();
+        public T GetComponentInChildren<T>(bool includeInactive) => m_gameObject.GetComponentInChildren<T>(includeInactive);
+        public T[] GetComponentsInChildren<T>() => m_gameObject.GetComponentsInChildren<T>();
+        public T[] GetComponentsInChildren<T>(bool includeInactive) => m_gameObject.GetComponentsInChildren<T>(includeInactive);
+        public T GetComponentInParent<T>() => m_gameObject.GetComponentInParent<T>();
+
+        internal virtual void DestroyComponent()
+        {
+            m_gameObject?.m_components.Remove(this);
+            m_destroyed = true;
+        }
+
+        internal virtual Component CloneForInstantiate(GameObject owner)
+        {
+            var copy = (Component)CloneObject();
+            copy.m_gameObject = owner;
+            return copy;
+        }
+    }
+
+    public class Behaviour : Component
+    {
+        bool m_enabled = true;
+        public bool enabled
+        {
+            get => m_enabled;
+            set { if (m_enabled == value) return; m_enabled = value; EnabledChanged(); }
+        }
+        internal bool isActiveAndEnabled => m_enabled && m_gameObject != null && m_gameObject.activeInHierarchy;
+        internal virtual void EnabledChanged() { }
+    }
+}
