@@ -97,9 +97,9 @@ public class AES
 					using (CryptoStream cryptStream = new CryptoStream(memStream, decryptor, CryptoStreamMode.Read))
 					{
 						// Padding makes the ciphertext at least as long as the plaintext, so its
-						// length bounds the buffer.
+						// length bounds the buffer. One Read may return only part of it, so read to the end.
 						byte[] text = new byte[bytes.Length];
-						int decryptLen = cryptStream.Read(text, 0, text.Length);
+						int decryptLen = cryptStream.ReadAtLeast(text, text.Length, false);
 
 						// Only the bytes Read reports are decoded as UTF-8.
 						ret = System.Text.Encoding.UTF8.GetString(text, 0, decryptLen);
