@@ -8,7 +8,7 @@ public class AppSettings
 {
     public class BuildInfo
     {
-        public string m_name = "MonsterFishing";
+        public string m_name = "FishingGame";
         public string version = "1.0.0";
         public string storeUrl = "http://127.0.0.1/store";
 
