@@ -15,11 +15,12 @@ public class FishLineController : MonoBehaviour
         Fight,
     }
 
-    private const int PARTICLE_COUNT = 16;
+    private const int PARTICLE_COUNT = 12;
     private const float FLY_TIME = 1.0f;
     private const float FLY_HEIGHT = 3.0f;
     private const float HANG_LENGTH = 0.5f;
     private const float FLOAT_SLACK = 1.05f;
+    private const float MIN_SPAN = 0.1f;
     /// <summary>
     /// Stiffness times frame time; the composite scales each relaxation pass by the frame time, so
     /// the stiffness set each frame is this divided by it.
@@ -81,7 +82,7 @@ public class FishLineController : MonoBehaviour
         m_end.position = StartPosition + Vector3.down * HANG_LENGTH;
 
         m_rope = new VerletComposite();
-        m_rope.Gravity = new Vector3(0f, -1.0f, 0f);
+        m_rope.Gravity = new Vector3(0f, -0.5f, 0f);
         for (int i = 0; i < PARTICLE_COUNT; i++)
         {
             float t = (float)i / (PARTICLE_COUNT - 1);
@@ -158,8 +159,9 @@ public class FishLineController : MonoBehaviour
             return;
         }
 
-        // The rope is taut except while the float rests on the water, where it sags a little.
-        float span = Vector3.Distance(StartPosition, m_end.position);
+        // The rope is taut except while the float rests on the water, where it sags a little. A
+        // zero span would let particles meet, and DistanceConstraint divides by their distance.
+        float span = Mathf.Max(Vector3.Distance(StartPosition, m_end.position), MIN_SPAN);
         if (m_lineState == LineState.Float)
         {
             span *= FLOAT_SLACK;

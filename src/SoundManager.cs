@@ -33,6 +33,10 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 
 	public void Awake()
 	{
+		// Created without its scene object (Instance), the manager has no sources; it then takes its own, still without clips.
+		if (m_bgmAudioSource == null) m_bgmAudioSource = gameObject.AddComponent<AudioSource>();
+		if (m_oneShotAudioSource == null) m_oneShotAudioSource = gameObject.AddComponent<AudioSource>();
+
 		// Self-assignment runs the setters so saved settings take effect at startup: BGM starts or
 		// stops and effects are stopped when off.
 		EnableBGM = EnableBGM;

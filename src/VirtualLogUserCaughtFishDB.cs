@@ -96,10 +96,15 @@ public class VirtualLogUserCaughtFishDB : VirtualDB
     }
 
     /// <summary>
-    /// Returns a copy, so callers cannot change the slot directly.
+    /// Returns a copy, so callers cannot change the slot directly; null when no fish is pending.
     /// </summary>
     public SC_FishingThrow.Fish readTempCaughtFish()
     {
+        if (tempCaughtFish.fish_idx == 0)
+        {
+            return null;
+        }
+
         return new SC_FishingThrow.Fish()
         {
             fish_grade_idx = tempCaughtFish.fish_grade_idx,

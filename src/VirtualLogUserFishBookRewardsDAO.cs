@@ -30,8 +30,8 @@ public void checkAlreadyRewarded(int uidx, long fishBookIdx, int grade, out eSer
 	error = eServerError.ERR_NONE;
 	VirtualLogUserFishBookRewardDB logUserFishBookRewardDB = VirtualLogUserFishBookRewardDB.get();
 
-	int rewardedGrade = logUserFishBookRewardDB.fishBookRewards.Where(reward => reward.fish_book_idx == fishBookIdx).Select(reward => reward.grade).FirstOrDefault();
-	if (rewardedGrade != 0 && rewardedGrade > grade)
+	int rewardedGrade = logUserFishBookRewardDB.fishBookRewards.Where(reward => reward.fish_book_idx == fishBookIdx).Select(reward => reward.grade).DefaultIfEmpty().Max();
+	if (rewardedGrade != 0 && rewardedGrade >= grade)
 	{
 		error = eServerError.ERR_REWARD_ALREADY_PAID;
 		return;

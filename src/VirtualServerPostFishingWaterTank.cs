@@ -21,8 +21,7 @@ public class VirtualServerPostFishingWaterTank : VirtualServerPost
 
         SC_FishingThrow.Fish catchedFish = caughtLogDao.readTempCaughtFish(pkt.uidx);
 
-        // A pending fish with both idx values at 0 is treated as no catch.
-        if (catchedFish.fish_idx == 0 && catchedFish.fish_grade_idx == 0)
+        if (catchedFish == null)
         {
             return toError(eServerError.ERR_UNKNOWN);
         }

@@ -37,7 +37,14 @@ namespace UnityEngine
         public static bool isEditor => false;
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
-        public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
+        /// <summary>The last URL the game opened (kept by this stand-in for tests; not a Unity member).</summary>
+        public static string LastOpenedURL { get; private set; }
+
+        public static void OpenURL(string url)
+        {
+            LastOpenedURL = url;
+            Debug.Log("OpenURL: " + url);
+        }
 
         public static void Quit()
         {

@@ -64,4 +64,12 @@ public static class GameWorld
 		Assert.Equal(1000L, Code(reply));
 		return reply;
 	}
+
+	/// <summary>A cast on the entered map as the game screen sends it (mul 1, tide 0, perfect cast and ground bait); returns the fish on the line.</summary>
+	public static IDictionary Throw(long victory)
+	{
+		IDictionary reply = Send((go, cb) => Packet.FishingThrow(0, "", 1, 0, "p", "p", victory, go, cb));
+		Assert.Equal(1000L, Code(reply));
+		return (IDictionary)reply["fish"];
+	}
 }

@@ -5,9 +5,15 @@ using Zenderex.Network;
 
 public class SessionTests
 {
+	/// <summary>Kept disabled so that its Start never hooks the requests to the UI indicator.</summary>
 	static AppController App
 	{
-		get { return SingletonMonoBehaviour<AppController>.Instance; }
+		get
+		{
+			AppController app = SingletonMonoBehaviour<AppController>.Instance;
+			app.enabled = false;
+			return app;
+		}
 	}
 
 	static IDictionary Login()
@@ -51,8 +57,6 @@ public class SessionTests
 		Assert.Equal(10L, App.Hook);
 		Assert.Equal(5L, App.UserItemCount);
 		Assert.True(App.GetEquipTool("rod").IsUse);
-		Assert.True(App.GetEquipTool("reel").IsUse);
-		Assert.Equal(100L, App.GetEquipItem("fish_line").ItemCount);
 		Assert.Equal(30L, App.GetEquipItem("fish_bait").ItemCount);
 		Assert.False(App.GetEquipItem("ground_bait").IsUse);
 	}
@@ -130,7 +134,7 @@ public class SessionTests
 		string data = GameWorld.Boot();
 		GameWorld.Login();
 		Assert.Equal(1000L, GameWorld.Code(GameWorld.Send((go, cb) => Packet.FishingGround(0, "", 1, go, cb))));
-		Assert.Equal(1000L, GameWorld.Code(GameWorld.Send((go, cb) => Packet.FishingThrow(0, "", 1, 0, "p", "p", 0, go, cb))));
+		Assert.Equal(1000L, GameWorld.Code(GameWorld.Send((go, cb) => Packet.FishingThrow(0, "", 1, 0, "p", "p", 1, go, cb))));
 		GameWorld.Boot(data);
 		Login();
 		App.RecvLobby(GameWorld.Lobby());

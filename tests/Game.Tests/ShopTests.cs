@@ -1,0 +1,242 @@
+using System;
+using System.Collections;
+using System.Linq;
+using UnityEngine;
+using Zenderex.Network;
+using Xunit;
+
+public class ShopTests
+{
+	static AppController App
+	{
+		get { return SingletonMonoBehaviour<AppController>.Instance; }
+	}
+
+	static IDictionary Ok(Action<GameObject, GameServer.OnRecvCallBack> request)
+	{
+		IDictionary reply = GameWorld.Send(request);
+		Assert.Equal(1000L, GameWorld.Code(reply));
+		return reply;
+	}
+
+	static IDictionary Entry(IDictionary reply, string list, long idx)
+	{
+		return ((IList)reply[list]).Cast<IDictionary>().Single(e => (long)e["idx"] == idx);
+	}
+
+	static long Game(string key)
+	{
+		return (long)((IDictionary)GameWorld.Lobby()["game"])[key];
+	}
+
+	/// <summary>Shows a rewarded video the way UIAdHelper does and runs frames until the ad stand-in reports.</summary>
+	static AdCom.eCallBackResult WatchRewardedVideo()
+	{
+		// AdManager asks AppController whether the net is reachable; kept from starting, since its Start
+		// would hook the request indicator of a UI root this world has none of.
+		App.enabled = false;
+		AdManager ads = SingletonMonoBehaviour<AdManager>.Instance;
+		ads.initialize(false);
+		PlayerLoop.RunFrame();
+		AdCom.eCallBackResult? result = null;
+		Assert.Equal(AdManager.eResult.Show, ads.showPackage(AdCom.eAdType.Reward, (r, com) => result = r));
+		Assert.True(PlayerLoop.RunUntil(() => result != null, 5));
+		return result.Value;
+	}
+
+	static void AssertNextDate(IDictionary reply, string key, string interval)
+	{
+		double seconds = (DateTime.Parse((string)reply[key]) - DateTime.Now).TotalSeconds;
+		int expected = SingletonMonoBehaviour<TableManager>.Instance.GetGlobalInt(interval);
+		Assert.InRange(seconds, expected - 60, expected + 1);
+	}
+
+	[Fact]
+	public void ItemShopSellsATableItemForGold()
+	{
+		GameWorld.Boot();
+		GameWorld.Login();
+		IDictionary line = Entry(Ok((go, cb) => Packet.Shop(0, "", go, cb)), "shop", 1);
+		Assert.Equal("fish_line", line["item_type"]);
+		Assert.Empty((IList)Ok((go, cb) => Packet.VipShop(0, "", go, cb))["shop"]);
+		IDictionary buy = Ok((go, cb) => Packet.ShopBuy(0, "", (long)line["idx"], go, cb));
+		long stored = Game("gold");
+		App.RecvShopBuy(buy);
+		Assert.Equal(1000L - (long)line["price"], App.Gold);
+		Assert.Equal(stored, App.Gold);
+		Assert.Equal(100L + (long)line["item_count"], App.GetEquipItem("fish_line").ItemCount);
+	}
+
+	[Fact]
+	public void GoldAndHookStoresSellCurrencyForCash()
+	{
+		GameWorld.Boot();
+		GameWorld.Login();
+		IDictionary gold = Entry(Ok((go, cb) => Packet.StoreGold(0, "", go, cb)), "golds", 15);
+		IDictionary boughtGold = Ok((go, cb) => Packet.ShopBuy(0, "", (long)gold["idx"], go, cb));
+		IDictionary hook = Entry(Ok((go, cb) => Packet.ShopHook(0, "", go, cb)), "hooks", 17);
+		IDictionary boughtHook = Ok((go, cb) => Packet.ShopBuy(0, "", (long)hook["idx"], go, cb));
+		long stored = Game("cash");
+		App.RecvCommonCurrency(boughtGold);
+		Assert.Equal(1000L + (long)gold["item_count"], App.Gold);
+		App.RecvCommonCurrency(boughtHook);
+		Assert.Equal(10L + (long)hook["item_count"], App.Hook);
+		Assert.Equal(20L - (long)gold["price"] - (long)hook["price"], App.Cash);
+		Assert.Equal(stored, App.Cash);
+	}
+
+	[Fact]
+	public void RealMoneyBuysEndUnpaidAndTheServerRefusesAReceiptThatDoesNotVerify()
+	{
+		GameWorld.Boot();
+		GameWorld.Login();
+		IList goods = (IList)Ok((go, cb) => Packet.StoreCash(0, "", go, cb))["goods"];
+		Ok((go, cb) => Packet.StoreSale(0, "", go, cb));
+		PurchaseManager purchases = SingletonMonoBehaviour<PurchaseManager>.Instance;
+		purchases.Init();
+		PlayerLoop.RunFrames(3);
+		// a cash good of the store, then the start and the event package (TB_STORE 5 and 6)
+		foreach (long storeIdx in new[] { (long)goods[0], 5L, 6L })
+		{
+			bool? paid = null;
+			long reported = -1;
+			purchases.BuyProduct(storeIdx, (success, idx) => { paid = success; reported = idx; });
+			Assert.Null(paid);
+			Assert.True(PlayerLoop.RunUntil(() => paid != null, 5));
+			Assert.False(paid.Value);
+			Assert.Equal(0L, reported);
+		}
+		IDictionary payment = GameWorld.Send((go, cb) => Packet.InappPayment(0, "", "", "g", (long)goods[0], "gem_100", "{\"orderId\":\"1\"}", "c2lnbmF0dXJl", go, cb));
+		Assert.Equal((long)eServerError.ERR_INVALID_RECEIPT, GameWorld.Code(payment));
+		Assert.Equal(20L, Game("cash"));
+	}
+
+	[Fact]
+	public void APackageFitsTheFreeSpaceOfANewBag()
+	{
+		GameWorld.Boot();
+		GameWorld.Login();
+		TableManager tables = SingletonMonoBehaviour<TableManager>.Instance;
+		CS_EnoughInventoryFreeSpaceItems items = new CS_EnoughInventoryFreeSpaceItems();
+		foreach (TBPackageItem packageItem in tables.GetPackageItemList(tables.GetStore(5).PackageIdx))
+		{
+			items.items.Add(new CS_EnoughInventoryFreeSpaceItems.Item { itemType = packageItem.ItemType, itemIdx = packageItem.ItemIdx });
+		}
+		Assert.NotEmpty(items.items);
+		Ok((go, cb) => Packet.EnoughInventoryFreeSpace(0, "", items, go, cb));
+	}
+
+	[Fact]
+	public void AWatchedAdGivesGoldAndStartsTheGoldInterval()
+	{
+		GameWorld.Boot();
+		GameWorld.Login();
+		IDictionary store = Ok((go, cb) => Packet.StoreGold(0, "", go, cb));
+		Assert.Equal(AdCom.eCallBackResult.Done, WatchRewardedVideo());
+		IDictionary reward = Ok((go, cb) => Packet.AdsGoldReward(0, "", go, cb));
+		Assert.InRange((long)reward["reward_count"], (long)store["min_ads_gold"], (long)store["max_ads_gold"]);
+		AssertNextDate(reward, "adsNextGoldDate", "ads_bonus_gold_interval");
+		App.RecvCommonCurrency(reward);
+		Assert.Equal(1000L + (long)reward["reward_count"], App.Gold);
+	}
+
+	[Fact]
+	public void AWatchedAdGivesHooksAndStartsTheHookInterval()
+	{
+		GameWorld.Boot();
+		GameWorld.Login();
+		IDictionary store = Ok((go, cb) => Packet.ShopHook(0, "", go, cb));
+		IDictionary reward = Ok((go, cb) => Packet.AdsHookReward(0, "", go, cb));
+		Assert.InRange((long)reward["reward_count"], (long)store["min_ads_hook"], (long)store["max_ads_hook"]);
+		AssertNextDate(reward, "adsNextHookDate", "ads_bonus_hook_interval");
+		App.RecvCommonCurrency(reward);
+		Assert.Equal(10L + (long)reward["reward_count"], App.Hook);
+	}
+
+	[Fact]
+	public void AWatchedAdGivesCashAndStartsTheCashInterval()
+	{
+		GameWorld.Boot();
+		GameWorld.Login();
+		IDictionary store = Ok((go, cb) => Packet.StoreCash(0, "", go, cb));
+		IDictionary reward = Ok((go, cb) => Packet.AdsCashReward(0, "", go, cb));
+		Assert.InRange((long)reward["reward_count"], (long)store["min_ads_cash"], (long)store["max_ads_cash"]);
+		AssertNextDate(reward, "adsNextCashDate", "ads_bonus_cash_interval");
+		App.RecvCommonCurrency(reward);
+		Assert.Equal(20L + (long)reward["reward_count"], App.Cash);
+	}
+
+	[Fact]
+	public void TheFreeGiftGivesTheCurrencyItNames()
+	{
+		GameWorld.Boot();
+		GameWorld.Login();
+		IDictionary reward = Ok((go, cb) => Packet.AdsFreeGift(0, "", go, cb));
+		long count = (long)reward["reward_count"];
+		App.RecvCommonCurrency(reward);
+		long[] gained = { App.Gold - 1000, App.Cash - 20, App.Hook - 10 };
+		Assert.Equal(count, gained["gch".IndexOf((string)reward["reward_type"])]);
+		Assert.Equal(count, gained.Sum());
+	}
+
+	[Fact]
+	public void TheLevelUpAdSendsTheLevelRewardToTheGiftBox()
+	{
+		GameWorld.Boot();
+		GameWorld.Login();
+		IDictionary reply = Ok((go, cb) => Packet.AdsLevelUp(0, "", go, cb));
+		Assert.Equal(1L, reply["isGift"]);
+		// ViewControllerManager.requestAllGifts then receives every gift
+		IDictionary gifts = Ok((go, cb) => Packet.GiftReceiveAll(0, "", go, cb));
+		App.RecvGiftReceiveAll(gifts);
+		Assert.Equal(1500L, App.Gold);
+		Assert.Equal(15L, App.Hook);
+	}
+
+	[Fact]
+	public void TheRouletteAdPaysTheRowItStopsOn()
+	{
+		GameWorld.Boot();
+		GameWorld.Login();
+		IDictionary spin = Ok((go, cb) => Packet.AdsRoulette(0, "", false, go, cb));
+		TBRoulette row = SingletonMonoBehaviour<TableManager>.Instance.GetRoulette((long)spin["selectRowId"]);
+		Assert.Equal(row.ItemCount, (long)spin["reward_count"]);
+		AssertNextDate(spin, "adsNextRouletteDate", "ads_bonus_roulette_interval");
+		App.RecvCommonCurrency(spin);
+		long[] gained = { App.Gold - 1000, App.Cash - 20, App.Hook - 10 };
+		Assert.Equal(row.ItemCount, gained["gch".IndexOf(row.ItemType)]);
+	}
+
+	[Fact]
+	public void ShopBuyRefusesWhatCannotBePaidOrIsNotSold()
+	{
+		GameWorld.Boot();
+		GameWorld.Login();
+		Assert.Equal((long)eServerError.ERR_NOT_ENOUGH_GOLD, GameWorld.Code(GameWorld.Send((go, cb) => Packet.ShopBuy(0, "", 14, go, cb))));
+		Assert.Equal((long)eServerError.ERR_NOT_ENOUGH_CASH, GameWorld.Code(GameWorld.Send((go, cb) => Packet.ShopBuy(0, "", 16, go, cb))));
+		Assert.Equal((long)eServerError.ERR_ITEM_NOT_EXIST, GameWorld.Code(GameWorld.Send((go, cb) => Packet.ShopBuy(0, "", 99, go, cb))));
+		Assert.Equal((long)eServerError.ERR_ITEM_NOT_EXIST, GameWorld.Code(GameWorld.Send((go, cb) => Packet.ShopBuy(0, "", 19, go, cb))));
+		IDictionary game = (IDictionary)GameWorld.Lobby()["game"];
+		Assert.Equal(1000L, game["gold"]);
+		Assert.Equal(20L, game["cash"]);
+	}
+
+	[Fact]
+	public void AdRewardsAskedBeforeTheirIntervalAreRefusedButARouletteRetryIsNot()
+	{
+		GameWorld.Boot();
+		GameWorld.Login();
+		Ok((go, cb) => Packet.AdsGoldReward(0, "", go, cb));
+		Ok((go, cb) => Packet.AdsHookReward(0, "", go, cb));
+		Ok((go, cb) => Packet.AdsCashReward(0, "", go, cb));
+		Ok((go, cb) => Packet.AdsRoulette(0, "", false, go, cb));
+		long gold = Game("gold");
+		long early = (long)eServerError.ERR_NOT_YET_WHATCH_ADS_TIME;
+		Assert.Equal(early, GameWorld.Code(GameWorld.Send((go, cb) => Packet.AdsGoldReward(0, "", go, cb))));
+		Assert.Equal(early, GameWorld.Code(GameWorld.Send((go, cb) => Packet.AdsHookReward(0, "", go, cb))));
+		Assert.Equal(early, GameWorld.Code(GameWorld.Send((go, cb) => Packet.AdsCashReward(0, "", go, cb))));
+		Assert.Equal(early, GameWorld.Code(GameWorld.Send((go, cb) => Packet.AdsRoulette(0, "", false, go, cb))));
+		Assert.Equal(gold, Game("gold"));
+		Ok((go, cb) => Packet.AdsRoulette(0, "", true, go, cb));
+	}
+}

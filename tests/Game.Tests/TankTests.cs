@@ -1,0 +1,201 @@
+using System.Collections;
+using Zenderex.Network;
+using Xunit;
+
+public class TankTests
+{
+	static IDictionary Aquariums()
+	{
+		return GameWorld.Send((go, cb) => Packet.Aquariums(0, "", go, cb));
+	}
+
+	static IDictionary Tank(IDictionary reply, int i)
+	{
+		return (IDictionary)((IList)reply["aquariums"])[i];
+	}
+
+	static IDictionary Fishes(long userAquariumIdx)
+	{
+		return GameWorld.Send((go, cb) => Packet.WaterTankFishes(0, "", userAquariumIdx, go, cb));
+	}
+
+	static IDictionary PutIntoTank()
+	{
+		return GameWorld.Send((go, cb) => Packet.FishingWaterTank(0, "", go, cb));
+	}
+
+	/// <summary>Casts on map 1 until a fish (not a material) is on the line; returns that fish.</summary>
+	static IDictionary HookFish()
+	{
+		GameWorld.Send((go, cb) => Packet.FishingGround(0, "", 1, go, cb));
+		for (long victory = 1; ; victory++)
+		{
+			IDictionary fish = GameWorld.Throw(victory);
+			if ((string)fish["fish_type"] == "f")
+			{
+				return fish;
+			}
+		}
+	}
+
+	static IDictionary CatchIntoTank()
+	{
+		IDictionary fish = HookFish();
+		Assert.Equal(1000L, GameWorld.Code(PutIntoTank()));
+		return fish;
+	}
+
+	[Fact]
+	public void ACaughtFishGoesIntoTheTankAndGrows()
+	{
+		GameWorld.Boot();
+		GameWorld.Login();
+		IDictionary before = Aquariums();
+		IDictionary fish = CatchIntoTank();
+		IDictionary after = Aquariums();
+		IDictionary fishes = Fishes((long)Tank(after, 0)["idx"]);
+
+		Assert.Equal(1L, Tank(before, 0)["aquarium_idx"]);
+		Assert.Equal(0L, Tank(before, 0)["cur_scale"]);
+		Assert.Equal(1L, Tank(after, 0)["cur_scale"]);
+		IDictionary inTank = (IDictionary)((IList)fishes["fishes"])[0];
+		Assert.Equal(fish["fish_grade_idx"], inTank["fish_grade_idx"]);
+		Assert.Equal((long)fish["grow_time"] * 60, inTank["sum_time"]);
+		Assert.InRange((long)inTank["diff_time"], 1L, (long)inTank["sum_time"]);
+
+		AppController.Instance.RecvAquariums(before);
+		Assert.Equal(5L, AppController.Instance.AquariumSpace);
+		AppController.Instance.RecvAquariums(after);
+		Assert.Equal(4L, AppController.Instance.AquariumSpace);
+	}
+
+	[Fact]
+	public void BuyingATankPaysItsPriceAndListsIt()
+	{
+		GameWorld.Boot();
+		GameWorld.Login();
+		GameWorld.Send((go, cb) => Packet.Coupon(0, "", "WELCOMEANGLER", go, cb));
+		GameWorld.Send((go, cb) => Packet.GiftReceiveAll(0, "", go, cb));
+		IDictionary bought = GameWorld.Send((go, cb) => Packet.AquariumBuy(0, "", 3, go, cb));
+
+		Assert.Equal(1000L, GameWorld.Code(bought));
+		Assert.Equal(0L, bought["cash"]);
+		Assert.Equal(3L, Tank(bought, 1)["aquarium_idx"]);
+		Assert.Equal(2, ((IList)Aquariums()["aquariums"]).Count);
+
+		AppController.Instance.RecvAquariumBuy(bought);
+		Assert.Equal(0L, AppController.Instance.Cash);
+		Assert.Equal(10L, AppController.Instance.AquariumSpace);
+	}
+
+	[Fact]
+	public void ExtendingATankAddsFiveSlotsForItsPrice()
+	{
+		GameWorld.Boot();
+		GameWorld.Login();
+		long tank = (long)Tank(Aquariums(), 0)["idx"];
+		IDictionary extended = GameWorld.Send((go, cb) => Packet.AquariumExtend(0, "", tank, go, cb));
+
+		Assert.Equal(1000L, GameWorld.Code(extended));
+		Assert.Equal(0L, extended["gold"]);
+		Assert.Equal(10L, Tank(Aquariums(), 0)["scale"]);
+
+		AppController.Instance.RecvAquariumExtend(extended);
+		Assert.Equal(0L, AppController.Instance.Gold);
+		Assert.Equal(10L, AppController.Instance.AquariumSpace);
+	}
+
+	[Fact]
+	public void SellingAGrowingFishPaysItsBasePriceAndFreesItsSlot()
+	{
+		GameWorld.Boot();
+		GameWorld.Login();
+		IDictionary fish = CatchIntoTank();
+		long gold = (long)((IDictionary)GameWorld.Lobby()["game"])["gold"];
+		long tank = (long)Tank(Aquariums(), 0)["idx"];
+		IDictionary inTank = (IDictionary)((IList)Fishes(tank)["fishes"])[0];
+		IDictionary sold = GameWorld.Send((go, cb) => Packet.WaterTankFishSell(0, "", (long)inTank["user_fish_idx"], go, cb));
+
+		long price = TableManager.Instance.GetFishGrade((long)fish["fish_grade_idx"]).Gold;
+		Assert.Equal(1000L, GameWorld.Code(sold));
+		Assert.Equal(gold + price, sold["gold"]);
+		Assert.Empty((IList)sold["fishes"]);
+		Assert.Equal(0L, Tank(Aquariums(), 0)["cur_scale"]);
+
+		AppController.Instance.RecvCommonCurrency(sold);
+		Assert.Equal(gold + price, AppController.Instance.Gold);
+	}
+
+	/// <summary>A fish grows for grow_time minutes of the wall clock (DateTime.Now); a fresh catch is not grown, so it stays.</summary>
+	[Fact]
+	public void SellingTheGrownFishKeepsTheGrowingOnes()
+	{
+		GameWorld.Boot();
+		GameWorld.Login();
+		CatchIntoTank();
+		long gold = (long)((IDictionary)GameWorld.Lobby()["game"])["gold"];
+		long tank = (long)Tank(Aquariums(), 0)["idx"];
+		IDictionary sold = GameWorld.Send((go, cb) => Packet.WaterTankFishSellMax(0, "", tank, go, cb));
+
+		Assert.Equal(1000L, GameWorld.Code(sold));
+		Assert.Equal(gold, sold["gold"]);
+		Assert.Single((IList)sold["fishes"]);
+		Assert.Equal(1L, Tank(Aquariums(), 0)["cur_scale"]);
+
+		AppController.Instance.RecvCommonCurrency(sold);
+		Assert.Equal(gold, AppController.Instance.Gold);
+	}
+
+	[Fact]
+	public void BuyingOrExtendingWithTooLittleCurrencyIsRefused()
+	{
+		GameWorld.Boot();
+		GameWorld.Login();
+		long tank = (long)Tank(Aquariums(), 0)["idx"];
+		IDictionary goldTank = GameWorld.Send((go, cb) => Packet.AquariumBuy(0, "", 2, go, cb));
+		IDictionary cashTank = GameWorld.Send((go, cb) => Packet.AquariumBuy(0, "", 3, go, cb));
+		GameWorld.Send((go, cb) => Packet.AquariumExtend(0, "", tank, go, cb));
+		IDictionary extendAgain = GameWorld.Send((go, cb) => Packet.AquariumExtend(0, "", tank, go, cb));
+
+		Assert.Equal((long)eServerError.ERR_NOT_ENOUGH_GOLD, GameWorld.Code(goldTank));
+		Assert.Equal((long)eServerError.ERR_NOT_ENOUGH_CASH, GameWorld.Code(cashTank));
+		Assert.Equal((long)eServerError.ERR_NOT_ENOUGH_GOLD, GameWorld.Code(extendAgain));
+		IDictionary tanks = Aquariums();
+		Assert.Single((IList)tanks["aquariums"]);
+		Assert.Equal(10L, Tank(tanks, 0)["scale"]);
+		IDictionary game = (IDictionary)GameWorld.Lobby()["game"];
+		Assert.Equal(0L, game["gold"]);
+		Assert.Equal(20L, game["cash"]);
+	}
+
+	[Fact]
+	public void ATankNotOwnedIsRefused()
+	{
+		GameWorld.Boot();
+		GameWorld.Login();
+		IDictionary extended = GameWorld.Send((go, cb) => Packet.AquariumExtend(0, "", 99, go, cb));
+		IDictionary fishes = Fishes(99);
+
+		Assert.Equal((long)eServerError.ERR_USER_AQUARIUM_NOT_EXIST, GameWorld.Code(extended));
+		Assert.Equal((long)eServerError.ERR_USER_AQUARIUM_NOT_EXIST, GameWorld.Code(fishes));
+		Assert.Equal(1000L, ((IDictionary)GameWorld.Lobby()["game"])["gold"]);
+	}
+
+	[Fact]
+	public void AFullTankRefusesTheCatchAndKeepsItOnTheLine()
+	{
+		GameWorld.Boot();
+		GameWorld.Login();
+		for (int i = 0; i < 5; i++)
+		{
+			CatchIntoTank();
+		}
+		HookFish();
+		IDictionary full = PutIntoTank();
+		IDictionary sold = GameWorld.Send((go, cb) => Packet.FishingSell(0, "", false, go, cb));
+
+		Assert.Equal((long)eServerError.ERR_USER_AQUARIUM_NOT_ENOUGH_SPACE, GameWorld.Code(full));
+		Assert.Equal(5L, Tank(Aquariums(), 0)["cur_scale"]);
+		Assert.Equal(1000L, GameWorld.Code(sold));
+	}
+}
