@@ -24,8 +24,8 @@ public static class Program
 			Console.WriteLine("AppController did not come up.");
 			return 1;
 		}
-		Console.WriteLine("Language: " + AppSettings.Instance.Language + ". The Intro scene was requested; its loading indicator, "
-			+ "sound sources and screens are Unity assets that are not part of this build, so the start ends here.");
+		Console.WriteLine("Language: " + AppSettings.Instance.Language + ". The Intro scene was requested; its loading indicator "
+			+ "and screens are UI prefabs, Unity assets that are not part of this build, so the start ends here.");
 		return 0;
 	}
 }

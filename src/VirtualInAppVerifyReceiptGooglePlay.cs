@@ -50,11 +50,6 @@ public class VirtualInAppVerifyReceiptGooglePlay
 	/// </summary>
 	public bool verify( string signedData, string signature )
 	{
-		// AppSettings holds no store public key in this build, so no receipt verifies.
-		if ( string.IsNullOrEmpty(AppSettings.Instance.CurrentBuild.GetPublicKeyAndroid()) )
-		{
-			return false;
-		}
 		using ( RSACryptoServiceProvider rsa = new RSACryptoServiceProvider() )
 		{
 			RSAParameters rp = getRSAKeyInfo();

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 public class VirtualServerPostFishBook : VirtualServerPost
 {
@@ -15,7 +16,7 @@ public class VirtualServerPostFishBook : VirtualServerPost
         sc.fish_count = logDAO.readCaughtFishSpeciesCountPerMapGroup(cs.uidx);
 
         VirtualFishBooksDAO dao = new VirtualFishBooksDAO();
-        sc.fish_book = dao.readFishBookNewAlert(cs.uidx);
+        sc.fish_book = new List<int>(dao.readFishBookNewAlert(cs.uidx));
         // New alerts are read first and then cleared, so each one is reported only once.
         dao.removeNewAlert(cs.uidx);
 

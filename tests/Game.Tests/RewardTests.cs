@@ -60,7 +60,7 @@ public class RewardTests
 		Assert.Equal(count, gift["item_count"]);
 	}
 
-	/// <summary>Buys hooks in the shop, casts on map 1 and sells each catch until fish 1, 2 and 3 (fish book 1) are caught, then takes the gifts the catches brought (level-ups).</summary>
+	/// <summary>Buys hooks in the shop, casts on map 1 and sells each catch (materials are kept) until fish 1, 2 and 3 (fish book 1) are caught, then takes the gifts the catches brought (level-ups).</summary>
 	static void CompleteFishBook1()
 	{
 		for (int i = 0; i < 4; i++)
@@ -71,8 +71,12 @@ public class RewardTests
 		HashSet<long> caught = new HashSet<long>();
 		for (long victory = 1; !caught.IsSupersetOf(new long[] { 1, 2, 3 }); victory++)
 		{
-			caught.Add((long)GameWorld.Throw(victory)["fish_idx"]);
-			Assert.Equal(1000L, GameWorld.Code(GameWorld.Send((go, cb) => Packet.FishingSell(0, "", false, go, cb))));
+			IDictionary fish = GameWorld.Throw(victory);
+			caught.Add((long)fish["fish_idx"]);
+			IDictionary kept = (string)fish["fish_type"] == "m"
+				? GameWorld.Send((go, cb) => Packet.FishingWaterTank(0, "", go, cb))
+				: GameWorld.Send((go, cb) => Packet.FishingSell(0, "", false, go, cb));
+			Assert.Equal(1000L, GameWorld.Code(kept));
 		}
 		ReceiveAll();
 	}
@@ -174,7 +178,9 @@ public class RewardTests
 		GameWorld.Boot();
 		GameWorld.Login();
 		CompleteFishBook1();
+		IDictionary fishingGo = GameWorld.Send((go, cb) => Packet.FishingGo(0, "", go, cb));
 		IDictionary book = GameWorld.Send((go, cb) => Packet.FishBook(0, "", go, cb));
+		IDictionary fishingGoAfter = GameWorld.Send((go, cb) => Packet.FishingGo(0, "", go, cb));
 		IDictionary map = GameWorld.Send((go, cb) => Packet.FishBookMap(0, "", 1, go, cb));
 		IDictionary reward = BookReward(1, 1);
 		IDictionary mapAfter = GameWorld.Send((go, cb) => Packet.FishBookMap(0, "", 1, go, cb));
@@ -182,8 +188,9 @@ public class RewardTests
 		long gold = (long)((IDictionary)GameWorld.Lobby()["game"])["gold"];
 		IDictionary all = ReceiveAll();
 
+		Assert.Equal(new List<object> { 1L }, fishingGo["fishBook"]);
 		Assert.Equal(new List<object> { 1L }, book["fish_book"]);
-		Assert.Equal(1L, ((IDictionary)((IList)book["fish_count"])[0])["map_idx"]);
+		Assert.Empty((IList)fishingGoAfter["fishBook"]);
 		Assert.Empty((IList)map["rewards"]);
 		Assert.True(((IList)map["fishes"]).Count >= 3);
 		Assert.Equal(1000L, GameWorld.Code(reward));
@@ -194,8 +201,11 @@ public class RewardTests
 		Assert.Equal(1L, taken["grade"]);
 		Assert.Equal(gold + 100, all["gold"]);
 
-		AppController.Instance.RecvGiftReceiveAll(all);
-		Assert.Equal(gold + 100, AppController.Instance.Gold);
+		AppController app = AppController.Instance;
+		app.RecvFishingGo(fishingGo);
+		Assert.Equal(new List<long> { 1 }, app.FishBookList);
+		app.RecvGiftReceiveAll(all);
+		Assert.Equal(gold + 100, app.Gold);
 	}
 
 	[Fact]

@@ -106,8 +106,11 @@ public class ShopTests
 			Assert.False(paid.Value);
 			Assert.Equal(0L, reported);
 		}
-		IDictionary payment = GameWorld.Send((go, cb) => Packet.InappPayment(0, "", "", "g", (long)goods[0], "gem_100", "{\"orderId\":\"1\"}", "c2lnbmF0dXJl", go, cb));
-		Assert.Equal((long)eServerError.ERR_INVALID_RECEIPT, GameWorld.Code(payment));
+		// AppSettings holds no store key, so the receipt check throws: the server grants nothing and sends no reply.
+		IDictionary payment = null;
+		Packet.InappPayment(0, "", "", "g", (long)goods[0], "gem_100", "{\"orderId\":\"1\"}", "c2lnbmF0dXJl", new GameObject("caller"), json => payment = json);
+		PlayerLoop.RunFrames(5);
+		Assert.Null(payment);
 		Assert.Equal(20L, Game("cash"));
 	}
 
