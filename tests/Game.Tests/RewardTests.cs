@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -104,6 +105,37 @@ public class RewardTests
 		box.recvData(after);
 		Assert.Equal(2, box.lastFreeAdsCount);
 		Assert.True(box.isAdsOpen());
+	}
+
+	/// <summary>The first free open comes luckybox_free_open_interval seconds after the account was made; that time is let pass by moving the stored date back.</summary>
+	[Fact]
+	public void ALuxuryChestOpensForFreeOnceTheIntervalHasPassed()
+	{
+		GameWorld.Boot();
+		GameWorld.Login();
+		long interval = TimeSpan.FromSeconds(TableManager.Instance.GetGlobalInt("luckybox_free_open_interval")).Ticks;
+		VirtualLuckyBoxDB db = VirtualLuckyBoxDB.get();
+		db.nextFreeOpenDateTick -= interval;
+		VirtualDB.update(db);
+		IDictionary before = LuckyBox();
+		long now = DateTime.Now.Ticks;
+		IDictionary opened = Luxury();
+		long later = DateTime.Now.Ticks;
+		IDictionary after = LuckyBox();
+
+		Assert.True((bool)before["isFreeOpen"]);
+		Assert.Equal(1000L, GameWorld.Code(opened));
+		Assert.True((bool)opened["isFree"]);
+		Assert.False((bool)after["isFreeOpen"]);
+		Assert.InRange((long)after["nextFreeOpenDateTick"], now + interval, later + interval);
+		Assert.Equal(before["lastFreeAdsCount"], after["lastFreeAdsCount"]);
+		AssertGift((IDictionary)Assert.Single(Gifts()), opened["type"], opened["idx"], opened["count"]);
+
+		LuckyBox box = AppController.Instance.luckyBox;
+		box.recvData(before);
+		Assert.True(box.isFreeOpen);
+		box.recvData(after);
+		Assert.False(box.isFreeOpen);
 	}
 
 	[Fact]

@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using Zenderex.Network;
 using Xunit;
@@ -126,24 +127,46 @@ public class TankTests
 		Assert.Equal(gold + price, AppController.Instance.Gold);
 	}
 
-	/// <summary>A fish grows for grow_time minutes of the wall clock (DateTime.Now); a fresh catch is not grown, so it stays.</summary>
+	/// <summary>Lets a fish's grow time pass: moves its stored catch and grown dates back by that time and marks the record for the next save.</summary>
+	static void Age(VirtualUserWaterTankDB.WaterTank fish)
+	{
+		TimeSpan grow = DateTime.Parse(fish.max_date) - DateTime.Parse(fish.created);
+		fish.created = (DateTime.Parse(fish.created) - grow).ToString();
+		fish.max_date = (DateTime.Parse(fish.max_date) - grow).ToString();
+		VirtualDB.update(VirtualUserWaterTankDB.get());
+	}
+
+	/// <summary>A fish is grown once grow_time minutes of the wall clock (DateTime.Now) have passed since its catch; the sale pays its max reward and keeps the growing one.</summary>
 	[Fact]
 	public void SellingTheGrownFishKeepsTheGrowingOnes()
 	{
 		GameWorld.Boot();
 		GameWorld.Login();
 		CatchIntoTank();
-		long gold = (long)((IDictionary)GameWorld.Lobby()["game"])["gold"];
-		long tank = (long)Tank(Aquariums(), 0)["idx"];
+		CatchIntoTank();
+		VirtualUserWaterTankDB.WaterTank grown = VirtualUserWaterTankDB.get().waterTanks[0];
+		Age(grown);
+		IDictionary game = (IDictionary)GameWorld.Lobby()["game"];
+		IDictionary tanks = Aquariums();
+		long tank = (long)Tank(tanks, 0)["idx"];
+		IDictionary inTank = (IDictionary)((IList)Fishes(tank)["fishes"])[0];
 		IDictionary sold = GameWorld.Send((go, cb) => Packet.WaterTankFishSellMax(0, "", tank, go, cb));
 
+		TBFishGrade grade = TableManager.Instance.GetFishGrade(grown.fish_grade_idx);
+		bool inCash = grade.MaxRewardType == "c";
+		IDictionary maxFish = (IDictionary)Assert.Single((IList)tanks["max_fish"]);
+		Assert.Equal(tank, maxFish["user_aquarium_idx"]);
+		Assert.Equal(1L, maxFish["max_count"]);
+		Assert.Equal(0L, inTank["diff_time"]);
 		Assert.Equal(1000L, GameWorld.Code(sold));
-		Assert.Equal(gold, sold["gold"]);
-		Assert.Single((IList)sold["fishes"]);
+		Assert.Equal((long)game["gold"] + (inCash ? 0 : grade.MaxRewardAmount), sold["gold"]);
+		Assert.Equal((long)game["cash"] + (inCash ? grade.MaxRewardAmount : 0), sold["cash"]);
+		Assert.NotEqual(grown.idx, ((IDictionary)Assert.Single((IList)sold["fishes"]))["user_fish_idx"]);
 		Assert.Equal(1L, Tank(Aquariums(), 0)["cur_scale"]);
 
 		AppController.Instance.RecvCommonCurrency(sold);
-		Assert.Equal(gold, AppController.Instance.Gold);
+		Assert.Equal(sold["gold"], AppController.Instance.Gold);
+		Assert.Equal(sold["cash"], AppController.Instance.Cash);
 	}
 
 	[Fact]
