@@ -219,14 +219,15 @@ public class GearTests
 		GameWorld.Boot();
 		GameWorld.Login();
 		long rod = Idx("rod");
-		Tool(rod).item_idx = 3;
+		Tool(rod).item_idx = 5;
+		Assert.True(UIHelper.isEnablItemEvolution(TableManager.Instance.GetRodEnchant(5).Level));
 		VirtualUserEvolutionMaterialDB materials = VirtualUserEvolutionMaterialDB.get();
 		materials.addItem(10001, 3);
 		materials.addItem(10002, 1);
 		Assert.Equal(2, ((IList)Send((go, cb) => Packet.Materials(U, "", rod, go, cb))["materials"]).Count);
 
 		Assert.Equal(1000L, Code(Send((go, cb) => Packet.ItemEvolution(U, "", rod, go, cb))));
-		Assert.Equal(4L, Item(rod)["item_idx"]);
+		Assert.Equal(6L, Item(rod)["item_idx"]);
 		Assert.Equal(150L, Item(rod)["item_count"]);
 		foreach (IDictionary material in Materials())
 		{
@@ -294,9 +295,9 @@ public class GearTests
 		long rod = Idx("rod");
 		Assert.Equal(2072L, Code(Enchant("p", rod, "rod")));
 		Assert.Equal(2071L, Code(Enchant("m", rod, "rod")));
-		Tool(rod).item_idx = 3;
+		Tool(rod).item_idx = 5;
 		Assert.Equal(2020L, Code(Send((go, cb) => Packet.ItemEvolution(U, "", rod, go, cb))));
-		Assert.Equal(3L, Item(rod)["item_idx"]);
+		Assert.Equal(5L, Item(rod)["item_idx"]);
 		long enchantTicket = (long)ShopBuy(11)["user_item_idx"];
 		Assert.Equal(2108L, Code(Send((go, cb) => Packet.ItemUseMaterial(U, "", enchantTicket, go, cb))));
 		Assert.Equal(1L, Item(enchantTicket)["item_count"]);
@@ -343,14 +344,14 @@ public class GearTests
 		GameWorld.Boot();
 		GameWorld.Login();
 		long rod = Idx("rod");
-		Tool(rod).item_idx = 3;
-		Assert.False(SingletonMonoBehaviour<TableManager>.Instance.GetEnableRodEnchant(3));
+		Tool(rod).item_idx = 5;
+		Assert.False(SingletonMonoBehaviour<TableManager>.Instance.GetEnableRodEnchant(5));
 		Assert.Equal("f", Enchant("n", rod, "rod")["enchant"]);
-		Assert.Equal(3L, Item(rod)["item_idx"]);
+		Assert.Equal(5L, Item(rod)["item_idx"]);
 		Assert.Equal(1000L, Game()["gold"]);
 
-		Tool(rod).item_idx = 6;
+		Tool(rod).item_idx = 10;
 		Assert.Equal(2074L, Code(Send((go, cb) => Packet.ItemEvolution(U, "", rod, go, cb))));
-		Assert.Equal(6L, Item(rod)["item_idx"]);
+		Assert.Equal(10L, Item(rod)["item_idx"]);
 	}
 }
