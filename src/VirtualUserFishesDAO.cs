@@ -99,8 +99,8 @@ public class VirtualUserFishesDAO
 		
 		VirtualUserGiftBoxesDAO virtualUserGiftBoxesDAO = new VirtualUserGiftBoxesDAO();
 			
-		// Zero fields are skipped, so a value that should become 0 is not written.
-		if (0 < dicUpdate.exp)
+		// Zero fields are skipped, except the exp left after a level up, which may be 0.
+		if (0 < dicUpdate.exp || isLevelUp)
 		{			
 			userGame.exp = dicUpdate.exp;
 		}

@@ -460,9 +460,9 @@ public class VirtualUserGameDAO
             tbGameLevel = SingletonMonoBehaviour<TableManager>.Instance.GetGameLevel(data.level);
         }
 
-        // Only positive fields are written back; gold, auto and retry counts are never set in
-        // data, so they stay unchanged.
-        if (0 < data.exp)
+        // Only positive fields are written back, and the exp left after a level up, which may be 0;
+        // gold, auto and retry counts are never set in data, so they stay unchanged.
+        if (0 < data.exp || data.level > userGameDB.level)
         {
             userGameDB.exp = data.exp;
         }

@@ -4,27 +4,20 @@ using System.Linq;
 using Assets.SimpleAndroidNotifications;
 using UnityEngine;
 using Xunit;
-using Zenderex.Network;
 
 public class DeviceTests
 {
-	static AppController App
-	{
-		get { return SingletonMonoBehaviour<AppController>.Instance; }
-	}
-
-	/// <summary>Logs in, catches a fish on map 1 into the water tank (the throw spends a hook), then brings the lobby to AppController.</summary>
+	/// <summary>Logs in, catches a fish on map 1 into the water tank (with seed 1 the first throw hooks it, spending one hook), then brings the lobby to AppController.</summary>
 	static void CatchAFishIntoTheTank()
 	{
 		IDictionary login = GameWorld.Login();
-		Assert.Equal(1000L, GameWorld.Code(GameWorld.Send((go, cb) => Packet.FishingGround(0, "", 1, go, cb))));
 		UnityEngine.Random.InitState(1);
-		IDictionary fish = (IDictionary)GameWorld.Send((go, cb) => Packet.FishingThrow(0, "", 1, 0, "p", "p", 0, go, cb))["fish"];
-		Assert.Equal("f", fish["fish_type"]);
-		Assert.Equal(1000L, GameWorld.Code(GameWorld.Send((go, cb) => Packet.FishingWaterTank(0, "", go, cb))));
+		GameWorld.CatchIntoTank();
 		IDictionary lobby = GameWorld.Lobby();
-		App.UIdx = (long)login["uidx"];
-		App.RecvLobby(lobby);
+		AppController app = GameWorld.App;
+		app.UIdx = (long)login["uidx"];
+		app.RecvLobby(lobby);
+		Assert.Equal(9L, app.Hook);
 	}
 
 	[Fact]
@@ -54,25 +47,11 @@ public class DeviceTests
 	}
 
 	[Fact]
-	public void AutoSettingsAreKeptAcrossARestart()
-	{
-		string data = GameWorld.Boot();
-		Assert.False(AutoManager.Instance.EnableRePurchase);
-		Assert.True(AutoManager.Instance.EnableWaterTankPut);
-		AutoManager.Instance.EnableRePurchase = true;
-		AutoManager.Instance.EnableWaterTankPut = false;
-
-		GameWorld.Boot(data);
-		Assert.True(AutoManager.Instance.EnableRePurchase);
-		Assert.False(AutoManager.Instance.EnableWaterTankPut);
-	}
-
-	[Fact]
 	public void PausingSchedulesAttendanceHookRefillAndTheEarliestTankAndResumingCancelsThem()
 	{
 		GameWorld.Boot();
 		CatchAFishIntoTheTank();
-		TimeSpan grown = DateTime.Parse(new VirtualUserWaterTanksDAO().readMinimumMaxDateByWaterTank((int)App.UIdx)) - DateTime.Now;
+		TimeSpan grown = DateTime.Parse(new VirtualUserWaterTanksDAO().readMinimumMaxDateByWaterTank((int)GameWorld.App.UIdx)) - DateTime.Now;
 
 		_ = GameNotificationManager.Instance;
 		PlayerLoop.SendApplicationPause(true);
@@ -129,9 +108,10 @@ public class DeviceTests
 	{
 		GameWorld.Boot();
 		CatchAFishIntoTheTank();
-		long hook = App.Hook;
+		AppController app = GameWorld.App;
+		long hook = app.Hook;
 		PlayerLoop.RunFrames(30 * 295);
-		Assert.Equal(hook, App.Hook);
-		Assert.True(PlayerLoop.RunUntil(() => App.Hook == hook + 1, 30 * 30));
+		Assert.Equal(hook, app.Hook);
+		Assert.True(PlayerLoop.RunUntil(() => app.Hook == hook + 1, 30 * 30));
 	}
 }

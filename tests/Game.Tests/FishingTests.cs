@@ -6,11 +6,6 @@ using Xunit;
 
 public class FishingTests
 {
-	static IDictionary Ground(long mapIdx)
-	{
-		return GameWorld.Send((go, cb) => Packet.FishingGround(0, "", mapIdx, go, cb));
-	}
-
 	static IDictionary Throw(string cast, string bait, long victory)
 	{
 		return GameWorld.Send((go, cb) => Packet.FishingThrow(0, "", 1, 0, cast, bait, victory, go, cb));
@@ -52,7 +47,7 @@ public class FishingTests
 
 	static AppController AppAfterLobby(IDictionary lobby)
 	{
-		AppController app = AppController.Instance;
+		AppController app = GameWorld.App;
 		app.RecvLobby(lobby);
 		return app;
 	}
@@ -65,8 +60,8 @@ public class FishingTests
 		IDictionary go = GameWorld.Send((g, cb) => Packet.FishingGo(0, "", g, cb));
 		IDictionary book = GameWorld.Send((g, cb) => Packet.FishBook(0, "", g, cb));
 		IDictionary caught = GameWorld.Send((g, cb) => Packet.CaughtFish(0, "", new List<long> { 1, 2 }, g, cb));
-		IDictionary locked = Ground(2);
-		IDictionary ground = Ground(1);
+		IDictionary locked = GameWorld.Ground(2);
+		IDictionary ground = GameWorld.Ground(1);
 		IDictionary share = GameWorld.Send((g, cb) => Packet.ShareCount(0, "", g, cb));
 
 		Assert.Equal(1L, go["canEnterMapIdx"]);
@@ -77,7 +72,7 @@ public class FishingTests
 		Assert.Equal(1000L, GameWorld.Code(ground));
 		Assert.Equal(0L, ground["caught_fish"]);
 
-		AppController app = AppController.Instance;
+		AppController app = GameWorld.App;
 		app.RecvFishingGo(go);
 		app.RecvFishingGround(ground);
 		app.RecvShareCountCallBack(share);
@@ -91,7 +86,7 @@ public class FishingTests
 		GameWorld.Boot();
 		GameWorld.Login();
 		IDictionary lobby = GameWorld.Lobby();
-		Ground(1);
+		GameWorld.Ground(1);
 		IDictionary thrown = Throw("p", "m", 1);
 		Assert.Equal(1, VirtualUserGameDB.get().isLastFishing);
 		GameWorld.Send((g, cb) => Packet.FishingEnd(0, "", g, cb));
@@ -120,7 +115,7 @@ public class FishingTests
 		GameWorld.Boot();
 		GameWorld.Login();
 		IDictionary lobby = GameWorld.Lobby();
-		Ground(1);
+		GameWorld.Ground(1);
 		IDictionary auto = Auto("m", "m", 5);
 
 		Assert.Equal(1000L, GameWorld.Code(auto));
@@ -145,7 +140,7 @@ public class FishingTests
 	{
 		GameWorld.Boot();
 		GameWorld.Login();
-		Ground(1);
+		GameWorld.Ground(1);
 		IDictionary thrown = Throw("g", "g", 1);
 		IDictionary retried = GameWorld.Send((g, cb) => Packet.FishingThrowRetry(0, "", g, cb));
 
@@ -176,10 +171,14 @@ public class FishingTests
 	{
 		GameWorld.Boot();
 		GameWorld.Login();
-		IDictionary game = (IDictionary)GameWorld.Lobby()["game"];
-		Ground(1);
+		GameWorld.Ground(1);
 		// A fifth and a tenth throw in a row roll from rare 3 to 5, never a material, which cannot be sold.
 		IDictionary first = Throw("p", "p", 5);
+		// The first sale ends exactly on the next level, so the exp left is 0.
+		VirtualUserGameDB user = VirtualUserGameDB.get();
+		user.exp = user.max_exp - (long)Fish(first)["exp"];
+		VirtualDB.update(user);
+		IDictionary game = GameWorld.Game();
 		IDictionary sold = Sell(false);
 		IDictionary second = Throw("p", "p", 10);
 		IDictionary adSold = Sell(true);
@@ -189,6 +188,7 @@ public class FishingTests
 		Assert.Equal(1000L, GameWorld.Code(sold));
 		Assert.Equal((long)game["gold"] + (long)Fish(first)["gold"], sold["gold"]);
 		Assert.Equal(TotalExp(game) + (long)Fish(first)["exp"], TotalExp(sold));
+		Assert.Equal(0L, sold["exp"]);
 		Assert.Equal(1000L, GameWorld.Code(adSold));
 		Assert.Equal(sold["gold"], adSold["gold"]);
 		Assert.Equal(TotalExp(sold) + 2 * (long)Fish(second)["exp"], TotalExp(adSold));
@@ -196,7 +196,7 @@ public class FishingTests
 		long species = Fish(first)["fish_idx"].Equals(Fish(second)["fish_idx"]) ? 1 : 2;
 		Assert.Equal(species, ((IDictionary)((IList)caught["caughtFish"])[0])["caughtCount"]);
 
-		AppController app = AppController.Instance;
+		AppController app = GameWorld.App;
 		app.RecvFishingSell(adSold);
 		Assert.Equal(adSold["gold"], app.Gold);
 		Assert.Equal(adSold["exp"], app.Exp);
@@ -209,9 +209,9 @@ public class FishingTests
 		GameWorld.Login();
 		IDictionary lobby = GameWorld.Lobby();
 		IDictionary game = (IDictionary)lobby["game"];
-		Ground(1);
+		GameWorld.Ground(1);
 		IDictionary thrown = Throw("p", "p", 5);
-		IDictionary kept = GameWorld.Send((g, cb) => Packet.FishingWaterTank(0, "", g, cb));
+		IDictionary kept = GameWorld.PutIntoTank();
 		IDictionary tanks = GameWorld.Send((g, cb) => Packet.Aquariums(0, "", g, cb));
 		long tankIdx = (long)((IDictionary)((IList)tanks["aquariums"])[0])["idx"];
 		IDictionary fishes = GameWorld.Send((g, cb) => Packet.WaterTankFishes(0, "", tankIdx, g, cb));
@@ -224,7 +224,7 @@ public class FishingTests
 		Assert.Equal(Fish(thrown)["fish_grade_idx"], fish["fish_grade_idx"]);
 		Assert.Equal(Fish(thrown)["size"], fish["size"]);
 
-		AppController app = AppController.Instance;
+		AppController app = GameWorld.App;
 		app.RecvFishingWaterTank(kept);
 		Assert.Equal(kept["aquarium_space"], app.AquariumSpace);
 	}
@@ -257,7 +257,7 @@ public class FishingTests
 			VirtualUserGameDB game = VirtualUserGameDB.get();
 			game.entered_map_idx = 0;
 			Assert.Equal((long)eServerError.ERR_USER_NOT_ENTERED_MAP_YET, GameWorld.Code(send()));
-			Ground(1);
+			GameWorld.Ground(1);
 
 			game.hook = 0;
 			Assert.Equal((long)eServerError.ERR_NOT_ENOUGH_HOOK, GameWorld.Code(send()));
@@ -290,7 +290,7 @@ public class FishingTests
 	{
 		GameWorld.Boot();
 		GameWorld.Login();
-		Ground(1);
+		GameWorld.Ground(1);
 		Throw("p", "p", 1);
 		VirtualUserGameDB game = VirtualUserGameDB.get();
 		int hook = game.hook;

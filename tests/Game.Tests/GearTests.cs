@@ -1,6 +1,4 @@
-using System;
 using System.Collections;
-using UnityEngine;
 using Zenderex.Network;
 using Xunit;
 
@@ -9,19 +7,9 @@ public class GearTests
 {
 	const long U = 0;
 
-	static IDictionary Send(Action<GameObject, GameServer.OnRecvCallBack> request)
-	{
-		return GameWorld.Send(request);
-	}
-
-	static long Code(IDictionary reply)
-	{
-		return GameWorld.Code(reply);
-	}
-
 	static IDictionary Bag()
 	{
-		return Send((go, cb) => Packet.ItemBag(U, "", go, cb));
+		return GameWorld.Send((go, cb) => Packet.ItemBag(U, "", go, cb));
 	}
 
 	static IDictionary Item(long userItemIdx)
@@ -42,42 +30,20 @@ public class GearTests
 		return 0;
 	}
 
-	static IDictionary Game()
-	{
-		return (IDictionary)GameWorld.Lobby()["game"];
-	}
-
 	static IList Materials()
 	{
-		return (IList)Send((go, cb) => Packet.MaterialsAll(U, "", go, cb))["materials"];
-	}
-
-	static IDictionary ShopBuy(long shopItemIdx)
-	{
-		return Send((go, cb) => Packet.ShopBuy(U, "", shopItemIdx, go, cb));
+		return (IList)GameWorld.Send((go, cb) => Packet.MaterialsAll(U, "", go, cb))["materials"];
 	}
 
 	static IDictionary Enchant(string type, long userItemIdx, string itemType)
 	{
-		return Send((go, cb) => Packet.ItemEnchant(U, "", type, userItemIdx, itemType, go, cb));
-	}
-
-	/// <summary>The coupon's gifts: 1000 gold and 30 cash.</summary>
-	static void RedeemCoupon()
-	{
-		Assert.Equal(1000L, Code(Send((go, cb) => Packet.Coupon(U, "", "WELCOMEANGLER", go, cb))));
-		Assert.Equal(1000L, Code(Send((go, cb) => Packet.GiftReceiveAll(U, "", go, cb))));
+		return GameWorld.Send((go, cb) => Packet.ItemEnchant(U, "", type, userItemIdx, itemType, go, cb));
 	}
 
 	/// <summary>The stored tool row, for states no request reaches in a test (wear, a top-level rod).</summary>
 	static VirtualInventoryItem Tool(long userItemIdx)
 	{
 		return VirtualUserToolInventoryDB.get().items.Find(i => i.idx == userItemIdx);
-	}
-
-	static AppController Controller()
-	{
-		return SingletonMonoBehaviour<AppController>.Instance;
 	}
 
 	[Fact]
@@ -92,10 +58,10 @@ public class GearTests
 		Assert.Equal("20", ((string)bag["extend_price"]).Split('|')[1]);
 		Assert.Empty(Materials());
 
-		Assert.Equal(25L, Send((go, cb) => Packet.BagExtend(U, "", go, cb))["bag_size"]);
+		Assert.Equal(25L, GameWorld.Send((go, cb) => Packet.BagExtend(U, "", go, cb))["bag_size"]);
 		Assert.Equal(25L, Bag()["bag_size"]);
-		Assert.Equal(0L, Game()["cash"]);
-		Assert.Equal(2006L, Code(Send((go, cb) => Packet.BagExtend(U, "", go, cb))));
+		Assert.Equal(0L, GameWorld.Game()["cash"]);
+		Assert.Equal(2006L, GameWorld.Code(GameWorld.Send((go, cb) => Packet.BagExtend(U, "", go, cb))));
 		Assert.Equal(25L, Bag()["bag_size"]);
 	}
 
@@ -105,14 +71,14 @@ public class GearTests
 		GameWorld.Boot();
 		GameWorld.Login();
 		long first = Idx("rod");
-		long second = (long)ShopBuy(4)["user_item_idx"];
-		IDictionary reply = Send((go, cb) => Packet.ItemEquip(U, "", second, "rod", go, cb));
-		Assert.Equal(1000L, Code(reply));
+		long second = (long)GameWorld.ShopBuy(4)["user_item_idx"];
+		IDictionary reply = GameWorld.Send((go, cb) => Packet.ItemEquip(U, "", second, "rod", go, cb));
+		Assert.Equal(1000L, GameWorld.Code(reply));
 		Assert.Equal("y", Item(second)["equipped"]);
 		Assert.Equal("n", Item(first)["equipped"]);
 
-		Controller().RecvItemEquippedChange(reply);
-		Assert.Equal(second, Controller().GetEquipTool("rod").Idx);
+		GameWorld.App.RecvItemEquippedChange(reply);
+		Assert.Equal(second, GameWorld.App.GetEquipTool("rod").Idx);
 	}
 
 	[Fact]
@@ -120,16 +86,16 @@ public class GearTests
 	{
 		GameWorld.Boot();
 		GameWorld.Login();
-		long spareRod = (long)ShopBuy(4)["user_item_idx"];
-		Assert.Equal(100L, Send((go, cb) => Packet.ItemSell(U, "", spareRod, "rod", go, cb))["gold"]);
+		long spareRod = (long)GameWorld.ShopBuy(4)["user_item_idx"];
+		Assert.Equal(100L, GameWorld.Send((go, cb) => Packet.ItemSell(U, "", spareRod, "rod", go, cb))["gold"]);
 		long groundBait = Idx("ground_bait");
-		IDictionary reply = Send((go, cb) => Packet.ItemSell(U, "", groundBait, "ground_bait", go, cb));
+		IDictionary reply = GameWorld.Send((go, cb) => Packet.ItemSell(U, "", groundBait, "ground_bait", go, cb));
 		Assert.Equal(200L, reply["gold"]);
 		Assert.Null(Item(spareRod));
 		Assert.Null(Item(groundBait));
 
-		Controller().RecvItemSell(reply);
-		Assert.Equal(200L, Controller().Gold);
+		GameWorld.App.RecvItemSell(reply);
+		Assert.Equal(200L, GameWorld.App.Gold);
 	}
 
 	[Fact]
@@ -137,17 +103,18 @@ public class GearTests
 	{
 		GameWorld.Boot();
 		GameWorld.Login();
-		RedeemCoupon();
-		long ticket = (long)ShopBuy(14)["user_item_idx"];
-		IDictionary reply = Send((go, cb) => Packet.ItemUseExp(U, "", ticket, go, cb));
+		GameWorld.RedeemCoupon();
+		long ticket = (long)GameWorld.ShopBuy(14)["user_item_idx"];
+		IDictionary reply = GameWorld.Send((go, cb) => Packet.ItemUseExp(U, "", ticket, go, cb));
 		Assert.Equal(3L, reply["level"]);
 		Assert.Equal(0L, reply["exp"]);
 		Assert.Equal(350L, reply["max_exp"]);
 		Assert.Null(Item(ticket));
 
-		Controller().RecvItemUseExp(reply);
-		Assert.Equal(3L, Controller().Level);
-		Assert.Equal(350L, Controller().MaxExp);
+		AppController app = GameWorld.App;
+		app.RecvItemUseExp(reply);
+		Assert.Equal(3L, app.Level);
+		Assert.Equal(350L, app.MaxExp);
 	}
 
 	[Fact]
@@ -157,7 +124,7 @@ public class GearTests
 		GameWorld.Login();
 		// No shop row or reward hands out the material ticket, so it goes into the bag directly.
 		long ticket = VirtualUserItemInventoryDB.get().addItem("ticket", 3, 1, "n");
-		Assert.Equal(1000L, Code(Send((go, cb) => Packet.ItemUseMaterial(U, "", ticket, go, cb))));
+		Assert.Equal(1000L, GameWorld.Code(GameWorld.Send((go, cb) => Packet.ItemUseMaterial(U, "", ticket, go, cb))));
 		IDictionary material = (IDictionary)Assert.Single(Materials());
 		Assert.Equal(10001L, material["material_idx"]);
 		Assert.Equal(1L, material["material_count"]);
@@ -171,14 +138,15 @@ public class GearTests
 		GameWorld.Login();
 		long rod = Idx("rod");
 		Tool(rod).item_count = 40;
-		IDictionary reply = Send((go, cb) => Packet.ToolRepair(U, "", rod, "rod", go, cb));
+		IDictionary reply = GameWorld.Send((go, cb) => Packet.ToolRepair(U, "", rod, "rod", go, cb));
 		Assert.Equal(940L, reply["gold"]);
 		Assert.Equal(100L, reply["item_count"]);
 		Assert.Equal(100L, Item(rod)["item_count"]);
 
-		Controller().RecvToolRepair(reply);
-		Assert.Equal(940L, Controller().Gold);
-		Assert.Equal(100L, Controller().GetEquipTool("rod").Durability);
+		AppController app = GameWorld.App;
+		app.RecvToolRepair(reply);
+		Assert.Equal(940L, app.Gold);
+		Assert.Equal(100L, app.GetEquipTool("rod").Durability);
 	}
 
 	[Fact]
@@ -186,10 +154,10 @@ public class GearTests
 	{
 		GameWorld.Boot();
 		GameWorld.Login();
-		RedeemCoupon();
-		ShopBuy(11);
-		ShopBuy(12);
-		IDictionary tickets = Send((go, cb) => Packet.ToolEnchantTicket(U, "", go, cb));
+		GameWorld.RedeemCoupon();
+		GameWorld.ShopBuy(11);
+		GameWorld.ShopBuy(12);
+		IDictionary tickets = GameWorld.Send((go, cb) => Packet.ToolEnchantTicket(U, "", go, cb));
 		Assert.Equal(1L, tickets["premium"]);
 		Assert.Equal(1L, tickets["master"]);
 		long rod = Idx("rod");
@@ -207,10 +175,10 @@ public class GearTests
 		Assert.Equal("s", Enchant("m", reel, "reel")["enchant"]);
 		Assert.Equal(2L, Item(reel)["item_idx"]);
 
-		tickets = Send((go, cb) => Packet.ToolEnchantTicket(U, "", go, cb));
+		tickets = GameWorld.Send((go, cb) => Packet.ToolEnchantTicket(U, "", go, cb));
 		Assert.Equal(0L, tickets["premium"]);
 		Assert.Equal(0L, tickets["master"]);
-		Assert.Equal(1500L, Game()["gold"]);
+		Assert.Equal(1500L, GameWorld.Game()["gold"]);
 	}
 
 	[Fact]
@@ -224,9 +192,9 @@ public class GearTests
 		VirtualUserEvolutionMaterialDB materials = VirtualUserEvolutionMaterialDB.get();
 		materials.addItem(10001, 3);
 		materials.addItem(10002, 1);
-		Assert.Equal(2, ((IList)Send((go, cb) => Packet.Materials(U, "", rod, go, cb))["materials"]).Count);
+		Assert.Equal(2, ((IList)GameWorld.Send((go, cb) => Packet.Materials(U, "", rod, go, cb))["materials"]).Count);
 
-		Assert.Equal(1000L, Code(Send((go, cb) => Packet.ItemEvolution(U, "", rod, go, cb))));
+		Assert.Equal(1000L, GameWorld.Code(GameWorld.Send((go, cb) => Packet.ItemEvolution(U, "", rod, go, cb))));
 		Assert.Equal(6L, Item(rod)["item_idx"]);
 		Assert.Equal(150L, Item(rod)["item_count"]);
 		foreach (IDictionary material in Materials())
@@ -240,17 +208,18 @@ public class GearTests
 	{
 		GameWorld.Boot();
 		GameWorld.Login();
-		IDictionary info = Send((go, cb) => Packet.ItemBuyInfo(U, "", 1, "fish_line", go, cb));
+		IDictionary info = GameWorld.Send((go, cb) => Packet.ItemBuyInfo(U, "", 1, "fish_line", go, cb));
 		Assert.Equal("g", info["price_type"]);
 		Assert.Equal(500L, info["price"]);
-		IDictionary reply = Send((go, cb) => Packet.ItemBuy(U, "", 1, "fish_line", go, cb));
+		IDictionary reply = GameWorld.Send((go, cb) => Packet.ItemBuy(U, "", 1, "fish_line", go, cb));
 		Assert.Equal(500L, reply["gold"]);
 		Assert.Equal(200L, reply["item_count"]);
 		Assert.Equal(200L, Item(Idx("fish_line"))["item_count"]);
 
-		Controller().RecvItemBuy(reply);
-		Assert.Equal(500L, Controller().Gold);
-		Assert.Equal(200L, Controller().GetEquipItem("fish_line").ItemCount);
+		AppController app = GameWorld.App;
+		app.RecvItemBuy(reply);
+		Assert.Equal(500L, app.Gold);
+		Assert.Equal(200L, app.GetEquipItem("fish_line").ItemCount);
 	}
 
 	[Fact]
@@ -258,7 +227,7 @@ public class GearTests
 	{
 		string data = GameWorld.Boot();
 		GameWorld.Login();
-		Assert.True((long)Send((go, cb) => Packet.ItemClearCount(U, "", go, cb))["time_pass"] > 0);
+		Assert.True((long)GameWorld.Send((go, cb) => Packet.ItemClearCount(U, "", go, cb))["time_pass"] > 0);
 
 		Assert.False(SingletonMonoBehaviour<AutoManager>.Instance.EnableRePurchase);
 		Assert.True(SingletonMonoBehaviour<AutoManager>.Instance.EnableWaterTankPut);
@@ -274,14 +243,14 @@ public class GearTests
 	{
 		GameWorld.Boot();
 		GameWorld.Login();
-		ShopBuy(3);
-		ShopBuy(3);
-		Assert.Equal(0L, Game()["gold"]);
+		GameWorld.ShopBuy(3);
+		GameWorld.ShopBuy(3);
+		Assert.Equal(0L, GameWorld.Game()["gold"]);
 		long rod = Idx("rod");
 		Tool(rod).item_count = 40;
-		Assert.Equal(2005L, Code(Send((go, cb) => Packet.ToolRepair(U, "", rod, "rod", go, cb))));
-		Assert.Equal(2005L, Code(Enchant("n", rod, "rod")));
-		Assert.Equal(2005L, Code(Send((go, cb) => Packet.ItemBuy(U, "", 1, "fish_line", go, cb))));
+		Assert.Equal(2005L, GameWorld.Code(GameWorld.Send((go, cb) => Packet.ToolRepair(U, "", rod, "rod", go, cb))));
+		Assert.Equal(2005L, GameWorld.Code(Enchant("n", rod, "rod")));
+		Assert.Equal(2005L, GameWorld.Code(GameWorld.Send((go, cb) => Packet.ItemBuy(U, "", 1, "fish_line", go, cb))));
 		Assert.Equal(40L, Item(rod)["item_count"]);
 		Assert.Equal(1L, Item(rod)["item_idx"]);
 		Assert.Equal(100L, Item(Idx("fish_line"))["item_count"]);
@@ -293,13 +262,13 @@ public class GearTests
 		GameWorld.Boot();
 		GameWorld.Login();
 		long rod = Idx("rod");
-		Assert.Equal(2072L, Code(Enchant("p", rod, "rod")));
-		Assert.Equal(2071L, Code(Enchant("m", rod, "rod")));
+		Assert.Equal(2072L, GameWorld.Code(Enchant("p", rod, "rod")));
+		Assert.Equal(2071L, GameWorld.Code(Enchant("m", rod, "rod")));
 		Tool(rod).item_idx = 5;
-		Assert.Equal(2020L, Code(Send((go, cb) => Packet.ItemEvolution(U, "", rod, go, cb))));
+		Assert.Equal(2020L, GameWorld.Code(GameWorld.Send((go, cb) => Packet.ItemEvolution(U, "", rod, go, cb))));
 		Assert.Equal(5L, Item(rod)["item_idx"]);
-		long enchantTicket = (long)ShopBuy(11)["user_item_idx"];
-		Assert.Equal(2108L, Code(Send((go, cb) => Packet.ItemUseMaterial(U, "", enchantTicket, go, cb))));
+		long enchantTicket = (long)GameWorld.ShopBuy(11)["user_item_idx"];
+		Assert.Equal(2108L, GameWorld.Code(GameWorld.Send((go, cb) => Packet.ItemUseMaterial(U, "", enchantTicket, go, cb))));
 		Assert.Equal(1L, Item(enchantTicket)["item_count"]);
 		Assert.Empty(Materials());
 	}
@@ -310,14 +279,14 @@ public class GearTests
 		GameWorld.Boot();
 		GameWorld.Login();
 		long groundBait = Idx("ground_bait");
-		Assert.Equal(1000L, Code(Send((go, cb) => Packet.ItemSell(U, "", groundBait, "ground_bait", go, cb))));
-		Assert.Equal(2134L, Code(Send((go, cb) => Packet.ItemSell(U, "", groundBait, "ground_bait", go, cb))));
-		Assert.Equal(2134L, Code(Send((go, cb) => Packet.ItemEquip(U, "", groundBait, "ground_bait", go, cb))));
-		Assert.Equal(2134L, Code(Send((go, cb) => Packet.ItemEquip(U, "", 99, "rod", go, cb))));
-		Assert.Equal(2134L, Code(Send((go, cb) => Packet.ToolRepair(U, "", 99, "rod", go, cb))));
-		Assert.Equal(2134L, Code(Enchant("n", 99, "rod")));
-		Assert.Equal(2134L, Code(Send((go, cb) => Packet.ItemUseExp(U, "", 99, go, cb))));
-		Assert.Equal(1100L, Game()["gold"]);
+		Assert.Equal(1000L, GameWorld.Code(GameWorld.Send((go, cb) => Packet.ItemSell(U, "", groundBait, "ground_bait", go, cb))));
+		Assert.Equal(2134L, GameWorld.Code(GameWorld.Send((go, cb) => Packet.ItemSell(U, "", groundBait, "ground_bait", go, cb))));
+		Assert.Equal(2134L, GameWorld.Code(GameWorld.Send((go, cb) => Packet.ItemEquip(U, "", groundBait, "ground_bait", go, cb))));
+		Assert.Equal(2134L, GameWorld.Code(GameWorld.Send((go, cb) => Packet.ItemEquip(U, "", 99, "rod", go, cb))));
+		Assert.Equal(2134L, GameWorld.Code(GameWorld.Send((go, cb) => Packet.ToolRepair(U, "", 99, "rod", go, cb))));
+		Assert.Equal(2134L, GameWorld.Code(Enchant("n", 99, "rod")));
+		Assert.Equal(2134L, GameWorld.Code(GameWorld.Send((go, cb) => Packet.ItemUseExp(U, "", 99, go, cb))));
+		Assert.Equal(1100L, GameWorld.Game()["gold"]);
 	}
 
 	[Fact]
@@ -327,15 +296,15 @@ public class GearTests
 		GameWorld.Login();
 		VirtualUserGameDB game = VirtualUserGameDB.get();
 		game.bag_size = 5;
-		Assert.Equal(2014L, Code(ShopBuy(4)));
-		Assert.Equal(10L, Send((go, cb) => Packet.BagExtend(U, "", go, cb))["bag_size"]);
-		Assert.Equal(1000L, Code(ShopBuy(4)));
+		Assert.Equal(2014L, GameWorld.Code(GameWorld.ShopBuy(4)));
+		Assert.Equal(10L, GameWorld.Send((go, cb) => Packet.BagExtend(U, "", go, cb))["bag_size"]);
+		Assert.Equal(1000L, GameWorld.Code(GameWorld.ShopBuy(4)));
 
-		RedeemCoupon();
+		GameWorld.RedeemCoupon();
 		game.bag_size = 50;
-		Assert.Equal(2088L, Code(Send((go, cb) => Packet.BagExtend(U, "", go, cb))));
+		Assert.Equal(2088L, GameWorld.Code(GameWorld.Send((go, cb) => Packet.BagExtend(U, "", go, cb))));
 		Assert.Equal(50L, Bag()["bag_size"]);
-		Assert.Equal(30L, Game()["cash"]);
+		Assert.Equal(30L, GameWorld.Game()["cash"]);
 	}
 
 	[Fact]
@@ -348,10 +317,10 @@ public class GearTests
 		Assert.False(SingletonMonoBehaviour<TableManager>.Instance.GetEnableRodEnchant(5));
 		Assert.Equal("f", Enchant("n", rod, "rod")["enchant"]);
 		Assert.Equal(5L, Item(rod)["item_idx"]);
-		Assert.Equal(1000L, Game()["gold"]);
+		Assert.Equal(1000L, GameWorld.Game()["gold"]);
 
 		Tool(rod).item_idx = 10;
-		Assert.Equal(2074L, Code(Send((go, cb) => Packet.ItemEvolution(U, "", rod, go, cb))));
+		Assert.Equal(2074L, GameWorld.Code(GameWorld.Send((go, cb) => Packet.ItemEvolution(U, "", rod, go, cb))));
 		Assert.Equal(10L, Item(rod)["item_idx"]);
 	}
 }

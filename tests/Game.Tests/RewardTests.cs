@@ -29,16 +29,6 @@ public class RewardTests
 		return (IList)reply["gifts"];
 	}
 
-	static IDictionary ReceiveAll()
-	{
-		return GameWorld.Send((go, cb) => Packet.GiftReceiveAll(0, "", go, cb));
-	}
-
-	static IDictionary Coupon(string code)
-	{
-		return GameWorld.Send((go, cb) => Packet.Coupon(0, "", code, go, cb));
-	}
-
 	static IDictionary Weekly(long fishIdx)
 	{
 		return GameWorld.Send((go, cb) => Packet.WeeklyFishesReward(0, "", go, fishIdx, cb));
@@ -66,20 +56,20 @@ public class RewardTests
 	{
 		for (int i = 0; i < 4; i++)
 		{
-			Assert.Equal(1000L, GameWorld.Code(GameWorld.Send((go, cb) => Packet.ShopBuy(0, "", 17, go, cb))));
+			Assert.Equal(1000L, GameWorld.Code(GameWorld.ShopBuy(17)));
 		}
-		GameWorld.Send((go, cb) => Packet.FishingGround(0, "", 1, go, cb));
+		GameWorld.Ground(1);
 		HashSet<long> caught = new HashSet<long>();
 		for (long victory = 1; !caught.IsSupersetOf(new long[] { 1, 2, 3 }); victory++)
 		{
 			IDictionary fish = GameWorld.Throw(victory);
 			caught.Add((long)fish["fish_idx"]);
 			IDictionary kept = (string)fish["fish_type"] == "m"
-				? GameWorld.Send((go, cb) => Packet.FishingWaterTank(0, "", go, cb))
+				? GameWorld.PutIntoTank()
 				: GameWorld.Send((go, cb) => Packet.FishingSell(0, "", false, go, cb));
 			Assert.Equal(1000L, GameWorld.Code(kept));
 		}
-		ReceiveAll();
+		GameWorld.ReceiveAll();
 	}
 
 	[Fact]
@@ -101,7 +91,7 @@ public class RewardTests
 		Assert.Equal((long)before["lastFreeAdsCount"] - 1, after["lastFreeAdsCount"]);
 		AssertGift((IDictionary)Assert.Single(gifts), opened["type"], opened["idx"], opened["count"]);
 
-		LuckyBox box = AppController.Instance.luckyBox;
+		LuckyBox box = GameWorld.App.luckyBox;
 		box.recvData(after);
 		Assert.Equal(2, box.lastFreeAdsCount);
 		Assert.True(box.isAdsOpen());
@@ -131,7 +121,7 @@ public class RewardTests
 		Assert.Equal(before["lastFreeAdsCount"], after["lastFreeAdsCount"]);
 		AssertGift((IDictionary)Assert.Single(Gifts()), opened["type"], opened["idx"], opened["count"]);
 
-		LuckyBox box = AppController.Instance.luckyBox;
+		LuckyBox box = GameWorld.App.luckyBox;
 		box.recvData(before);
 		Assert.True(box.isFreeOpen);
 		box.recvData(after);
@@ -143,7 +133,7 @@ public class RewardTests
 	{
 		GameWorld.Boot();
 		GameWorld.Login();
-		GameWorld.Send((go, cb) => Packet.ShopBuy(0, "", 13, go, cb));
+		GameWorld.ShopBuy(13);
 		IDictionary withKey = ChestEnter();
 		IDictionary opened = Luxury();
 
@@ -165,7 +155,7 @@ public class RewardTests
 		IDictionary enter = ChestEnter();
 		IDictionary opened = GameWorld.Send((go, cb) => Packet.ChestContinuousLuxury(0, "", go, cb));
 		IList gifts = Gifts();
-		IDictionary all = ReceiveAll();
+		IDictionary all = GameWorld.ReceiveAll();
 
 		Assert.Equal(9L, enter["luxury"]);
 		Assert.Equal(1000L, GameWorld.Code(opened));
@@ -182,9 +172,10 @@ public class RewardTests
 		Assert.Equal(1000L, GameWorld.Code(all));
 		Assert.Empty(Gifts());
 
-		AppController.Instance.RecvGiftReceiveAll(all);
-		Assert.Equal(all["gold"], AppController.Instance.Gold);
-		Assert.Equal(all["cash"], AppController.Instance.Cash);
+		AppController app = GameWorld.App;
+		app.RecvGiftReceiveAll(all);
+		Assert.Equal(all["gold"], app.Gold);
+		Assert.Equal(all["cash"], app.Cash);
 	}
 
 	[Fact]
@@ -217,8 +208,8 @@ public class RewardTests
 		IDictionary reward = BookReward(1, 1);
 		IDictionary mapAfter = GameWorld.Send((go, cb) => Packet.FishBookMap(0, "", 1, go, cb));
 		IList gifts = Gifts();
-		long gold = (long)((IDictionary)GameWorld.Lobby()["game"])["gold"];
-		IDictionary all = ReceiveAll();
+		long gold = (long)GameWorld.Game()["gold"];
+		IDictionary all = GameWorld.ReceiveAll();
 
 		Assert.Equal(new List<object> { 1L }, fishingGo["fishBook"]);
 		Assert.Equal(new List<object> { 1L }, book["fish_book"]);
@@ -233,7 +224,7 @@ public class RewardTests
 		Assert.Equal(1L, taken["grade"]);
 		Assert.Equal(gold + 100, all["gold"]);
 
-		AppController app = AppController.Instance;
+		AppController app = GameWorld.App;
 		app.RecvFishingGo(fishingGo);
 		Assert.Equal(new List<long> { 1 }, app.FishBookList);
 		app.RecvGiftReceiveAll(all);
@@ -276,8 +267,8 @@ public class RewardTests
 		Assert.Equal(30L, reward["cash"]);
 		Assert.Equal((long)Global.eWeeklyFishesStatus.rewardCompleted, ((IDictionary)after[0])["status"]);
 
-		AppController.Instance.RecvCommonCurrency(reward);
-		Assert.Equal(30L, AppController.Instance.Cash);
+		GameWorld.App.RecvCommonCurrency(reward);
+		Assert.Equal(30L, GameWorld.App.Cash);
 	}
 
 	[Fact]
@@ -288,7 +279,7 @@ public class RewardTests
 		IDictionary timer = GameWorld.Send((go, cb) => Packet.MoreGamesTimer(0, "", go, cb));
 		IDictionary reward = MoreGamesReward(1);
 		IDictionary timerAfter = GameWorld.Send((go, cb) => Packet.MoreGamesTimer(0, "", go, cb));
-		IDictionary all = ReceiveAll();
+		IDictionary all = GameWorld.ReceiveAll();
 
 		Assert.Empty((IList)timer["datas"]);
 		Assert.Equal(1000L, GameWorld.Code(reward));
@@ -302,59 +293,31 @@ public class RewardTests
 		Assert.Equal(1L, data["idx"]);
 		Assert.Equal(reward["nextDate"], data["nextDate"]);
 
-		AppController.Instance.RecvGiftReceiveAll(all);
-		Assert.Equal(reward["gold"], AppController.Instance.Gold);
-		Assert.Equal(reward["cash"], AppController.Instance.Cash);
-		Assert.Equal(reward["hook"], AppController.Instance.Hook);
+		AppController app = GameWorld.App;
+		app.RecvGiftReceiveAll(all);
+		Assert.Equal(reward["gold"], app.Gold);
+		Assert.Equal(reward["cash"], app.Cash);
+		Assert.Equal(reward["hook"], app.Hook);
 	}
 
 	[Fact]
-	public void ACouponCodeSendsItsItemsAsGifts()
+	public void ACouponCodeSendsItsItemsAsGiftsReceivedOneByOneOrAllAtOnce()
 	{
 		GameWorld.Boot();
 		GameWorld.Login();
-		IDictionary coupon = Coupon("welcomeAngler");
+		IDictionary coupon = GameWorld.Coupon("welcomeAngler");
 		IList gifts = Gifts();
-		IDictionary all = ReceiveAll();
+		long cashGift = (long)((IDictionary)gifts[0])["idx"];
+		IDictionary one = GameWorld.Send((go, cb) => Packet.GiftReceive(0, "", cashGift, go, cb));
+		IList left = Gifts();
+		IDictionary all = GameWorld.ReceiveAll();
+		IDictionary messages = GameWorld.Send((go, cb) => Packet.Messages(0, "", go, cb));
 
 		Assert.Equal(1000L, GameWorld.Code(coupon));
 		Assert.Equal(1L, coupon["isGift"]);
 		Assert.Equal(2, gifts.Count);
 		AssertGift((IDictionary)gifts[0], "currency", 2L, 30L);
 		AssertGift((IDictionary)gifts[1], "currency", 1L, 1000L);
-
-		AppController.Instance.RecvGiftReceiveAll(all);
-		Assert.Equal(50L, AppController.Instance.Cash);
-		Assert.Equal(2000L, AppController.Instance.Gold);
-	}
-
-	[Fact]
-	public void AnUnknownOrUsedCouponCodeIsRefused()
-	{
-		GameWorld.Boot();
-		GameWorld.Login();
-		IDictionary unknown = Coupon("NOSUCHCODE");
-		Coupon("WELCOMEANGLER");
-		IDictionary used = Coupon("WELCOMEANGLER");
-
-		Assert.Equal((long)eServerError.ERR_INVALID_COUPON_CODE, GameWorld.Code(unknown));
-		Assert.Equal((long)eServerError.ERR_USED_COUPON_CODE, GameWorld.Code(used));
-		Assert.Equal(2, Gifts().Count);
-	}
-
-	[Fact]
-	public void GiftsAreReceivedOneByOneOrAllAtOnce()
-	{
-		GameWorld.Boot();
-		GameWorld.Login();
-		Coupon("WELCOMEANGLER");
-		IList gifts = Gifts();
-		long cashGift = (long)((IDictionary)gifts[0])["idx"];
-		IDictionary one = GameWorld.Send((go, cb) => Packet.GiftReceive(0, "", cashGift, go, cb));
-		IList left = Gifts();
-		IDictionary all = ReceiveAll();
-		IDictionary messages = GameWorld.Send((go, cb) => Packet.Messages(0, "", go, cb));
-
 		Assert.Equal(1000L, GameWorld.Code(one));
 		Assert.Equal(50L, one["cash"]);
 		Assert.Equal(1000L, one["gold"]);
@@ -365,11 +328,26 @@ public class RewardTests
 		Assert.Equal(1000L, GameWorld.Code(messages));
 		Assert.Empty((IList)messages["messages"]);
 
-		AppController app = AppController.Instance;
+		AppController app = GameWorld.App;
 		app.RecvGiftReceiveAll(one);
 		Assert.Equal(50L, app.Cash);
 		app.RecvGiftReceiveAll(all);
+		Assert.Equal(50L, app.Cash);
 		Assert.Equal(2000L, app.Gold);
+	}
+
+	[Fact]
+	public void AnUnknownOrUsedCouponCodeIsRefused()
+	{
+		GameWorld.Boot();
+		GameWorld.Login();
+		IDictionary unknown = GameWorld.Coupon("NOSUCHCODE");
+		GameWorld.Coupon("WELCOMEANGLER");
+		IDictionary used = GameWorld.Coupon("WELCOMEANGLER");
+
+		Assert.Equal((long)eServerError.ERR_INVALID_COUPON_CODE, GameWorld.Code(unknown));
+		Assert.Equal((long)eServerError.ERR_USED_COUPON_CODE, GameWorld.Code(used));
+		Assert.Equal(2, Gifts().Count);
 	}
 
 	[Fact]
@@ -386,7 +364,7 @@ public class RewardTests
 		IDictionary unaccomplished = Weekly(other);
 		MoreGamesReward(1);
 		IDictionary moreGamesAgain = MoreGamesReward(1);
-		Coupon("WELCOMEANGLER");
+		GameWorld.Coupon("WELCOMEANGLER");
 		long gift = (long)((IDictionary)Gifts()[0])["idx"];
 		GameWorld.Send((go, cb) => Packet.GiftReceive(0, "", gift, go, cb));
 		IDictionary giftAgain = GameWorld.Send((go, cb) => Packet.GiftReceive(0, "", gift, go, cb));

@@ -5,31 +5,20 @@ using Zenderex.Network;
 
 public class SessionTests
 {
-	/// <summary>Kept disabled so that its Start never hooks the requests to the UI indicator.</summary>
-	static AppController App
-	{
-		get
-		{
-			AppController app = SingletonMonoBehaviour<AppController>.Instance;
-			app.enabled = false;
-			return app;
-		}
-	}
-
 	static IDictionary Login()
 	{
 		IDictionary reply = GameWorld.Login();
-		App.UIdx = (long)reply["uidx"];
-		App.AdmitCode = (string)reply["admit_code"];
+		GameWorld.App.UIdx = (long)reply["uidx"];
+		GameWorld.App.AdmitCode = (string)reply["admit_code"];
 		return reply;
 	}
 
 	/// <summary>Runs frames until the gift box path (requestAllGifts -> GiftReceiveAll -> RecvGiftReceiveAll) has moved the gold.</summary>
 	static void ReceiveGifts(IDictionary reply)
 	{
-		long gold = App.Gold;
+		long gold = GameWorld.App.Gold;
 		ViewControllerManager.Instance.requestAllGifts(reply, null, null);
-		Assert.True(PlayerLoop.RunUntil(() => App.Gold != gold, 30), "gifts not received");
+		Assert.True(PlayerLoop.RunUntil(() => GameWorld.App.Gold != gold, 30), "gifts not received");
 	}
 
 	[Fact]
@@ -50,15 +39,16 @@ public class SessionTests
 	{
 		GameWorld.Boot();
 		Login();
-		App.RecvLobby(GameWorld.Send((go, cb) => Packet.Lobby(App.UIdx, App.AdmitCode, go, cb)));
-		Assert.Equal(1L, App.Level);
-		Assert.Equal(1000L, App.Gold);
-		Assert.Equal(20L, App.Cash);
-		Assert.Equal(10L, App.Hook);
-		Assert.Equal(5L, App.UserItemCount);
-		Assert.True(App.GetEquipTool("rod").IsUse);
-		Assert.Equal(30L, App.GetEquipItem("fish_bait").ItemCount);
-		Assert.False(App.GetEquipItem("ground_bait").IsUse);
+		AppController app = GameWorld.App;
+		app.RecvLobby(GameWorld.Send((go, cb) => Packet.Lobby(app.UIdx, app.AdmitCode, go, cb)));
+		Assert.Equal(1L, app.Level);
+		Assert.Equal(1000L, app.Gold);
+		Assert.Equal(20L, app.Cash);
+		Assert.Equal(10L, app.Hook);
+		Assert.Equal(5L, app.UserItemCount);
+		Assert.True(app.GetEquipTool("rod").IsUse);
+		Assert.Equal(30L, app.GetEquipItem("fish_bait").ItemCount);
+		Assert.False(app.GetEquipItem("ground_bait").IsUse);
 	}
 
 	[Fact]
@@ -66,15 +56,16 @@ public class SessionTests
 	{
 		GameWorld.Boot();
 		Assert.Equal(0L, Login()["attendance_flag"]);
-		App.RecvLobby(GameWorld.Lobby());
-		IDictionary sheet = GameWorld.Send((go, cb) => Packet.EventAttendance(App.UIdx, App.AdmitCode, go, cb));
+		AppController app = GameWorld.App;
+		app.RecvLobby(GameWorld.Lobby());
+		IDictionary sheet = GameWorld.Send((go, cb) => Packet.EventAttendance(app.UIdx, app.AdmitCode, go, cb));
 		Assert.Equal(7, ((IList)sheet["roll_book"]).Count);
 		long day = (long)sheet["login_count"] + 1;
-		IDictionary reward = GameWorld.Send((go, cb) => Packet.EventAttendanceReward(App.UIdx, App.AdmitCode, day, go, cb));
+		IDictionary reward = GameWorld.Send((go, cb) => Packet.EventAttendanceReward(app.UIdx, app.AdmitCode, day, go, cb));
 		Assert.Equal(1000L, GameWorld.Code(reward));
 		ReceiveGifts(reward);
-		Assert.Equal(1500L, App.Gold);
-		sheet = GameWorld.Send((go, cb) => Packet.EventAttendance(App.UIdx, App.AdmitCode, go, cb));
+		Assert.Equal(1500L, app.Gold);
+		sheet = GameWorld.Send((go, cb) => Packet.EventAttendance(app.UIdx, app.AdmitCode, go, cb));
 		Assert.Equal(1L, sheet["login_count"]);
 		Assert.Equal(1L, sheet["attendance_flag"]);
 		Assert.Equal(1L, Login()["attendance_flag"]);
@@ -95,15 +86,16 @@ public class SessionTests
 	{
 		GameWorld.Boot();
 		Login();
-		App.RecvLobby(GameWorld.Lobby());
+		AppController app = GameWorld.App;
+		app.RecvLobby(GameWorld.Lobby());
 		long finish = TableManager.Instance.GetGlobalInt("tutorial_finish_step");
-		Assert.Equal(1000L, GameWorld.Code(GameWorld.Send((go, cb) => Packet.Tutorial(App.UIdx, App.AdmitCode, finish, go, cb))));
-		IDictionary reward = GameWorld.Send((go, cb) => Packet.TutorialReward(App.UIdx, App.AdmitCode, go, cb));
+		Assert.Equal(1000L, GameWorld.Code(GameWorld.Send((go, cb) => Packet.Tutorial(app.UIdx, app.AdmitCode, finish, go, cb))));
+		IDictionary reward = GameWorld.Send((go, cb) => Packet.TutorialReward(app.UIdx, app.AdmitCode, go, cb));
 		Assert.Equal(1000L, GameWorld.Code(reward));
 		ReceiveGifts(reward);
-		Assert.Equal(3000L, App.Gold);
-		Assert.Equal(30L, App.Cash);
-		Assert.Equal(20L, App.Hook);
+		Assert.Equal(3000L, app.Gold);
+		Assert.Equal(30L, app.Cash);
+		Assert.Equal(20L, app.Hook);
 	}
 
 	[Fact]
@@ -123,7 +115,7 @@ public class SessionTests
 	{
 		GameWorld.Boot();
 		Login();
-		IDictionary reply = GameWorld.Send((go, cb) => Packet.EventPackage(App.UIdx, App.AdmitCode, go, cb));
+		IDictionary reply = GameWorld.Send((go, cb) => Packet.EventPackage(GameWorld.App.UIdx, GameWorld.App.AdmitCode, go, cb));
 		Assert.Equal(1000L, GameWorld.Code(reply));
 		Assert.Empty((IList)reply["packages"]);
 	}
@@ -133,14 +125,15 @@ public class SessionTests
 	{
 		string data = GameWorld.Boot();
 		GameWorld.Login();
-		Assert.Equal(1000L, GameWorld.Code(GameWorld.Send((go, cb) => Packet.FishingGround(0, "", 1, go, cb))));
-		Assert.Equal(1000L, GameWorld.Code(GameWorld.Send((go, cb) => Packet.FishingThrow(0, "", 1, 0, "p", "p", 1, go, cb))));
+		Assert.Equal(1000L, GameWorld.Code(GameWorld.Ground(1)));
+		GameWorld.Throw(1);
 		GameWorld.Boot(data);
 		Login();
-		App.RecvLobby(GameWorld.Lobby());
-		Assert.True(App.isLastFishing);
-		IDictionary map = GameWorld.Send((go, cb) => Packet.EnteredMap(App.UIdx, App.AdmitCode, go, cb));
+		AppController app = GameWorld.App;
+		app.RecvLobby(GameWorld.Lobby());
+		Assert.True(app.isLastFishing);
+		IDictionary map = GameWorld.Send((go, cb) => Packet.EnteredMap(app.UIdx, app.AdmitCode, go, cb));
 		Assert.Equal(1L, map["entered_map_idx"]);
-		Assert.Equal(0L, ((IDictionary)GameWorld.Lobby()["game"])["isLastFishing"]);
+		Assert.Equal(0L, GameWorld.Game()["isLastFishing"]);
 	}
 }

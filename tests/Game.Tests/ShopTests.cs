@@ -7,11 +7,6 @@ using Xunit;
 
 public class ShopTests
 {
-	static AppController App
-	{
-		get { return SingletonMonoBehaviour<AppController>.Instance; }
-	}
-
 	static IDictionary Ok(Action<GameObject, GameServer.OnRecvCallBack> request)
 	{
 		IDictionary reply = GameWorld.Send(request);
@@ -24,17 +19,11 @@ public class ShopTests
 		return ((IList)reply[list]).Cast<IDictionary>().Single(e => (long)e["idx"] == idx);
 	}
 
-	static long Game(string key)
-	{
-		return (long)((IDictionary)GameWorld.Lobby()["game"])[key];
-	}
-
 	/// <summary>Shows a rewarded video the way UIAdHelper does and runs frames until the ad stand-in reports.</summary>
 	static AdCom.eCallBackResult WatchRewardedVideo()
 	{
-		// AdManager asks AppController whether the net is reachable; kept from starting, since its Start
-		// would hook the request indicator of a UI root this world has none of.
-		App.enabled = false;
+		// AdManager asks AppController whether the net is reachable: made here, so it is kept from starting.
+		_ = GameWorld.App;
 		AdManager ads = SingletonMonoBehaviour<AdManager>.Instance;
 		ads.initialize(false);
 		PlayerLoop.RunFrame();
@@ -60,11 +49,12 @@ public class ShopTests
 		Assert.Equal("fish_line", line["item_type"]);
 		Assert.Empty((IList)Ok((go, cb) => Packet.VipShop(0, "", go, cb))["shop"]);
 		IDictionary buy = Ok((go, cb) => Packet.ShopBuy(0, "", (long)line["idx"], go, cb));
-		long stored = Game("gold");
-		App.RecvShopBuy(buy);
-		Assert.Equal(1000L - (long)line["price"], App.Gold);
-		Assert.Equal(stored, App.Gold);
-		Assert.Equal(100L + (long)line["item_count"], App.GetEquipItem("fish_line").ItemCount);
+		long stored = (long)GameWorld.Game()["gold"];
+		AppController app = GameWorld.App;
+		app.RecvShopBuy(buy);
+		Assert.Equal(1000L - (long)line["price"], app.Gold);
+		Assert.Equal(stored, app.Gold);
+		Assert.Equal(100L + (long)line["item_count"], app.GetEquipItem("fish_line").ItemCount);
 	}
 
 	[Fact]
@@ -76,13 +66,14 @@ public class ShopTests
 		IDictionary boughtGold = Ok((go, cb) => Packet.ShopBuy(0, "", (long)gold["idx"], go, cb));
 		IDictionary hook = Entry(Ok((go, cb) => Packet.ShopHook(0, "", go, cb)), "hooks", 17);
 		IDictionary boughtHook = Ok((go, cb) => Packet.ShopBuy(0, "", (long)hook["idx"], go, cb));
-		long stored = Game("cash");
-		App.RecvCommonCurrency(boughtGold);
-		Assert.Equal(1000L + (long)gold["item_count"], App.Gold);
-		App.RecvCommonCurrency(boughtHook);
-		Assert.Equal(10L + (long)hook["item_count"], App.Hook);
-		Assert.Equal(20L - (long)gold["price"] - (long)hook["price"], App.Cash);
-		Assert.Equal(stored, App.Cash);
+		long stored = (long)GameWorld.Game()["cash"];
+		AppController app = GameWorld.App;
+		app.RecvCommonCurrency(boughtGold);
+		Assert.Equal(1000L + (long)gold["item_count"], app.Gold);
+		app.RecvCommonCurrency(boughtHook);
+		Assert.Equal(10L + (long)hook["item_count"], app.Hook);
+		Assert.Equal(20L - (long)gold["price"] - (long)hook["price"], app.Cash);
+		Assert.Equal(stored, app.Cash);
 	}
 
 	[Fact]
@@ -111,7 +102,7 @@ public class ShopTests
 		Packet.InappPayment(0, "", "", "g", (long)goods[0], "gem_100", "{\"orderId\":\"1\"}", "c2lnbmF0dXJl", new GameObject("caller"), json => payment = json);
 		PlayerLoop.RunFrames(5);
 		Assert.Null(payment);
-		Assert.Equal(20L, Game("cash"));
+		Assert.Equal(20L, GameWorld.Game()["cash"]);
 	}
 
 	[Fact]
@@ -130,43 +121,32 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void AWatchedAdGivesGoldAndStartsTheGoldInterval()
+	public void AWatchedAdGivesGoldHooksOrCashAndStartsItsInterval()
 	{
 		GameWorld.Boot();
 		GameWorld.Login();
-		IDictionary store = Ok((go, cb) => Packet.StoreGold(0, "", go, cb));
+		IDictionary goldStore = Ok((go, cb) => Packet.StoreGold(0, "", go, cb));
 		Assert.Equal(AdCom.eCallBackResult.Done, WatchRewardedVideo());
-		IDictionary reward = Ok((go, cb) => Packet.AdsGoldReward(0, "", go, cb));
-		Assert.InRange((long)reward["reward_count"], (long)store["min_ads_gold"], (long)store["max_ads_gold"]);
-		AssertNextDate(reward, "adsNextGoldDate", "ads_bonus_gold_interval");
-		App.RecvCommonCurrency(reward);
-		Assert.Equal(1000L + (long)reward["reward_count"], App.Gold);
-	}
+		IDictionary gold = Ok((go, cb) => Packet.AdsGoldReward(0, "", go, cb));
+		Assert.InRange((long)gold["reward_count"], (long)goldStore["min_ads_gold"], (long)goldStore["max_ads_gold"]);
+		AssertNextDate(gold, "adsNextGoldDate", "ads_bonus_gold_interval");
+		AppController app = GameWorld.App;
+		app.RecvCommonCurrency(gold);
+		Assert.Equal(1000L + (long)gold["reward_count"], app.Gold);
 
-	[Fact]
-	public void AWatchedAdGivesHooksAndStartsTheHookInterval()
-	{
-		GameWorld.Boot();
-		GameWorld.Login();
-		IDictionary store = Ok((go, cb) => Packet.ShopHook(0, "", go, cb));
-		IDictionary reward = Ok((go, cb) => Packet.AdsHookReward(0, "", go, cb));
-		Assert.InRange((long)reward["reward_count"], (long)store["min_ads_hook"], (long)store["max_ads_hook"]);
-		AssertNextDate(reward, "adsNextHookDate", "ads_bonus_hook_interval");
-		App.RecvCommonCurrency(reward);
-		Assert.Equal(10L + (long)reward["reward_count"], App.Hook);
-	}
+		IDictionary hookStore = Ok((go, cb) => Packet.ShopHook(0, "", go, cb));
+		IDictionary hook = Ok((go, cb) => Packet.AdsHookReward(0, "", go, cb));
+		Assert.InRange((long)hook["reward_count"], (long)hookStore["min_ads_hook"], (long)hookStore["max_ads_hook"]);
+		AssertNextDate(hook, "adsNextHookDate", "ads_bonus_hook_interval");
+		app.RecvCommonCurrency(hook);
+		Assert.Equal(10L + (long)hook["reward_count"], app.Hook);
 
-	[Fact]
-	public void AWatchedAdGivesCashAndStartsTheCashInterval()
-	{
-		GameWorld.Boot();
-		GameWorld.Login();
-		IDictionary store = Ok((go, cb) => Packet.StoreCash(0, "", go, cb));
-		IDictionary reward = Ok((go, cb) => Packet.AdsCashReward(0, "", go, cb));
-		Assert.InRange((long)reward["reward_count"], (long)store["min_ads_cash"], (long)store["max_ads_cash"]);
-		AssertNextDate(reward, "adsNextCashDate", "ads_bonus_cash_interval");
-		App.RecvCommonCurrency(reward);
-		Assert.Equal(20L + (long)reward["reward_count"], App.Cash);
+		IDictionary cashStore = Ok((go, cb) => Packet.StoreCash(0, "", go, cb));
+		IDictionary cash = Ok((go, cb) => Packet.AdsCashReward(0, "", go, cb));
+		Assert.InRange((long)cash["reward_count"], (long)cashStore["min_ads_cash"], (long)cashStore["max_ads_cash"]);
+		AssertNextDate(cash, "adsNextCashDate", "ads_bonus_cash_interval");
+		app.RecvCommonCurrency(cash);
+		Assert.Equal(20L + (long)cash["reward_count"], app.Cash);
 	}
 
 	[Fact]
@@ -176,8 +156,9 @@ public class ShopTests
 		GameWorld.Login();
 		IDictionary reward = Ok((go, cb) => Packet.AdsFreeGift(0, "", go, cb));
 		long count = (long)reward["reward_count"];
-		App.RecvCommonCurrency(reward);
-		long[] gained = { App.Gold - 1000, App.Cash - 20, App.Hook - 10 };
+		AppController app = GameWorld.App;
+		app.RecvCommonCurrency(reward);
+		long[] gained = { app.Gold - 1000, app.Cash - 20, app.Hook - 10 };
 		Assert.Equal(count, gained["gch".IndexOf((string)reward["reward_type"])]);
 		Assert.Equal(count, gained.Sum());
 	}
@@ -191,9 +172,10 @@ public class ShopTests
 		Assert.Equal(1L, reply["isGift"]);
 		// ViewControllerManager.requestAllGifts then receives every gift
 		IDictionary gifts = Ok((go, cb) => Packet.GiftReceiveAll(0, "", go, cb));
-		App.RecvGiftReceiveAll(gifts);
-		Assert.Equal(1500L, App.Gold);
-		Assert.Equal(15L, App.Hook);
+		AppController app = GameWorld.App;
+		app.RecvGiftReceiveAll(gifts);
+		Assert.Equal(1500L, app.Gold);
+		Assert.Equal(15L, app.Hook);
 	}
 
 	[Fact]
@@ -205,8 +187,9 @@ public class ShopTests
 		TBRoulette row = SingletonMonoBehaviour<TableManager>.Instance.GetRoulette((long)spin["selectRowId"]);
 		Assert.Equal(row.ItemCount, (long)spin["reward_count"]);
 		AssertNextDate(spin, "adsNextRouletteDate", "ads_bonus_roulette_interval");
-		App.RecvCommonCurrency(spin);
-		long[] gained = { App.Gold - 1000, App.Cash - 20, App.Hook - 10 };
+		AppController app = GameWorld.App;
+		app.RecvCommonCurrency(spin);
+		long[] gained = { app.Gold - 1000, app.Cash - 20, app.Hook - 10 };
 		Assert.Equal(row.ItemCount, gained["gch".IndexOf(row.ItemType)]);
 	}
 
@@ -215,11 +198,11 @@ public class ShopTests
 	{
 		GameWorld.Boot();
 		GameWorld.Login();
-		Assert.Equal((long)eServerError.ERR_NOT_ENOUGH_GOLD, GameWorld.Code(GameWorld.Send((go, cb) => Packet.ShopBuy(0, "", 14, go, cb))));
-		Assert.Equal((long)eServerError.ERR_NOT_ENOUGH_CASH, GameWorld.Code(GameWorld.Send((go, cb) => Packet.ShopBuy(0, "", 16, go, cb))));
-		Assert.Equal((long)eServerError.ERR_ITEM_NOT_EXIST, GameWorld.Code(GameWorld.Send((go, cb) => Packet.ShopBuy(0, "", 99, go, cb))));
-		Assert.Equal((long)eServerError.ERR_ITEM_NOT_EXIST, GameWorld.Code(GameWorld.Send((go, cb) => Packet.ShopBuy(0, "", 19, go, cb))));
-		IDictionary game = (IDictionary)GameWorld.Lobby()["game"];
+		Assert.Equal((long)eServerError.ERR_NOT_ENOUGH_GOLD, GameWorld.Code(GameWorld.ShopBuy(14)));
+		Assert.Equal((long)eServerError.ERR_NOT_ENOUGH_CASH, GameWorld.Code(GameWorld.ShopBuy(16)));
+		Assert.Equal((long)eServerError.ERR_ITEM_NOT_EXIST, GameWorld.Code(GameWorld.ShopBuy(99)));
+		Assert.Equal((long)eServerError.ERR_ITEM_NOT_EXIST, GameWorld.Code(GameWorld.ShopBuy(19)));
+		IDictionary game = GameWorld.Game();
 		Assert.Equal(1000L, game["gold"]);
 		Assert.Equal(20L, game["cash"]);
 	}
@@ -233,13 +216,13 @@ public class ShopTests
 		Ok((go, cb) => Packet.AdsHookReward(0, "", go, cb));
 		Ok((go, cb) => Packet.AdsCashReward(0, "", go, cb));
 		Ok((go, cb) => Packet.AdsRoulette(0, "", false, go, cb));
-		long gold = Game("gold");
+		long gold = (long)GameWorld.Game()["gold"];
 		long early = (long)eServerError.ERR_NOT_YET_WHATCH_ADS_TIME;
 		Assert.Equal(early, GameWorld.Code(GameWorld.Send((go, cb) => Packet.AdsGoldReward(0, "", go, cb))));
 		Assert.Equal(early, GameWorld.Code(GameWorld.Send((go, cb) => Packet.AdsHookReward(0, "", go, cb))));
 		Assert.Equal(early, GameWorld.Code(GameWorld.Send((go, cb) => Packet.AdsCashReward(0, "", go, cb))));
 		Assert.Equal(early, GameWorld.Code(GameWorld.Send((go, cb) => Packet.AdsRoulette(0, "", false, go, cb))));
-		Assert.Equal(gold, Game("gold"));
+		Assert.Equal(gold, GameWorld.Game()["gold"]);
 		Ok((go, cb) => Packet.AdsRoulette(0, "", true, go, cb));
 	}
 }

@@ -20,39 +20,13 @@ public class TankTests
 		return GameWorld.Send((go, cb) => Packet.WaterTankFishes(0, "", userAquariumIdx, go, cb));
 	}
 
-	static IDictionary PutIntoTank()
-	{
-		return GameWorld.Send((go, cb) => Packet.FishingWaterTank(0, "", go, cb));
-	}
-
-	/// <summary>Casts on map 1 until a fish (not a material) is on the line; returns that fish.</summary>
-	static IDictionary HookFish()
-	{
-		GameWorld.Send((go, cb) => Packet.FishingGround(0, "", 1, go, cb));
-		for (long victory = 1; ; victory++)
-		{
-			IDictionary fish = GameWorld.Throw(victory);
-			if ((string)fish["fish_type"] == "f")
-			{
-				return fish;
-			}
-		}
-	}
-
-	static IDictionary CatchIntoTank()
-	{
-		IDictionary fish = HookFish();
-		Assert.Equal(1000L, GameWorld.Code(PutIntoTank()));
-		return fish;
-	}
-
 	[Fact]
 	public void ACaughtFishGoesIntoTheTankAndGrows()
 	{
 		GameWorld.Boot();
 		GameWorld.Login();
 		IDictionary before = Aquariums();
-		IDictionary fish = CatchIntoTank();
+		IDictionary fish = GameWorld.CatchIntoTank();
 		IDictionary after = Aquariums();
 		IDictionary fishes = Fishes((long)Tank(after, 0)["idx"]);
 
@@ -64,10 +38,11 @@ public class TankTests
 		Assert.Equal((long)fish["grow_time"] * 60, inTank["sum_time"]);
 		Assert.InRange((long)inTank["diff_time"], 1L, (long)inTank["sum_time"]);
 
-		AppController.Instance.RecvAquariums(before);
-		Assert.Equal(5L, AppController.Instance.AquariumSpace);
-		AppController.Instance.RecvAquariums(after);
-		Assert.Equal(4L, AppController.Instance.AquariumSpace);
+		AppController app = GameWorld.App;
+		app.RecvAquariums(before);
+		Assert.Equal(5L, app.AquariumSpace);
+		app.RecvAquariums(after);
+		Assert.Equal(4L, app.AquariumSpace);
 	}
 
 	[Fact]
@@ -75,8 +50,7 @@ public class TankTests
 	{
 		GameWorld.Boot();
 		GameWorld.Login();
-		GameWorld.Send((go, cb) => Packet.Coupon(0, "", "WELCOMEANGLER", go, cb));
-		GameWorld.Send((go, cb) => Packet.GiftReceiveAll(0, "", go, cb));
+		GameWorld.RedeemCoupon();
 		IDictionary bought = GameWorld.Send((go, cb) => Packet.AquariumBuy(0, "", 3, go, cb));
 
 		Assert.Equal(1000L, GameWorld.Code(bought));
@@ -84,9 +58,10 @@ public class TankTests
 		Assert.Equal(3L, Tank(bought, 1)["aquarium_idx"]);
 		Assert.Equal(2, ((IList)Aquariums()["aquariums"]).Count);
 
-		AppController.Instance.RecvAquariumBuy(bought);
-		Assert.Equal(0L, AppController.Instance.Cash);
-		Assert.Equal(10L, AppController.Instance.AquariumSpace);
+		AppController app = GameWorld.App;
+		app.RecvAquariumBuy(bought);
+		Assert.Equal(0L, app.Cash);
+		Assert.Equal(10L, app.AquariumSpace);
 	}
 
 	[Fact]
@@ -101,9 +76,10 @@ public class TankTests
 		Assert.Equal(0L, extended["gold"]);
 		Assert.Equal(10L, Tank(Aquariums(), 0)["scale"]);
 
-		AppController.Instance.RecvAquariumExtend(extended);
-		Assert.Equal(0L, AppController.Instance.Gold);
-		Assert.Equal(10L, AppController.Instance.AquariumSpace);
+		AppController app = GameWorld.App;
+		app.RecvAquariumExtend(extended);
+		Assert.Equal(0L, app.Gold);
+		Assert.Equal(10L, app.AquariumSpace);
 	}
 
 	[Fact]
@@ -111,8 +87,8 @@ public class TankTests
 	{
 		GameWorld.Boot();
 		GameWorld.Login();
-		IDictionary fish = CatchIntoTank();
-		long gold = (long)((IDictionary)GameWorld.Lobby()["game"])["gold"];
+		IDictionary fish = GameWorld.CatchIntoTank();
+		long gold = (long)GameWorld.Game()["gold"];
 		long tank = (long)Tank(Aquariums(), 0)["idx"];
 		IDictionary inTank = (IDictionary)((IList)Fishes(tank)["fishes"])[0];
 		IDictionary sold = GameWorld.Send((go, cb) => Packet.WaterTankFishSell(0, "", (long)inTank["user_fish_idx"], go, cb));
@@ -123,8 +99,8 @@ public class TankTests
 		Assert.Empty((IList)sold["fishes"]);
 		Assert.Equal(0L, Tank(Aquariums(), 0)["cur_scale"]);
 
-		AppController.Instance.RecvCommonCurrency(sold);
-		Assert.Equal(gold + price, AppController.Instance.Gold);
+		GameWorld.App.RecvCommonCurrency(sold);
+		Assert.Equal(gold + price, GameWorld.App.Gold);
 	}
 
 	/// <summary>Lets a fish's grow time pass: moves its stored catch and grown dates back by that time and marks the record for the next save.</summary>
@@ -142,11 +118,11 @@ public class TankTests
 	{
 		GameWorld.Boot();
 		GameWorld.Login();
-		CatchIntoTank();
-		CatchIntoTank();
+		GameWorld.CatchIntoTank();
+		GameWorld.CatchIntoTank();
 		VirtualUserWaterTankDB.WaterTank grown = VirtualUserWaterTankDB.get().waterTanks[0];
 		Age(grown);
-		IDictionary game = (IDictionary)GameWorld.Lobby()["game"];
+		IDictionary game = GameWorld.Game();
 		IDictionary tanks = Aquariums();
 		long tank = (long)Tank(tanks, 0)["idx"];
 		IDictionary inTank = (IDictionary)((IList)Fishes(tank)["fishes"])[0];
@@ -164,9 +140,10 @@ public class TankTests
 		Assert.NotEqual(grown.idx, ((IDictionary)Assert.Single((IList)sold["fishes"]))["user_fish_idx"]);
 		Assert.Equal(1L, Tank(Aquariums(), 0)["cur_scale"]);
 
-		AppController.Instance.RecvCommonCurrency(sold);
-		Assert.Equal(sold["gold"], AppController.Instance.Gold);
-		Assert.Equal(sold["cash"], AppController.Instance.Cash);
+		AppController app = GameWorld.App;
+		app.RecvCommonCurrency(sold);
+		Assert.Equal(sold["gold"], app.Gold);
+		Assert.Equal(sold["cash"], app.Cash);
 	}
 
 	[Fact]
@@ -186,7 +163,7 @@ public class TankTests
 		IDictionary tanks = Aquariums();
 		Assert.Single((IList)tanks["aquariums"]);
 		Assert.Equal(10L, Tank(tanks, 0)["scale"]);
-		IDictionary game = (IDictionary)GameWorld.Lobby()["game"];
+		IDictionary game = GameWorld.Game();
 		Assert.Equal(0L, game["gold"]);
 		Assert.Equal(20L, game["cash"]);
 	}
@@ -201,7 +178,7 @@ public class TankTests
 
 		Assert.Equal((long)eServerError.ERR_USER_AQUARIUM_NOT_EXIST, GameWorld.Code(extended));
 		Assert.Equal((long)eServerError.ERR_USER_AQUARIUM_NOT_EXIST, GameWorld.Code(fishes));
-		Assert.Equal(1000L, ((IDictionary)GameWorld.Lobby()["game"])["gold"]);
+		Assert.Equal(1000L, GameWorld.Game()["gold"]);
 	}
 
 	[Fact]
@@ -211,10 +188,10 @@ public class TankTests
 		GameWorld.Login();
 		for (int i = 0; i < 5; i++)
 		{
-			CatchIntoTank();
+			GameWorld.CatchIntoTank();
 		}
-		HookFish();
-		IDictionary full = PutIntoTank();
+		GameWorld.HookFish();
+		IDictionary full = GameWorld.PutIntoTank();
 		IDictionary sold = GameWorld.Send((go, cb) => Packet.FishingSell(0, "", false, go, cb));
 
 		Assert.Equal((long)eServerError.ERR_USER_AQUARIUM_NOT_ENOUGH_SPACE, GameWorld.Code(full));
