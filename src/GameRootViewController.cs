@@ -2780,11 +2780,16 @@ public class GameRootViewController : ViewStateController
         }
     }
 
-    /// <summary>
-    /// Builds the equipped tackle prefab; returns null when rod, reel or line is not equipped or
-    /// the rod row is missing.
-    /// </summary>
     TackleController CreateTackle()
+    {
+        return CreateTackle(this, m_dummyTacklePosition, m_dummyCastingPosition);
+    }
+
+    /// <summary>
+    /// Builds the equipped tackle prefab for a game root (this one or the PvP one); returns null
+    /// when rod, reel or line is not equipped or the rod row is missing.
+    /// </summary>
+    public static TackleController CreateTackle(ViewController rootViewController, Transform tacklePosition, Transform castingPosition)
     {
         // prefab load
         EquipTool equipRod = SingletonMonoBehaviour<AppController>.Instance.GetEquipTool(Global.ItemType.rod.ToString());
@@ -2820,11 +2825,11 @@ public class GameRootViewController : ViewStateController
             Vector3.one,
             Quaternion.identity));
 
-        tackleObj.transform.position = m_dummyTacklePosition.position;
+        tackleObj.transform.position = tacklePosition.position;
 
         TackleController tackleController = tackleObj.AddComponent<TackleController>();
-        tackleController.Create(this,
-                                m_dummyCastingPosition,
+        tackleController.Create(rootViewController,
+                                castingPosition,
                                 tbRod.UnityTextureRod,
                                 tbRod.UnityFileGrip,
                                 tbRod.UnityTextureGrip,

@@ -68,7 +68,7 @@ public class PvpGameRootViewController : ViewStateController
             m_tackleController.Unload();
         }
 
-        m_tackleController = CreateTackle();
+        m_tackleController = GameRootViewController.CreateTackle(this, m_dummyTacklePosition, m_dummyCastingPosition);
         if (m_effectController != null)
         {
             m_effectController.Create(this);
@@ -169,56 +169,6 @@ public class PvpGameRootViewController : ViewStateController
         normalized = Mathf.Clamp(normalized, 0.0f, 1.0f);
 
         return normalized;
-    }
-
-    TackleController CreateTackle()
-    {
-        EquipTool equipRod = SingletonMonoBehaviour<AppController>.Instance.GetEquipTool(Global.ItemType.rod.ToString());
-        EquipTool equipReel = SingletonMonoBehaviour<AppController>.Instance.GetEquipTool(Global.ItemType.reel.ToString());
-        EquipItem equipFishLine = SingletonMonoBehaviour<AppController>.Instance.GetEquipItem(Global.ItemType.fish_line.ToString());
-
-        if (equipRod == null || equipReel == null || equipFishLine == null)
-        {
-            return null;
-        }
-
-        TBRodEnchant tbRodEnchant = SingletonMonoBehaviour<TableManager>.Instance.GetRodEnchant(equipRod.ItemIdx);
-        TBReelEnchant tbReelEnchant = SingletonMonoBehaviour<TableManager>.Instance.GetReelEnchant(equipReel.ItemIdx);
-        TBRod tbRod = SingletonMonoBehaviour<TableManager>.Instance.GetRod(tbRodEnchant.RodIdx);
-        TBReel tbReel = SingletonMonoBehaviour<TableManager>.Instance.GetReel(tbReelEnchant.ReelIdx);
-        TBFishLine tbFishLine = SingletonMonoBehaviour<TableManager>.Instance.GetFishLine(equipFishLine.ItemIdx);
-
-        if (tbRod == null)
-        {
-            return null;
-        }
-        string unityFile = "Rod/" + tbRod.UnityFileRod;
-        if (tbReel.ReelType == "bait")
-        {
-            unityFile += "_r";
-        }
-
-        UnityEngine.Object res = SingletonMonoBehaviour<ResourceManager>.Instance.Load(unityFile);
-        if (res == null)
-        {
-            return null;
-        }
-        GameObject tackleObj = (GameObject)Instantiate(res, Vector3.one, Quaternion.identity);
-        tackleObj.transform.position = m_dummyTacklePosition.position;
-
-        TackleController tackleController = tackleObj.AddComponent<TackleController>();
-        tackleController.Create(this,
-                                m_dummyCastingPosition,
-                                tbRod.UnityTextureRod,
-                                tbRod.UnityFileGrip,
-                                tbRod.UnityTextureGrip,
-                                tbReel.ReelType,
-                                tbReel.UnityFileReel,
-                                tbReel.UnityTextureReelBody,
-                                tbReel.UnityTextureReelHandle,
-                                tbFishLine.Length);
-
-        return tackleController;
     }
 
     /// <summary>
