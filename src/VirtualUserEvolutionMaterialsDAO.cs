@@ -83,8 +83,8 @@ public class VirtualUserEvolutionMaterialsDAO
 		{			
 		}
 		
-		// Zero fields are treated as unchanged, so a value that should become 0 is never written.
-		if (0 < dicUpdate.exp)
+		// Zero fields are treated as unchanged, except the exp left after a level up, which may be 0.
+		if (0 < dicUpdate.exp || isLevelUp)
 		{			
 			userGame.exp = dicUpdate.exp;
 		}

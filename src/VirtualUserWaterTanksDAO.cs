@@ -218,9 +218,9 @@ public class VirtualUserWaterTanksDAO
 		}
 
 		VirtualUserGiftBoxesDAO userGiftBoxDAO = new VirtualUserGiftBoxesDAO ();
-		// Only positive fields are copied back, so fields left at 0 keep their stored values. gold
-		// is never set here, so it is unchanged.
-		if (0 < userGameData.exp) 
+		// Only positive fields are copied back, so fields left at 0 keep their stored values, except the
+		// exp left after a level up, which may be 0. gold is never set here, so it is unchanged.
+		if (0 < userGameData.exp || levelUp) 
 		{
 			userGameDB.exp = userGameData.exp;
 		}

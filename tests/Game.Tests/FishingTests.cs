@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Zenderex.Network;
 using Xunit;
@@ -227,6 +228,34 @@ public class FishingTests
 		AppController app = GameWorld.App;
 		app.RecvFishingWaterTank(kept);
 		Assert.Equal(kept["aquarium_space"], app.AquariumSpace);
+	}
+
+	[Fact]
+	public void KeepingACatchOrAMaterialThatEndsOnTheNextLevelLeavesExp0()
+	{
+		GameWorld.Boot();
+		GameWorld.Login();
+		GameWorld.Ground(1);
+		VirtualUserGameDB user = VirtualUserGameDB.get();
+		user.hook = 1000;
+		foreach (VirtualInventoryItem item in VirtualUserToolInventoryDB.get().items.Concat(VirtualUserItemInventoryDB.get().items))
+		{
+			item.item_count = 1000;
+		}
+		foreach (string type in new[] { "f", "m" })
+		{
+			IDictionary fish;
+			for (long victory = 1; (string)(fish = GameWorld.Throw(victory))["fish_type"] != type; victory++)
+			{
+			}
+			int level = user.level;
+			user.exp = user.max_exp - (long)fish["exp"];
+			IDictionary kept = GameWorld.PutIntoTank();
+
+			Assert.Equal(1000L, GameWorld.Code(kept));
+			Assert.Equal(level + 1L, kept["level"]);
+			Assert.Equal(0L, kept["exp"]);
+		}
 	}
 
 	[Fact]
