@@ -286,6 +286,7 @@ public class UIAdHelper : MonoBehaviour
         }
 
         StartCoroutine(coWaitResetAds());
+        m_allBlock.gameObject.SetActive(false);
     }
 
     /// <summary>

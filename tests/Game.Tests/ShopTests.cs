@@ -150,6 +150,26 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void AHookAdRewardGivesItsHooksAndLiftsTheInputBlock()
+	{
+		GameWorld.Boot();
+		GameWorld.Login();
+		AppController app = GameWorld.App;
+		SingletonMonoBehaviour<AdManager>.Instance.initialize(false);
+		PlayerLoop.RunFrame();
+		UIAdHelper helper = new GameObject("ads").AddComponent<UIAdHelper>();
+		helper.m_allBlock = new GameObject("block").AddComponent<UISprite>();
+		bool done = false;
+		helper.showHookReward(() => done = true);
+		Assert.True(helper.m_allBlock.gameObject.activeSelf);
+		Assert.True(PlayerLoop.RunUntil(() => done, 100));
+
+		Assert.False(helper.m_allBlock.gameObject.activeSelf);
+		Assert.Equal(GameWorld.Game()["hook"], app.Hook);
+		Assert.True(app.Hook > 10);
+	}
+
+	[Fact]
 	public void TheFreeGiftGivesTheCurrencyItNames()
 	{
 		GameWorld.Boot();
