@@ -52,8 +52,8 @@ public class PurchaseManager : SingletonMonoBehaviour<PurchaseManager>
             callback += BuyProductEndCallback;
             // Ads are paused while the store screen is open.
             SingletonMonoBehaviour<AdManager>.Instance.isSystemPause = true;
-            m_activeClient.BuyProduct(shopIdx, callback);
             m_isBuying = true;
+            m_activeClient.BuyProduct(shopIdx, callback);
         }
     }
 

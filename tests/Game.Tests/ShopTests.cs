@@ -106,6 +106,22 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void ABuyAnsweredAtOnceBeforeTheProductListLeavesTheNextBuyOpen()
+	{
+		GameWorld.Boot();
+		GameWorld.Login();
+		PurchaseManager purchases = SingletonMonoBehaviour<PurchaseManager>.Instance;
+		purchases.Init();
+		bool? early = null, later = null;
+		purchases.BuyProduct(1, (success, idx) => early = success);
+		Assert.False(early);
+		PlayerLoop.RunFrames(3);
+		purchases.BuyProduct(2, (success, idx) => later = success);
+		Assert.True(PlayerLoop.RunUntil(() => later != null, 5));
+		Assert.False(later.Value);
+	}
+
+	[Fact]
 	public void APackageFitsTheFreeSpaceOfANewBag()
 	{
 		GameWorld.Boot();
