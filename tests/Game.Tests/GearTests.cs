@@ -118,12 +118,15 @@ public class GearTests
 	}
 
 	[Fact]
-	public void AMaterialTicketBecomesAnEvolutionMaterial()
+	public void AMaterialTicketBoughtInTheItemShopBecomesAnEvolutionMaterial()
 	{
 		GameWorld.Boot();
 		GameWorld.Login();
-		// No shop row or reward hands out the material ticket, so it goes into the bag directly.
-		long ticket = VirtualUserItemInventoryDB.get().addItem("ticket", 3, 1, "n");
+		IDictionary bought = GameWorld.ShopBuy(20);
+		Assert.Equal(1000L, GameWorld.Code(bought));
+		// the item shop's detail screen uses a bought ticket at once when its shop row names a type-8 ticket
+		Assert.Equal(8, TableManager.Instance.GetTicket(TableManager.Instance.GetShop((long)bought["item_idx"]).ItemIdx).Type);
+		long ticket = (long)bought["user_item_idx"];
 		Assert.Equal(1000L, GameWorld.Code(GameWorld.Send((go, cb) => Packet.ItemUseMaterial(U, "", ticket, go, cb))));
 		IDictionary material = (IDictionary)Assert.Single(Materials());
 		Assert.Equal(10001L, material["material_idx"]);
