@@ -2780,16 +2780,11 @@ public class GameRootViewController : ViewStateController
         }
     }
 
-    TackleController CreateTackle()
-    {
-        return CreateTackle(this, m_dummyTacklePosition, m_dummyCastingPosition);
-    }
-
     /// <summary>
-    /// Builds the equipped tackle prefab for a game root (this one or the PvP one); returns null
-    /// when rod, reel or line is not equipped or the rod row is missing.
+    /// Builds the equipped tackle prefab; returns null when rod, reel or line is not equipped or
+    /// the rod row is missing.
     /// </summary>
-    public static TackleController CreateTackle(ViewController rootViewController, Transform tacklePosition, Transform castingPosition)
+    TackleController CreateTackle()
     {
         // prefab load
         EquipTool equipRod = SingletonMonoBehaviour<AppController>.Instance.GetEquipTool(Global.ItemType.rod.ToString());
@@ -2825,11 +2820,11 @@ public class GameRootViewController : ViewStateController
             Vector3.one,
             Quaternion.identity));
 
-        tackleObj.transform.position = tacklePosition.position;
+        tackleObj.transform.position = m_dummyTacklePosition.position;
 
         TackleController tackleController = tackleObj.AddComponent<TackleController>();
-        tackleController.Create(rootViewController,
-                                castingPosition,
+        tackleController.Create(this,
+                                m_dummyCastingPosition,
                                 tbRod.UnityTextureRod,
                                 tbRod.UnityFileGrip,
                                 tbRod.UnityTextureGrip,

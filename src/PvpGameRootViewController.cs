@@ -1,4 +1,3 @@
-using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -6,29 +5,9 @@ using UnityEngine;
 /// controllers read, and ends the match on the result they report. The cast and the fight input
 /// come from the screen's widgets, which live in the PvpGame scene.
 /// </summary>
-public class PvpGameRootViewController : ViewStateController
+public class PvpGameRootViewController : ViewController
 {
-    public enum States
-    {
-        Load,
-        Idle,
-        HookDelay,
-        Hook,
-        ResultWin,
-        ResultLose,
-    }
-
-    public Transform m_dummyCastingPosition = null;
     public Transform m_dummyTacklePosition = null;
-    public EffectController m_effectController = null;
-
-    private const float REAL_VIEW_SCALE = 10f;
-    private const float LANDING_Z_DISTANCE = 4f;
-
-    private Vector2 m_tensionMinMax = new Vector2(0.1f, 0.9f);
-    private float m_tensionStartAmount = 0.5f;
-    private float m_tensionCurAmount = 0.0f;
-
     public TackleController m_tackleController = null;
     private FishController m_fishController = null;
 
@@ -46,84 +25,19 @@ public class PvpGameRootViewController : ViewStateController
         }
     }
 
-    void Start()
-    {
-        Initialize<States>();
-        ChangeState(States.Load);
-
-        SingletonMonoBehaviour<ViewControllerManager>.Instance.PushBackViewController(this);
-        // The local bot match places its fish from this root's tackle.
-        SingletonMonoBehaviour<PvpLocalPlayManager>.Instance.SetPvpLocalPlayRootView(this);
-    }
-
-    void Load_Enter()
-    {
-        if (m_fishController != null)
-        {
-            m_fishController.UnLoad();
-        }
-
-        if (m_tackleController != null)
-        {
-            m_tackleController.Unload();
-        }
-
-        m_tackleController = GameRootViewController.CreateTackle(this, m_dummyTacklePosition, m_dummyCastingPosition);
-        if (m_effectController != null)
-        {
-            m_effectController.Create(this);
-        }
-
-        SingletonMonoBehaviour<SoundManager>.Instance.PlayBGM("bgm_game_start");
-        ChangeState(States.Idle);
-    }
-
     /// <summary>
-    /// The tackle reports the landed cast; ignored outside Idle so a late report cannot move a
-    /// later state.
+    /// The tackle reports the landed cast.
     /// </summary>
     public void FishLineFlyEndEvent()
     {
-        if (GetState() == States.Idle)
-        {
-            SingletonMonoBehaviour<SoundManager>.Instance.PlayOneShot("game_casting_fall");
-            ChangeState(States.HookDelay);
-        }
-    }
-
-    IEnumerator HookDelay_Enter()
-    {
-        yield return new WaitForSeconds(UnityEngine.Random.Range(2.0f, 4.0f));
-
-        m_fishController = CreateFish();
-
-        ChangeState(States.Hook);
-    }
-
-    void Hook_Enter()
-    {
-        m_tensionCurAmount = m_tensionStartAmount;
-
-        SingletonMonoBehaviour<SoundManager>.Instance.PlayOneShot("game_hook_voice");
-
-        if (m_fishController != null)
-        {
-            m_fishController.HookStartEvent();
-        }
-        m_tackleController.HookStartEvent();
+        SingletonMonoBehaviour<SoundManager>.Instance.PlayOneShot("game_casting_fall");
     }
 
     /// <summary>
-    /// Called by PvpUserFishStateController when the match result is this player's win; only the
-    /// first result of a match is taken.
+    /// Called by PvpUserFishStateController, once a match, when the match result is this player's win.
     /// </summary>
     public void CheckMatchedUserWin()
     {
-        if (GetState() == States.ResultWin || GetState() == States.ResultLose)
-        {
-            return;
-        }
-
         SingletonMonoBehaviour<SoundManager>.Instance.PlayOneShot("game_fish_jump");
 
         if (m_tackleController != null)
@@ -134,8 +48,6 @@ public class PvpGameRootViewController : ViewStateController
         {
             m_fishController.LandingStartEvent();
         }
-
-        ChangeState(States.ResultWin);
     }
 
     /// <summary>
@@ -143,11 +55,6 @@ public class PvpGameRootViewController : ViewStateController
     /// </summary>
     public void CheckMatchedUserLose()
     {
-        if (GetState() == States.ResultWin || GetState() == States.ResultLose)
-        {
-            return;
-        }
-
         if (m_tackleController != null)
         {
             m_tackleController.PvpResultLoseEvent();
@@ -156,81 +63,15 @@ public class PvpGameRootViewController : ViewStateController
         {
             m_fishController.PvpResultLoseEvent();
         }
-
-        ChangeState(States.ResultLose);
     }
 
     /// <summary>
-    /// Maps raw 0.1..0.9 onto 0..1, as GameRootViewController does.
+    /// The line tension on 0..1, as GameRootViewController gives it; the fight input is the
+    /// PvpGame scene's, so it stays 0.
     /// </summary>
     public float GetTensionNormalizedAmount()
     {
-        float normalized = (m_tensionCurAmount - m_tensionMinMax.x) / (m_tensionMinMax.y - m_tensionMinMax.x);
-        normalized = Mathf.Clamp(normalized, 0.0f, 1.0f);
-
-        return normalized;
-    }
-
-    /// <summary>
-    /// Builds the target fish of m_fishingThrowData at the line end, placed like
-    /// GameRootViewController places its fish; null when its rows or prefab are missing.
-    /// </summary>
-    FishController CreateFish()
-    {
-        TBFishGrade tbFishGrade = SingletonMonoBehaviour<TableManager>.Instance.GetFishGrade(m_fishingThrowData.m_fishGradeIdx);
-        if (tbFishGrade == null)
-        {
-            return null;
-        }
-        TBFish tbFish = SingletonMonoBehaviour<TableManager>.Instance.GetFish(tbFishGrade.FishIdx);
-        if (tbFish == null)
-        {
-            return null;
-        }
-
-        UnityEngine.Object res = SingletonMonoBehaviour<ResourceManager>.Instance.Load("Fish/" + tbFish.UnityFile);
-        if (res == null)
-        {
-            return null;
-        }
-        GameObject resInst = Instantiate(res, m_tackleController.GetFishLineEnd().position, Quaternion.identity) as GameObject;
-
-        float scale = tbFish.UnityScale / 100.0f;
-        resInst.transform.localScale = new Vector3(scale, scale, scale);
-        Util.ChangeLayerAll(resInst, "Fish");
-
-        FishController fishController = resInst.GetComponent<FishController>();
-        if (fishController == null)
-        {
-            fishController = resInst.AddComponent<FishController>();
-        }
-
-        float spawn = UnityEngine.Random.Range(tbFishGrade.SpawnMin, tbFishGrade.SpawnMax);
-        Vector3 fixTacklePos = m_dummyTacklePosition.position
-                                + LANDING_Z_DISTANCE * Vector3.forward
-                                + spawn / REAL_VIEW_SCALE * Vector3.forward;
-        fixTacklePos += Vector3.down * 1.0f;
-
-        fishController.Create(this,
-                              m_tackleController.GetFishLineEnd(),
-                              fixTacklePos,
-                              tbFish.Rare,
-                              tbFishGrade.Hp,
-                              tbFishGrade.Provocation,
-                              tbFishGrade.FishStateGroupIdx);
-
-        return fishController;
-    }
-
-    /// <summary>
-    /// Escape is the Android back button; it opens the same pause flow as the pause button.
-    /// </summary>
-    void Update()
-    {
-        if (Input.GetKeyDown(KeyCode.Escape))
-        {
-            OnPvpGameRootViewPauseClick();
-        }
+        return 0.0f;
     }
 
     /// <summary>
