@@ -7,8 +7,8 @@ using UnityEngine;
 namespace Zenderex.StateMachine
 {
 	/// <summary>
-	/// Runs the states of one behaviour. Its methods named &lt;State&gt;_Enter, _Exit, _Update,
-	/// _LateUpdate, _FixedUpdate and _Finally are found by name; Enter and Exit may be coroutines.
+	/// Runs the states of one behaviour. Its methods named &lt;State&gt;_Enter, _Exit, _Update and
+	/// _LateUpdate are found by name; Enter may be a coroutine.
 	/// Added beside the behaviour, so the behaviour keeps its own Update.
 	/// </summary>
 	public class StateEngine : MonoBehaviour
@@ -19,7 +19,6 @@ namespace Zenderex.StateMachine
 		private Dictionary<Enum, StateMapping> m_stateLookup;
 		private StateMapping m_currentState;
 		private Coroutine m_enterRoutine;
-		private Coroutine m_exitRoutine;
 
 		public static void DoNothing()
 		{
@@ -60,17 +59,11 @@ namespace Zenderex.StateMachine
 					case "Exit":
 						mapping.Exit = CreateRoutine(method);
 						break;
-					case "Finally":
-						mapping.Finally = CreateAction(method);
-						break;
 					case "Update":
 						mapping.Update = CreateAction(method);
 						break;
 					case "LateUpdate":
 						mapping.LateUpdate = CreateAction(method);
-						break;
-					case "FixedUpdate":
-						mapping.FixedUpdate = CreateAction(method);
 						break;
 				}
 			}
@@ -92,8 +85,8 @@ namespace Zenderex.StateMachine
 		}
 
 		/// <summary>
-		/// Stops the running Enter/Exit coroutines, runs Exit and Finally of the current state, then
-		/// Enter of the new one. The same state may be entered again. Changed fires before Enter.
+		/// Stops the running Enter coroutine, runs Exit of the current state, then Enter of the new
+		/// one. The same state may be entered again. Changed fires before Enter.
 		/// </summary>
 		public void ChangeState(Enum newState)
 		{
@@ -108,36 +101,13 @@ namespace Zenderex.StateMachine
 				m_owner.StopCoroutine(m_enterRoutine);
 				m_enterRoutine = null;
 			}
-			if (m_exitRoutine != null)
-			{
-				m_owner.StopCoroutine(m_exitRoutine);
-				m_exitRoutine = null;
-			}
 
 			StateMapping lastState = m_currentState;
 			m_currentState = nextState;
 			if (lastState != null)
 			{
-				IEnumerator exit = lastState.Exit();
-				if (exit != null && exit.MoveNext())
-				{
-					m_exitRoutine = m_owner.StartCoroutine(ExitThenEnter(exit, lastState, nextState));
-					return;
-				}
-				lastState.Finally();
+				lastState.Exit();
 			}
-			Enter(nextState);
-		}
-
-		private IEnumerator ExitThenEnter(IEnumerator exit, StateMapping lastState, StateMapping nextState)
-		{
-			yield return exit.Current;
-			while (exit.MoveNext())
-			{
-				yield return exit.Current;
-			}
-			m_exitRoutine = null;
-			lastState.Finally();
 			Enter(nextState);
 		}
 
@@ -176,14 +146,6 @@ namespace Zenderex.StateMachine
 			if (m_currentState != null && m_owner.enabled)
 			{
 				m_currentState.LateUpdate();
-			}
-		}
-
-		private void FixedUpdate()
-		{
-			if (m_currentState != null && m_owner.enabled)
-			{
-				m_currentState.FixedUpdate();
 			}
 		}
 	}
