@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Zenderex;
 using Zenderex.Network;
-using static GameServer;
 
 public class PvpRePurchasePopupController : ViewController
 {

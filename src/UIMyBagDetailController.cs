@@ -4,7 +4,6 @@ using System.Collections;
 using UnityEngine;
 using static Global;
 using Zenderex;
-using static GameServer;
 
 public class UIMyBagDetailController : ViewController
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Zenderex.Network;
-using static SC_Lobby;
 
 /// <summary>
 /// Fills the package slots with a button for each listed package that is active for the player's

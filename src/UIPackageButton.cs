@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Zenderex.Network;
-using static SC_Lobby;
 
 /// <summary>
 /// One package entry in the strip. It shows the icon, title and countdown, and opens the purchase

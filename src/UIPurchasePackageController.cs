@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Zenderex.Network;
-using static SC_Lobby;
 
 /// <summary>
 /// Purchase panel for one package. It shows the contents, price and countdown, checks bag space
