@@ -9,7 +9,7 @@ namespace UnityEngine
     public enum SystemLanguage
     {
         English, Korean, Japanese, ChineseSimplified, ChineseTraditional, Vietnamese, Thai, Russian, Indonesian,
-        Spanish, Portuguese, German, Turkish, Unknown
+        Spanish, Portuguese, German, Turkish
     }
 
     public static class Application
@@ -74,12 +74,11 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 720;
         public static int height { get; set; } = 1280;
-        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+        public static int sleepTimeout { get; set; }
     }
 
     public static class SleepTimeout
     {
         public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 }

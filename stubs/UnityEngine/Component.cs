@@ -8,18 +8,13 @@ namespace UnityEngine
         internal GameObject m_gameObject;
         public GameObject gameObject => m_gameObject;
         public Transform transform => m_gameObject?.transform;
-        public string tag { get => m_gameObject.tag; set => m_gameObject.tag = value; }
         internal override string GetName() => m_gameObject != null ? m_gameObject.name : base.GetName();
         internal override void SetName(string value) { if (m_gameObject != null) m_gameObject.name = value; else base.SetName(value); }
 
         public T GetComponent<T>() => m_gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => m_gameObject.GetComponent(type);
-        public Component GetComponent(string type) => m_gameObject.GetComponent(type);
         public T[] GetComponents<T>() => m_gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>() => m_gameObject.GetComponentInChildren<T>();
-        public T GetComponentInChildren<T>(bool includeInactive) => m_gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => m_gameObject.GetComponentsInChildren<T>();
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => m_gameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => m_gameObject.GetComponentInParent<T>();
 
         internal virtual void DestroyComponent()

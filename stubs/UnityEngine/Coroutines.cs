@@ -19,14 +19,12 @@ namespace UnityEngine
     {
         internal bool m_done;
         public bool isDone => m_done;
-        public float progress => m_done ? 1f : 0f;
         internal void Complete() => m_done = true;
     }
 
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour m_owner;
-        internal readonly IEnumerator m_root;
         internal readonly string m_methodName;
         readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
         readonly List<Coroutine> m_waiters = new List<Coroutine>();
@@ -39,7 +37,6 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
             m_owner = owner;
-            m_root = routine;
             m_methodName = methodName;
             m_stack.Push(routine);
         }

@@ -74,11 +74,6 @@ namespace UnityEngine
             foreach (Component c in m_components) if (type.IsInstanceOfType(c)) return c;
             return null;
         }
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in m_components) if (c.GetType().Name == type) return c;
-            return null;
-        }
         public T[] GetComponents<T>()
         {
             var list = new List<T>();

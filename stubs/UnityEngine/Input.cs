@@ -1,7 +1,7 @@
 // Stands in for UnityEngine.Input (no keys, no touches), Touch, KeyCode and LayerMask.
 namespace UnityEngine
 {
-    public enum KeyCode { None = 0, Escape = 27 }
+    public enum KeyCode { Escape = 27 }
 
     public struct Touch
     {

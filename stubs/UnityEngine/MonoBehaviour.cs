@@ -116,10 +116,6 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(Coroutine routine) { if (routine != null && routine.m_owner == this) routine.Stop(); }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in m_coroutines.ToArray()) if (c.m_root == routine) c.Stop();
-        }
         public void StopCoroutine(string methodName)
         {
             foreach (Coroutine c in m_coroutines.ToArray()) if (c.m_methodName == methodName) c.Stop();

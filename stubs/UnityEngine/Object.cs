@@ -60,9 +60,7 @@ namespace UnityEngine
             if (Alive(obj)) PlayerLoop.s_pendingDestroy.Add((obj, Time.s_time + t));
         }
         public static void DestroyObject(Object obj) => Destroy(obj, 0f);
-        public static void DestroyObject(Object obj, float t) => Destroy(obj, t);
         public static void DestroyImmediate(Object obj) => DestroyNow(obj);
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => DestroyNow(obj);
 
         internal static void DestroyNow(Object obj)
         {

@@ -3,19 +3,10 @@ using System.Collections.Generic;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
-
-    public struct Scene
-    {
-        public string name { get; internal set; }
-    }
-
     public static class SceneManager
     {
-        static Scene s_active = new Scene { name = "" };
         static readonly List<(string name, AsyncOperation op)> s_pending = new List<(string, AsyncOperation)>();
 
-        public static Scene GetActiveScene() => s_active;
         public static void LoadScene(string sceneName) => LoadSceneAsync(sceneName);
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
@@ -32,7 +23,6 @@ namespace UnityEngine.SceneManagement
                 s_pending.RemoveAt(0);
                 foreach (GameObject go in PlayerLoop.s_objects.ToArray())
                     if (go.transform.parent == null && !go.m_dontDestroyOnLoad) Object.DestroyNow(go);
-                s_active = new Scene { name = name };
                 Debug.Log("Scene loaded: " + name);
                 op.Complete();
             }
@@ -41,7 +31,6 @@ namespace UnityEngine.SceneManagement
         internal static void Reset()
         {
             s_pending.Clear();
-            s_active = new Scene { name = "" };
         }
     }
 }

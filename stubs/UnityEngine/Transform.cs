@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.Transform: hierarchy (parent/children/Find) and local/world position, rotation, scale.
+// Stands in for UnityEngine.Transform: hierarchy (parent/children) and local/world position, rotation, scale.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -32,7 +32,6 @@ namespace UnityEngine
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         internal Vector3 lossyScale => m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale);
         public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
-        public Vector3 up => rotation * Vector3.up;
 
         internal Vector3 TransformPoint(Vector3 p)
         {
@@ -82,19 +81,6 @@ namespace UnityEngine
         public int childCount => m_children.Count;
         public Transform GetChild(int index) => m_children[index];
         public IEnumerator GetEnumerator() => m_children.ToArray().GetEnumerator();
-
-        public Transform Find(string n)
-        {
-            Transform t = this;
-            foreach (string part in n.Split('/'))
-            {
-                Transform next = null;
-                foreach (Transform c in t.m_children) if (c.name == part) { next = c; break; }
-                if (next == null) return null;
-                t = next;
-            }
-            return t;
-        }
 
         internal void CopyLocalTo(Transform t)
         {
