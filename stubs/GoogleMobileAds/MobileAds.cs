@@ -35,14 +35,7 @@ namespace GoogleMobileAds.Api
     {
         public const int FullWidth = -1;
 
-        public AdSize(int width, int height)
-        {
-            Width = width;
-            Height = height;
-        }
-
-        public int Width { get; }
-        public int Height { get; }
+        public AdSize(int width, int height) { }
     }
 
     public enum AdPosition { Top, Bottom }
@@ -96,9 +89,7 @@ namespace GoogleMobileAds.Api
 
     public class BannerView
     {
-        public BannerView(string adUnitId, AdSize adSize, AdPosition position) => Position = position;
-
-        public AdPosition Position { get; private set; }
+        public BannerView(string adUnitId, AdSize adSize, AdPosition position) { }
 
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
@@ -110,7 +101,7 @@ namespace GoogleMobileAds.Api
         public void Show() { }
         public void Hide() { }
         public void Destroy() { }
-        public void SetPosition(AdPosition position) => Position = position;
+        public void SetPosition(AdPosition position) { }
     }
 
     public class InterstitialAd

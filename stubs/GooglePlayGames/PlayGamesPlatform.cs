@@ -12,12 +12,11 @@ namespace GooglePlayGames
 
         readonly PlayGamesLocalUser m_localUser = new PlayGamesLocalUser();
 
-        public PlayGamesClientConfiguration Configuration { get; private set; }
         public ILocalUser localUser => m_localUser;
 
         public static void InitializeInstance(PlayGamesClientConfiguration configuration)
         {
-            Instance = new PlayGamesPlatform { Configuration = configuration };
+            Instance = new PlayGamesPlatform();
         }
 
         public static PlayGamesPlatform Activate()
@@ -43,19 +42,11 @@ namespace GooglePlayGames.BasicApi
 {
     public struct PlayGamesClientConfiguration
     {
-        public bool EnableSavedGames { get; private set; }
-
         public class Builder
         {
-            bool m_enableSavedGames;
+            public Builder EnableSavedGames() => this;
 
-            public Builder EnableSavedGames()
-            {
-                m_enableSavedGames = true;
-                return this;
-            }
-
-            public PlayGamesClientConfiguration Build() => new PlayGamesClientConfiguration { EnableSavedGames = m_enableSavedGames };
+            public PlayGamesClientConfiguration Build() => new PlayGamesClientConfiguration();
         }
     }
 }

@@ -32,12 +32,9 @@ public class TweenAlpha : UITweener
 
 public class TweenScale : UITweener
 {
-	public Vector3 from = Vector3.one;
-	public Vector3 to = Vector3.one;
 }
 
 public class TweenRotation : UITweener
 {
-	public Vector3 from;
 	public Vector3 to;
 }

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIButton: onClick delegates, isEnabled, and UIButton.current while a click runs.
+// Stand-in for NGUI's UIButton: onClick delegates, isEnabled and UIButton.current are kept.
 using System.Collections.Generic;
 
 public class UIButton : UIButtonColor
@@ -7,21 +7,4 @@ public class UIButton : UIButtonColor
 
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 	public bool isEnabled = true;
-
-	// What a tap does: runs onClick with current set to this button. A disabled button ignores it.
-	public void Click()
-	{
-		if (!isEnabled)
-			return;
-		UIButton previous = current;
-		current = this;
-		try
-		{
-			EventDelegate.Execute(onClick);
-		}
-		finally
-		{
-			current = previous;
-		}
-	}
 }

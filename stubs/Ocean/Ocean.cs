@@ -7,7 +7,5 @@ public class Ocean : MonoBehaviour
     public Color waterColor;
     public Color surfaceColor;
 
-    public bool reflectionEnabled { get; private set; }
-
-    public void EnableReflection(bool enable) => reflectionEnabled = enable;
+    public void EnableReflection(bool enable) { }
 }

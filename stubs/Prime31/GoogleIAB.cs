@@ -13,9 +13,6 @@ namespace Prime31
         public static void queryInventory(string[] skus) => GoogleIABManager.QueryInventory(skus);
         public static void purchaseProduct(string sku) => GoogleIABManager.Purchase(sku);
         public static void consumeProduct(string sku) => GoogleIABManager.Consume(sku);
-
-        /// <summary>Test hook only (never called by the game or host): the store reports this purchase as bought.</summary>
-        public static void SimulatePurchaseForTest(GooglePurchase purchase) => GoogleIABManager.SimulatePurchase(purchase);
     }
 
     public class GoogleIABManager : MonoBehaviour
@@ -34,7 +31,6 @@ namespace Prime31
 
         static GoogleIABManager s_instance;
         readonly Queue<Action> m_pending = new Queue<Action>();
-        readonly Dictionary<string, GooglePurchase> m_owned = new Dictionary<string, GooglePurchase>();
 
         static GoogleIABManager Instance
         {
@@ -56,7 +52,7 @@ namespace Prime31
 
         internal static void QueryInventory(string[] skus)
         {
-            var purchases = new List<GooglePurchase>(Instance.m_owned.Values);
+            var purchases = new List<GooglePurchase>();
             var infos = new List<GoogleSkuInfo>();
             foreach (string sku in skus)
                 infos.Add(new GoogleSkuInfo { productId = sku, title = sku, price = "", priceCurrencyCode = "" });
@@ -66,19 +62,7 @@ namespace Prime31
         internal static void Purchase(string sku) =>
             Post(() => purchaseFailedEvent?.Invoke("purchase of " + sku + " not completed: unpaid", UnpaidResponse));
 
-        internal static void Consume(string sku)
-        {
-            if (Instance.m_owned.Remove(sku, out GooglePurchase purchase))
-                Post(() => consumePurchaseSucceededEvent?.Invoke(purchase));
-            else
-                Post(() => consumePurchaseFailedEvent?.Invoke(sku + " is not owned"));
-        }
-
-        internal static void SimulatePurchase(GooglePurchase purchase)
-        {
-            Instance.m_owned[purchase.productId] = purchase;
-            Post(() => purchaseSucceededEvent?.Invoke(purchase));
-        }
+        internal static void Consume(string sku) => Post(() => consumePurchaseFailedEvent?.Invoke(sku + " is not owned"));
 
         void Update()
         {
@@ -88,7 +72,7 @@ namespace Prime31
 
     public class GooglePurchase
     {
-        public enum GooglePurchaseState { Purchased, Canceled, Refunded }
+        public enum GooglePurchaseState { Purchased }
 
         public string productId { get; set; }
         public string orderId { get; set; }
