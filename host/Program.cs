@@ -1,4 +1,4 @@
-// The start: does the Unity player's part for the first scene and no more (shared/DESIGN.md "The start").
+// The start: runs EntryRootViewController, the first scene's root, until the Intro scene is requested.
 using System;
 using UnityEngine;
 
