@@ -1,6 +1,4 @@
 // Stands in for UnityEngine.Component and UnityEngine.Behaviour.
-using System;
-
 namespace UnityEngine
 {
     public class Component : Object
