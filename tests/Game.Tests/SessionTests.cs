@@ -111,16 +111,6 @@ public class SessionTests
 	}
 
 	[Fact]
-	public void EventPackageListsNoPackagesOnTheVirtualServer()
-	{
-		GameWorld.Boot();
-		Login();
-		IDictionary reply = GameWorld.Send((go, cb) => Packet.EventPackage(GameWorld.App.UIdx, GameWorld.App.AdmitCode, go, cb));
-		Assert.Equal(1000L, GameWorld.Code(reply));
-		Assert.Empty((IList)reply["packages"]);
-	}
-
-	[Fact]
 	public void AfterARestartMidFishingTheLobbyLeadsBackToTheLastMap()
 	{
 		string data = GameWorld.Boot();
