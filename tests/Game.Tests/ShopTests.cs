@@ -121,19 +121,32 @@ public class ShopTests
 		Assert.False(later.Value);
 	}
 
-	[Fact]
-	public void APackageFitsTheFreeSpaceOfANewBag()
+	/// <summary>Asks for room for a store package the way UIPurchasePackageController does before a purchase: its item types and indexes.</summary>
+	static long FreeSpaceFor(long storeIdx)
 	{
-		GameWorld.Boot();
-		GameWorld.Login();
 		TableManager tables = SingletonMonoBehaviour<TableManager>.Instance;
 		CS_EnoughInventoryFreeSpaceItems items = new CS_EnoughInventoryFreeSpaceItems();
-		foreach (TBPackageItem packageItem in tables.GetPackageItemList(tables.GetStore(5).PackageIdx))
+		foreach (TBPackageItem packageItem in tables.GetPackageItemList(tables.GetStore(storeIdx).PackageIdx))
 		{
 			items.items.Add(new CS_EnoughInventoryFreeSpaceItems.Item { itemType = packageItem.ItemType, itemIdx = packageItem.ItemIdx });
 		}
-		Assert.NotEmpty(items.items);
-		Ok((go, cb) => Packet.EnoughInventoryFreeSpace(0, "", items, go, cb));
+		return GameWorld.Code(GameWorld.Send((go, cb) => Packet.EnoughInventoryFreeSpace(0, "", items, go, cb)));
+	}
+
+	/// <summary>The event package (TB_STORE 6) holds gold, which takes no slot, and chest keys, which take one unless some are owned.</summary>
+	[Fact]
+	public void APackageNeedsABagSlotForEachItemNotOwned()
+	{
+		GameWorld.Boot();
+		GameWorld.Login();
+		VirtualUserGameDB user = VirtualUserGameDB.get();
+		user.bag_size = (int)(long)GameWorld.Lobby()["user_item_count"];
+		Assert.Equal(2041L, FreeSpaceFor(6));
+		user.bag_size += 1;
+		Assert.Equal(1000L, FreeSpaceFor(6));
+		Assert.Equal(1000L, GameWorld.Code(GameWorld.ShopBuy(13)));
+		Assert.Equal(user.bag_size, (long)GameWorld.Lobby()["user_item_count"]);
+		Assert.Equal(1000L, FreeSpaceFor(6));
 	}
 
 	[Fact]
