@@ -203,8 +203,9 @@ public class FishingTests
 		Assert.Equal(adSold["exp"], app.Exp);
 	}
 
+	/// <summary>What the tank then holds is checked by TankTests.ACaughtFishGoesIntoTheTankAndGrows.</summary>
 	[Fact]
-	public void KeepingTheCatchPutsItInTheFirstTankWithItsExp()
+	public void KeepingTheCatchTakesATankSlotAndGivesItsExp()
 	{
 		GameWorld.Boot();
 		GameWorld.Login();
@@ -213,17 +214,11 @@ public class FishingTests
 		GameWorld.Ground(1);
 		IDictionary thrown = Throw("p", "p", 5);
 		IDictionary kept = GameWorld.PutIntoTank();
-		IDictionary tanks = GameWorld.Send((g, cb) => Packet.Aquariums(0, "", g, cb));
-		long tankIdx = (long)((IDictionary)((IList)tanks["aquariums"])[0])["idx"];
-		IDictionary fishes = GameWorld.Send((g, cb) => Packet.WaterTankFishes(0, "", tankIdx, g, cb));
 
 		Assert.Equal(1000L, GameWorld.Code(kept));
 		Assert.Equal((long)lobby["aquarium_space"] - 1, kept["aquarium_space"]);
 		Assert.Equal(game["gold"], kept["gold"]);
 		Assert.Equal(TotalExp(game) + (long)Fish(thrown)["exp"], TotalExp(kept));
-		IDictionary fish = (IDictionary)((IList)fishes["fishes"])[0];
-		Assert.Equal(Fish(thrown)["fish_grade_idx"], fish["fish_grade_idx"]);
-		Assert.Equal(Fish(thrown)["size"], fish["size"]);
 
 		AppController app = GameWorld.App;
 		app.RecvFishingWaterTank(kept);

@@ -35,6 +35,7 @@ public class TankTests
 		Assert.Equal(1L, Tank(after, 0)["cur_scale"]);
 		IDictionary inTank = (IDictionary)((IList)fishes["fishes"])[0];
 		Assert.Equal(fish["fish_grade_idx"], inTank["fish_grade_idx"]);
+		Assert.Equal(fish["size"], inTank["size"]);
 		Assert.Equal((long)fish["grow_time"] * 60, inTank["sum_time"]);
 		Assert.InRange((long)inTank["diff_time"], 1L, (long)inTank["sum_time"]);
 
