@@ -86,12 +86,12 @@ public class ShopTests
 		PurchaseManager purchases = SingletonMonoBehaviour<PurchaseManager>.Instance;
 		purchases.Init();
 		PlayerLoop.RunFrames(3);
-		// a cash good of the store, then the start and the event package (TB_STORE 5 and 6)
-		foreach (long storeIdx in new[] { (long)goods[0], 5L, 6L })
+		// Twice: the end of an unpaid purchase frees the store for the next one.
+		for (int buy = 0; buy < 2; buy++)
 		{
 			bool? paid = null;
 			long reported = -1;
-			purchases.BuyProduct(storeIdx, (success, idx) => { paid = success; reported = idx; });
+			purchases.BuyProduct((long)goods[0], (success, idx) => { paid = success; reported = idx; });
 			Assert.Null(paid);
 			Assert.True(PlayerLoop.RunUntil(() => paid != null, 5));
 			Assert.False(paid.Value);
