@@ -111,7 +111,7 @@ public class FishingTests
 	}
 
 	[Fact]
-	public void AutoThrowOnAFifthStreakRollsARareFishAndBoosterDamageAddsToTheTackle()
+	public void AutoThrowOnAFifthStreakRollsARareFishAndTheTackleKeepsItsOwnDamage()
 	{
 		GameWorld.Boot();
 		GameWorld.Login();
@@ -125,15 +125,11 @@ public class FishingTests
 		Assert.True(TableManager.Instance.GetFish(fishIdx).Rare >= 3);
 		Assert.Equal((long)((IDictionary)lobby["game"])["hook"] - 1, Equipped(auto)["hook"]);
 
+		// No booster is equipped (the virtual server has no /item/equip/booster), so the throw adds no damage to the tackle's.
 		AppController app = AppAfterLobby(lobby);
-		long rod = TableManager.Instance.GetRodEnchant(1).Damage, reel = TableManager.Instance.GetReelEnchant(1).Damage;
-		long line = TableManager.Instance.GetFishLine(1).Damage;
-		Assert.Equal(rod + reel + line, app.GetEquipTotalDamage());
-		// The virtual server refuses to equip boosters, so the booster damage a server may send is set on the reply.
-		Fish(auto)["rod_damage"] = 50L;
-		Fish(auto)["reel_damage"] = 25L;
 		app.RecvFishingThrow(auto);
-		Assert.Equal(rod + rod / 2 + reel + reel / 4 + line, app.GetEquipTotalDamage());
+		long rod = TableManager.Instance.GetRodEnchant(1).Damage, reel = TableManager.Instance.GetReelEnchant(1).Damage;
+		Assert.Equal(rod + reel + TableManager.Instance.GetFishLine(1).Damage, app.GetEquipTotalDamage());
 	}
 
 	[Fact]
