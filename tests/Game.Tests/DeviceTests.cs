@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Linq;
+using System.Reflection;
 using Assets.SimpleAndroidNotifications;
 using UnityEngine;
 using Xunit;
@@ -66,23 +67,32 @@ public class DeviceTests
 		Assert.Empty(NotificationManager.Scheduled);
 	}
 
-	[Fact]
-	public void SoundPlaysAndStopsByNameWithoutItsClips()
+	/// <summary>The name of the last one-shot SoundManager played: the stand-in's AudioSource never reports playing, so IsPlayOneShot cannot tell.</summary>
+	static string LastOneShot()
 	{
-		GameWorld.Boot();
+		return (string)typeof(SoundManager).GetField("m_oldOneShotName", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(SoundManager.Instance);
+	}
+
+	[Fact]
+	public void UnmutingRestoresTheBgmVolumeAndEffectsOffSilenceOneShotsAfterARestart()
+	{
+		string data = GameWorld.Boot();
 		SoundManager sound = SoundManager.Instance;
-		sound.PlayBGM("bgm_lobby_worldmap");
-		sound.PlayOneShot("button");
-		sound.PlayLoopEffect("game_relling");
-		sound.StopLoopEffect("game_relling");
-		sound.muteBgm(true);
 		AudioSource bgm = sound.GetComponents<AudioSource>()[0];
+		bgm.volume = 0.4f;
+		sound.muteBgm(true);
 		Assert.Equal(0f, bgm.volume);
 		sound.muteBgm(false);
-		Assert.Equal(1f, bgm.volume);
-		Assert.Null(bgm.clip);
+		Assert.Equal(0.4f, bgm.volume);
+
+		sound.PlayOneShot("button");
+		Assert.Equal("button", LastOneShot());
 		sound.EnableEffect = false;
-		sound.StopBGM();
+		sound.PlayOneShot("game_relling");
+		Assert.Equal("button", LastOneShot());
+		GameWorld.Boot(data);
+		SoundManager.Instance.PlayOneShot("button");
+		Assert.Null(LastOneShot());
 	}
 
 	[Fact]
