@@ -8,17 +8,18 @@ using Xunit;
 
 public class DeviceTests
 {
-	/// <summary>Logs in, catches a fish on map 1 into the water tank (with seed 1 the first throw hooks it, spending one hook), then brings the lobby to AppController.</summary>
-	static void CatchAFishIntoTheTank()
+	/// <summary>Logs in, catches a fish on map 1 into the water tank (with seed 1 the first throw hooks it, spending one hook), then brings the lobby to AppController; returns the fish.</summary>
+	static IDictionary CatchAFishIntoTheTank()
 	{
 		IDictionary login = GameWorld.Login();
 		UnityEngine.Random.InitState(1);
-		GameWorld.CatchIntoTank();
+		IDictionary fish = GameWorld.CatchIntoTank();
 		IDictionary lobby = GameWorld.Lobby();
 		AppController app = GameWorld.App;
 		app.UIdx = (long)login["uidx"];
 		app.RecvLobby(lobby);
 		Assert.Equal(9L, app.Hook);
+		return fish;
 	}
 
 	[Fact]
@@ -51,8 +52,8 @@ public class DeviceTests
 	public void PausingSchedulesAttendanceHookRefillAndTheEarliestTankAndResumingCancelsThem()
 	{
 		GameWorld.Boot();
-		CatchAFishIntoTheTank();
-		TimeSpan grown = DateTime.Parse(new VirtualUserWaterTanksDAO().readMinimumMaxDateByWaterTank((int)GameWorld.App.UIdx)) - DateTime.Now;
+		IDictionary fish = CatchAFishIntoTheTank();
+		TimeSpan grown = TimeSpan.FromMinutes(TableManager.Instance.GetFishGrade((long)fish["fish_grade_idx"]).GrowTime);
 
 		_ = GameNotificationManager.Instance;
 		PlayerLoop.SendApplicationPause(true);
@@ -61,7 +62,7 @@ public class DeviceTests
 		Assert.Equal(TimeSpan.FromHours(24), scheduled[1].Delay);
 		Assert.Equal("Your daily attendance reward is waiting.", scheduled[1].Message);
 		Assert.Equal(TimeSpan.FromSeconds(1 * 300 + 900), scheduled[2].Delay);
-		Assert.InRange((scheduled[3].Delay - grown).TotalSeconds, -2, 2);
+		Assert.InRange((grown - scheduled[3].Delay).TotalSeconds, 0, 3);
 
 		PlayerLoop.SendApplicationPause(false);
 		Assert.Empty(NotificationManager.Scheduled);
