@@ -54,31 +54,44 @@ public class FishingTests
 	}
 
 	[Fact]
-	public void WorldMapOpensTheMapsOfTheLevelAndAHoleIsEntered()
+	public void WorldMapOpensOnTheMapsOfTheLevelAndAsksForThePagesCatches()
 	{
 		GameWorld.Boot();
 		GameWorld.Login();
 		IDictionary go = GameWorld.Send((g, cb) => Packet.FishingGo(0, "", g, cb));
 		IDictionary book = GameWorld.Send((g, cb) => Packet.FishBook(0, "", g, cb));
-		IDictionary caught = GameWorld.Send((g, cb) => Packet.CaughtFish(0, "", new List<long> { 1, 2 }, g, cb));
-		IDictionary locked = GameWorld.Ground(2);
-		IDictionary ground = GameWorld.Ground(1);
-		IDictionary share = GameWorld.Send((g, cb) => Packet.ShareCount(0, "", g, cb));
+		IDictionary caught = GameWorld.Send((g, cb) => Packet.CaughtFish(0, "", new List<long> { 1, 2, 3, 4, 5 }, g, cb));
 
 		Assert.Equal(1L, go["canEnterMapIdx"]);
 		Assert.Equal(1L, go["enteredMapIdx"]);
 		Assert.Equal(1000L, GameWorld.Code(book));
-		Assert.Equal(2, ((IList)caught["caughtFish"]).Count);
-		Assert.Equal((long)eServerError.ERR_USER_CAN_NOT_ENTER_MAP, GameWorld.Code(locked));
+		Assert.Equal(new object[] { 1L, 2L, 3L, 4L, 5L }, ((IList)caught["caughtFish"]).Cast<IDictionary>().Select(m => m["mapIdx"]));
+	}
+
+	[Fact]
+	public void AHoleOfTheLevelIsEnteredAndItsShareRewardsShown()
+	{
+		GameWorld.Boot();
+		GameWorld.Login();
+		IDictionary ground = GameWorld.Ground(1);
+		IDictionary share = GameWorld.Send((g, cb) => Packet.ShareCount(0, "", g, cb));
+
 		Assert.Equal(1000L, GameWorld.Code(ground));
 		Assert.Equal(0L, ground["caught_fish"]);
 
 		AppController app = GameWorld.App;
-		app.RecvFishingGo(go);
-		app.RecvFishingGround(ground);
 		app.RecvShareCountCallBack(share);
 		Assert.Equal(0L, app.ShareCount);
 		Assert.Equal(3, app.ShareCountMax);
+	}
+
+	[Fact]
+	public void AHoleAboveTheLevelIsRefusedAndNotEntered()
+	{
+		GameWorld.Boot();
+		GameWorld.Login();
+		Assert.Equal((long)eServerError.ERR_USER_CAN_NOT_ENTER_MAP, GameWorld.Code(GameWorld.Ground(2)));
+		Assert.Equal(1L, GameWorld.Send((g, cb) => Packet.FishingGo(0, "", g, cb))["enteredMapIdx"]);
 	}
 
 	[Fact]
