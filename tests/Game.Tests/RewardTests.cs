@@ -196,7 +196,7 @@ public class RewardTests
 	}
 
 	[Fact]
-	public void ACompleteFishBookPaysItsGradeReward()
+	public void ACompletedFishBookIsAnnouncedOnTheWorldMapUntilTheBookIsRead()
 	{
 		GameWorld.Boot();
 		GameWorld.Login();
@@ -204,6 +204,22 @@ public class RewardTests
 		IDictionary fishingGo = GameWorld.Send((go, cb) => Packet.FishingGo(0, "", go, cb));
 		IDictionary book = GameWorld.Send((go, cb) => Packet.FishBook(0, "", go, cb));
 		IDictionary fishingGoAfter = GameWorld.Send((go, cb) => Packet.FishingGo(0, "", go, cb));
+
+		Assert.Equal(new List<object> { 1L }, fishingGo["fishBook"]);
+		Assert.Equal(new List<object> { 1L }, book["fish_book"]);
+		Assert.Empty((IList)fishingGoAfter["fishBook"]);
+
+		AppController app = GameWorld.App;
+		app.RecvFishingGo(fishingGo);
+		Assert.Equal(new List<long> { 1 }, app.FishBookList);
+	}
+
+	[Fact]
+	public void ACompleteFishBookPaysItsGradeReward()
+	{
+		GameWorld.Boot();
+		GameWorld.Login();
+		CompleteFishBook1();
 		IDictionary map = GameWorld.Send((go, cb) => Packet.FishBookMap(0, "", 1, go, cb));
 		IDictionary reward = BookReward(1, 1);
 		IDictionary mapAfter = GameWorld.Send((go, cb) => Packet.FishBookMap(0, "", 1, go, cb));
@@ -211,9 +227,6 @@ public class RewardTests
 		long gold = (long)GameWorld.Game()["gold"];
 		IDictionary all = GameWorld.ReceiveAll();
 
-		Assert.Equal(new List<object> { 1L }, fishingGo["fishBook"]);
-		Assert.Equal(new List<object> { 1L }, book["fish_book"]);
-		Assert.Empty((IList)fishingGoAfter["fishBook"]);
 		Assert.Empty((IList)map["rewards"]);
 		Assert.True(((IList)map["fishes"]).Count >= 3);
 		Assert.Equal(1000L, GameWorld.Code(reward));
@@ -225,8 +238,6 @@ public class RewardTests
 		Assert.Equal(gold + 100, all["gold"]);
 
 		AppController app = GameWorld.App;
-		app.RecvFishingGo(fishingGo);
-		Assert.Equal(new List<long> { 1 }, app.FishBookList);
 		app.RecvGiftReceiveAll(all);
 		Assert.Equal(gold + 100, app.Gold);
 	}
