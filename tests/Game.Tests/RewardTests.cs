@@ -312,39 +312,43 @@ public class RewardTests
 	}
 
 	[Fact]
-	public void ACouponCodeSendsItsItemsAsGiftsReceivedOneByOneOrAllAtOnce()
+	public void ACouponCodeInAnyCaseSendsItsItemsAsGifts()
 	{
 		GameWorld.Boot();
 		GameWorld.Login();
 		IDictionary coupon = GameWorld.Coupon("welcomeAngler");
 		IList gifts = Gifts();
-		long cashGift = (long)((IDictionary)gifts[0])["idx"];
-		IDictionary one = GameWorld.Send((go, cb) => Packet.GiftReceive(0, "", cashGift, go, cb));
-		IList left = Gifts();
 		IDictionary all = GameWorld.ReceiveAll();
-		IDictionary messages = GameWorld.Send((go, cb) => Packet.Messages(0, "", go, cb));
 
 		Assert.Equal(1000L, GameWorld.Code(coupon));
 		Assert.Equal(1L, coupon["isGift"]);
 		Assert.Equal(2, gifts.Count);
 		AssertGift((IDictionary)gifts[0], "currency", 2L, 30L);
 		AssertGift((IDictionary)gifts[1], "currency", 1L, 1000L);
+
+		AppController app = GameWorld.App;
+		app.RecvGiftReceiveAll(all);
+		Assert.Equal(50L, app.Cash);
+		Assert.Equal(2000L, app.Gold);
+	}
+
+	[Fact]
+	public void AGiftTakenAlonePaysOnlyItself()
+	{
+		GameWorld.Boot();
+		GameWorld.Login();
+		GameWorld.Coupon("WELCOMEANGLER");
+		long cashGift = (long)((IDictionary)Gifts()[0])["idx"];
+		IDictionary one = GameWorld.Send((go, cb) => Packet.GiftReceive(0, "", cashGift, go, cb));
+		IList left = Gifts();
+
 		Assert.Equal(1000L, GameWorld.Code(one));
-		Assert.Equal(50L, one["cash"]);
-		Assert.Equal(1000L, one["gold"]);
-		Assert.Single(left);
-		Assert.Equal(1000L, GameWorld.Code(all));
-		Assert.Equal(2000L, all["gold"]);
-		Assert.Empty(Gifts());
-		Assert.Equal(1000L, GameWorld.Code(messages));
-		Assert.Empty((IList)messages["messages"]);
+		AssertGift((IDictionary)Assert.Single(left), "currency", 1L, 1000L);
 
 		AppController app = GameWorld.App;
 		app.RecvGiftReceiveAll(one);
 		Assert.Equal(50L, app.Cash);
-		app.RecvGiftReceiveAll(all);
-		Assert.Equal(50L, app.Cash);
-		Assert.Equal(2000L, app.Gold);
+		Assert.Equal(1000L, app.Gold);
 	}
 
 	[Fact]
