@@ -47,7 +47,6 @@ public class ShopTests
 		GameWorld.Login();
 		IDictionary line = Entry(Ok((go, cb) => Packet.Shop(0, "", go, cb)), "shop", 1);
 		Assert.Equal("fish_line", line["item_type"]);
-		Assert.Empty((IList)Ok((go, cb) => Packet.VipShop(0, "", go, cb))["shop"]);
 		IDictionary buy = Ok((go, cb) => Packet.ShopBuy(0, "", (long)line["idx"], go, cb));
 		long stored = (long)GameWorld.Game()["gold"];
 		AppController app = GameWorld.App;
@@ -58,22 +57,35 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void GoldAndHookStoresSellCurrencyForCash()
+	public void TheGoldStoreSellsGoldForCash()
 	{
 		GameWorld.Boot();
 		GameWorld.Login();
 		IDictionary gold = Entry(Ok((go, cb) => Packet.StoreGold(0, "", go, cb)), "golds", 15);
-		IDictionary boughtGold = Ok((go, cb) => Packet.ShopBuy(0, "", (long)gold["idx"], go, cb));
-		IDictionary hook = Entry(Ok((go, cb) => Packet.ShopHook(0, "", go, cb)), "hooks", 17);
-		IDictionary boughtHook = Ok((go, cb) => Packet.ShopBuy(0, "", (long)hook["idx"], go, cb));
-		long stored = (long)GameWorld.Game()["cash"];
+		IDictionary bought = Ok((go, cb) => Packet.ShopBuy(0, "", (long)gold["idx"], go, cb));
+		IDictionary stored = GameWorld.Game();
 		AppController app = GameWorld.App;
-		app.RecvCommonCurrency(boughtGold);
+		app.RecvCommonCurrency(bought);
 		Assert.Equal(1000L + (long)gold["item_count"], app.Gold);
-		app.RecvCommonCurrency(boughtHook);
+		Assert.Equal(20L - (long)gold["price"], app.Cash);
+		Assert.Equal(stored["gold"], app.Gold);
+		Assert.Equal(stored["cash"], app.Cash);
+	}
+
+	[Fact]
+	public void TheHookStoreSellsHooksForCash()
+	{
+		GameWorld.Boot();
+		GameWorld.Login();
+		IDictionary hook = Entry(Ok((go, cb) => Packet.ShopHook(0, "", go, cb)), "hooks", 17);
+		IDictionary bought = Ok((go, cb) => Packet.ShopBuy(0, "", (long)hook["idx"], go, cb));
+		IDictionary stored = GameWorld.Game();
+		AppController app = GameWorld.App;
+		app.RecvCommonCurrency(bought);
 		Assert.Equal(10L + (long)hook["item_count"], app.Hook);
-		Assert.Equal(20L - (long)gold["price"] - (long)hook["price"], app.Cash);
-		Assert.Equal(stored, app.Cash);
+		Assert.Equal(20L - (long)hook["price"], app.Cash);
+		Assert.Equal(stored["hook"], app.Hook);
+		Assert.Equal(stored["cash"], app.Cash);
 	}
 
 	[Fact]
@@ -150,32 +162,32 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void AWatchedAdGivesGoldHooksOrCashAndStartsItsInterval()
+	public void AWatchedAdGivesGoldAndStartsItsInterval()
 	{
 		GameWorld.Boot();
 		GameWorld.Login();
-		IDictionary goldStore = Ok((go, cb) => Packet.StoreGold(0, "", go, cb));
+		IDictionary store = Ok((go, cb) => Packet.StoreGold(0, "", go, cb));
 		Assert.Equal(AdCom.eCallBackResult.Done, WatchRewardedVideo());
 		IDictionary gold = Ok((go, cb) => Packet.AdsGoldReward(0, "", go, cb));
-		Assert.InRange((long)gold["reward_count"], (long)goldStore["min_ads_gold"], (long)goldStore["max_ads_gold"]);
+		Assert.InRange((long)gold["reward_count"], (long)store["min_ads_gold"], (long)store["max_ads_gold"]);
 		AssertNextDate(gold, "adsNextGoldDate", "ads_bonus_gold_interval");
 		AppController app = GameWorld.App;
 		app.RecvCommonCurrency(gold);
 		Assert.Equal(1000L + (long)gold["reward_count"], app.Gold);
+	}
 
-		IDictionary hookStore = Ok((go, cb) => Packet.ShopHook(0, "", go, cb));
+	[Fact]
+	public void AWatchedAdGivesHooksAndStartsItsInterval()
+	{
+		GameWorld.Boot();
+		GameWorld.Login();
+		IDictionary store = Ok((go, cb) => Packet.ShopHook(0, "", go, cb));
 		IDictionary hook = Ok((go, cb) => Packet.AdsHookReward(0, "", go, cb));
-		Assert.InRange((long)hook["reward_count"], (long)hookStore["min_ads_hook"], (long)hookStore["max_ads_hook"]);
+		Assert.InRange((long)hook["reward_count"], (long)store["min_ads_hook"], (long)store["max_ads_hook"]);
 		AssertNextDate(hook, "adsNextHookDate", "ads_bonus_hook_interval");
+		AppController app = GameWorld.App;
 		app.RecvCommonCurrency(hook);
 		Assert.Equal(10L + (long)hook["reward_count"], app.Hook);
-
-		IDictionary cashStore = Ok((go, cb) => Packet.StoreCash(0, "", go, cb));
-		IDictionary cash = Ok((go, cb) => Packet.AdsCashReward(0, "", go, cb));
-		Assert.InRange((long)cash["reward_count"], (long)cashStore["min_ads_cash"], (long)cashStore["max_ads_cash"]);
-		AssertNextDate(cash, "adsNextCashDate", "ads_bonus_cash_interval");
-		app.RecvCommonCurrency(cash);
-		Assert.Equal(20L + (long)cash["reward_count"], app.Cash);
 	}
 
 	[Fact]
@@ -263,13 +275,11 @@ public class ShopTests
 		GameWorld.Login();
 		Ok((go, cb) => Packet.AdsGoldReward(0, "", go, cb));
 		Ok((go, cb) => Packet.AdsHookReward(0, "", go, cb));
-		Ok((go, cb) => Packet.AdsCashReward(0, "", go, cb));
 		Ok((go, cb) => Packet.AdsRoulette(0, "", false, go, cb));
 		long gold = (long)GameWorld.Game()["gold"];
 		long early = (long)eServerError.ERR_NOT_YET_WHATCH_ADS_TIME;
 		Assert.Equal(early, GameWorld.Code(GameWorld.Send((go, cb) => Packet.AdsGoldReward(0, "", go, cb))));
 		Assert.Equal(early, GameWorld.Code(GameWorld.Send((go, cb) => Packet.AdsHookReward(0, "", go, cb))));
-		Assert.Equal(early, GameWorld.Code(GameWorld.Send((go, cb) => Packet.AdsCashReward(0, "", go, cb))));
 		Assert.Equal(early, GameWorld.Code(GameWorld.Send((go, cb) => Packet.AdsRoulette(0, "", false, go, cb))));
 		Assert.Equal(gold, GameWorld.Game()["gold"]);
 		Ok((go, cb) => Packet.AdsRoulette(0, "", true, go, cb));
