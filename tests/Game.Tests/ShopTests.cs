@@ -94,7 +94,6 @@ public class ShopTests
 		GameWorld.Boot();
 		GameWorld.Login();
 		IList goods = (IList)Ok((go, cb) => Packet.StoreCash(0, "", go, cb))["goods"];
-		Ok((go, cb) => Packet.StoreSale(0, "", go, cb));
 		PurchaseManager purchases = SingletonMonoBehaviour<PurchaseManager>.Instance;
 		purchases.Init();
 		PlayerLoop.RunFrames(3);
