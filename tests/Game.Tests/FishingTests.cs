@@ -53,19 +53,51 @@ public class FishingTests
 		return app;
 	}
 
+	/// <summary>A world map hole with the named widgets that SetWorldMap looks up in the hole prefab.</summary>
+	static GameObject WorldMapHole()
+	{
+		GameObject hole = new GameObject("WorldMapHole");
+		foreach (string name in new[] { "Label(LevelLock)", "Label(FishingHoleName)", "Label(Index)", "Label(FishCaughtPercent)", "Sprite(IconLock)", "Sprite(FishCaughtGauge)", "WorldMapHoleButton" })
+		{
+			GameObject widget = new GameObject(name);
+			widget.transform.parent = hole.transform;
+			if (name.StartsWith("Label")) widget.AddComponent<UILabel>();
+			else if (name.StartsWith("Sprite")) widget.AddComponent<UISprite>();
+			else
+			{
+				widget.AddComponent<UIButton>();
+				widget.AddComponent<UIWorldMapHoleData>();
+			}
+		}
+		return hole;
+	}
+
 	[Fact]
-	public void WorldMapOpensOnTheMapsOfTheLevelAndAsksForThePagesCatches()
+	public void TheWorldMapShowsAPageOfFiveMapsAndACastOnAnOpenedOneRollsItsFish()
 	{
 		GameWorld.Boot();
 		GameWorld.Login();
-		IDictionary go = GameWorld.Send((g, cb) => Packet.FishingGo(0, "", g, cb));
-		IDictionary book = GameWorld.Send((g, cb) => Packet.FishBook(0, "", g, cb));
-		IDictionary caught = GameWorld.Send((g, cb) => Packet.CaughtFish(0, "", new List<long> { 1, 2, 3, 4, 5 }, g, cb));
+		VirtualUserGameDB.get().level = 3;
+		_ = GameWorld.App;
+		UIWorldMapController worldMap = new GameObject("worldmap").AddComponent<UIWorldMapController>();
+		worldMap.m_worldMapHolePrefab = WorldMapHole();
+		worldMap.m_mapHoles = new GameObject("holes");
+		worldMap.m_uiWorldTitleName = new GameObject("title").AddComponent<UILabel>();
+		worldMap.m_mapBg = new GameObject("bg").AddComponent<UITexture>();
+		worldMap.m_uiPrevButton = new GameObject("prev").AddComponent<UIButton>();
+		worldMap.m_uiNextButton = new GameObject("next").AddComponent<UIButton>();
+		worldMap.CreateContents();
+		Assert.True(PlayerLoop.RunUntil(() => worldMap.m_mapHoles.transform.childCount == 5, 30));
 
-		Assert.Equal(1L, go["canEnterMapIdx"]);
-		Assert.Equal(1L, go["enteredMapIdx"]);
-		Assert.Equal(1000L, GameWorld.Code(book));
-		Assert.Equal(new object[] { 1L, 2L, 3L, 4L, 5L }, ((IList)caught["caughtFish"]).Cast<IDictionary>().Select(m => m["mapIdx"]));
+		UIWorldMapHoleData[] holes = worldMap.m_mapHoles.GetComponentsInChildren<UIWorldMapHoleData>(true);
+		Assert.Equal(new long[] { 1, 2, 3, 4, 5 }, holes.Select(hole => hole.m_mapIdx));
+		bool[] locked = worldMap.m_mapHoles.GetComponentsInChildren<UISprite>(true).Where(s => s.name == "Sprite(IconLock)").Select(s => s.gameObject.activeSelf).ToArray();
+		Assert.Equal(new[] { false, false, false, true, true }, locked);
+		Assert.Equal(5, holes[2].m_mapCaught);
+		Assert.Equal(1000L, GameWorld.Code(GameWorld.Ground(3)));
+		IDictionary fish = GameWorld.Throw(1);
+		Assert.Equal(3L, fish["map_idx"]);
+		Assert.Contains((long)fish["fish_idx"], FishOfMap(3));
 	}
 
 	[Fact]
@@ -260,53 +292,6 @@ public class FishingTests
 			Assert.Equal(level + 1L, kept["level"]);
 			Assert.Equal(0L, kept["exp"]);
 		}
-	}
-
-	/// <summary>A world map hole with the named widgets that SetWorldMap looks up in the hole prefab.</summary>
-	static GameObject WorldMapHole()
-	{
-		GameObject hole = new GameObject("WorldMapHole");
-		foreach (string name in new[] { "Label(LevelLock)", "Label(FishingHoleName)", "Label(Index)", "Label(FishCaughtPercent)", "Sprite(IconLock)", "Sprite(FishCaughtGauge)", "WorldMapHoleButton" })
-		{
-			GameObject widget = new GameObject(name);
-			widget.transform.parent = hole.transform;
-			if (name.StartsWith("Label")) widget.AddComponent<UILabel>();
-			else if (name.StartsWith("Sprite")) widget.AddComponent<UISprite>();
-			else
-			{
-				widget.AddComponent<UIButton>();
-				widget.AddComponent<UIWorldMapHoleData>();
-			}
-		}
-		return hole;
-	}
-
-	[Fact]
-	public void TheWorldMapShowsAPageOfFiveMapsAndACastOnAnOpenedOneRollsItsFish()
-	{
-		GameWorld.Boot();
-		GameWorld.Login();
-		VirtualUserGameDB.get().level = 3;
-		_ = GameWorld.App;
-		UIWorldMapController worldMap = new GameObject("worldmap").AddComponent<UIWorldMapController>();
-		worldMap.m_worldMapHolePrefab = WorldMapHole();
-		worldMap.m_mapHoles = new GameObject("holes");
-		worldMap.m_uiWorldTitleName = new GameObject("title").AddComponent<UILabel>();
-		worldMap.m_mapBg = new GameObject("bg").AddComponent<UITexture>();
-		worldMap.m_uiPrevButton = new GameObject("prev").AddComponent<UIButton>();
-		worldMap.m_uiNextButton = new GameObject("next").AddComponent<UIButton>();
-		worldMap.CreateContents();
-		Assert.True(PlayerLoop.RunUntil(() => worldMap.m_mapHoles.transform.childCount == 5, 30));
-
-		UIWorldMapHoleData[] holes = worldMap.m_mapHoles.GetComponentsInChildren<UIWorldMapHoleData>(true);
-		Assert.Equal(new long[] { 1, 2, 3, 4, 5 }, holes.Select(hole => hole.m_mapIdx));
-		bool[] locked = worldMap.m_mapHoles.GetComponentsInChildren<UISprite>(true).Where(s => s.name == "Sprite(IconLock)").Select(s => s.gameObject.activeSelf).ToArray();
-		Assert.Equal(new[] { false, false, false, true, true }, locked);
-		Assert.Equal(5, holes[2].m_mapCaught);
-		Assert.Equal(1000L, GameWorld.Code(GameWorld.Ground(3)));
-		IDictionary fish = GameWorld.Throw(1);
-		Assert.Equal(3L, fish["map_idx"]);
-		Assert.Contains((long)fish["fish_idx"], FishOfMap(3));
 	}
 
 	[Fact]

@@ -33,9 +33,9 @@ public class ShopTests
 		return result.Value;
 	}
 
-	static void AssertNextDate(IDictionary reply, string key, string interval)
+	static void AssertNextDate(string date, string interval)
 	{
-		double seconds = (DateTime.Parse((string)reply[key]) - DateTime.Now).TotalSeconds;
+		double seconds = (DateTime.Parse(date) - DateTime.Now).TotalSeconds;
 		int expected = SingletonMonoBehaviour<TableManager>.Instance.GetGlobalInt(interval);
 		Assert.InRange(seconds, expected - 60, expected + 1);
 	}
@@ -169,31 +169,18 @@ public class ShopTests
 		Assert.Equal(AdCom.eCallBackResult.Done, WatchRewardedVideo());
 		IDictionary gold = Ok((go, cb) => Packet.AdsGoldReward(0, "", go, cb));
 		Assert.InRange((long)gold["reward_count"], (long)store["min_ads_gold"], (long)store["max_ads_gold"]);
-		AssertNextDate(gold, "adsNextGoldDate", "ads_bonus_gold_interval");
+		AssertNextDate((string)gold["adsNextGoldDate"], "ads_bonus_gold_interval");
 		AppController app = GameWorld.App;
 		app.RecvCommonCurrency(gold);
 		Assert.Equal(1000L + (long)gold["reward_count"], app.Gold);
 	}
 
 	[Fact]
-	public void AWatchedAdGivesHooksAndStartsItsInterval()
+	public void AWatchedHookAdGivesHooksStartsItsIntervalAndLiftsTheInputBlock()
 	{
 		GameWorld.Boot();
 		GameWorld.Login();
 		IDictionary store = Ok((go, cb) => Packet.ShopHook(0, "", go, cb));
-		IDictionary hook = Ok((go, cb) => Packet.AdsHookReward(0, "", go, cb));
-		Assert.InRange((long)hook["reward_count"], (long)store["min_ads_hook"], (long)store["max_ads_hook"]);
-		AssertNextDate(hook, "adsNextHookDate", "ads_bonus_hook_interval");
-		AppController app = GameWorld.App;
-		app.RecvCommonCurrency(hook);
-		Assert.Equal(10L + (long)hook["reward_count"], app.Hook);
-	}
-
-	[Fact]
-	public void AHookAdRewardGivesItsHooksAndLiftsTheInputBlock()
-	{
-		GameWorld.Boot();
-		GameWorld.Login();
 		AppController app = GameWorld.App;
 		SingletonMonoBehaviour<AdManager>.Instance.initialize(false);
 		PlayerLoop.RunFrame();
@@ -205,8 +192,9 @@ public class ShopTests
 		Assert.True(PlayerLoop.RunUntil(() => done, 100));
 
 		Assert.False(helper.m_allBlock.gameObject.activeSelf);
+		Assert.InRange(app.Hook - 10L, (long)store["min_ads_hook"], (long)store["max_ads_hook"]);
 		Assert.Equal(GameWorld.Game()["hook"], app.Hook);
-		Assert.True(app.Hook > 10);
+		AssertNextDate(app.adsNextHookDate, "ads_bonus_hook_interval");
 	}
 
 	[Fact]
@@ -246,7 +234,7 @@ public class ShopTests
 		IDictionary spin = Ok((go, cb) => Packet.AdsRoulette(0, "", false, go, cb));
 		TBRoulette row = SingletonMonoBehaviour<TableManager>.Instance.GetRoulette((long)spin["selectRowId"]);
 		Assert.Equal(row.ItemCount, (long)spin["reward_count"]);
-		AssertNextDate(spin, "adsNextRouletteDate", "ads_bonus_roulette_interval");
+		AssertNextDate((string)spin["adsNextRouletteDate"], "ads_bonus_roulette_interval");
 		AppController app = GameWorld.App;
 		app.RecvCommonCurrency(spin);
 		long[] gained = { app.Gold - 1000, app.Cash - 20, app.Hook - 10 };
