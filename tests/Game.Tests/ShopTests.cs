@@ -19,18 +19,20 @@ public class ShopTests
 		return ((IList)reply[list]).Cast<IDictionary>().Single(e => (long)e["idx"] == idx);
 	}
 
-	/// <summary>Shows a rewarded video the way UIAdHelper does and runs frames until the ad stand-in reports.</summary>
-	static AdCom.eCallBackResult WatchRewardedVideo()
+	/// <summary>Shows a rewarded ad through UIAdHelper, as the gold and hook stores do, and runs frames until it calls the store back: the input block is up meanwhile and down after.</summary>
+	static void WatchRewardedAd(Action<UIAdHelper, Action> show)
 	{
 		// AdManager asks AppController whether the net is reachable: made here, so it is kept from starting.
 		_ = GameWorld.App;
-		AdManager ads = SingletonMonoBehaviour<AdManager>.Instance;
-		ads.initialize(false);
+		SingletonMonoBehaviour<AdManager>.Instance.initialize(false);
 		PlayerLoop.RunFrame();
-		AdCom.eCallBackResult? result = null;
-		Assert.Equal(AdManager.eResult.Show, ads.showPackage(AdCom.eAdType.Reward, (r, com) => result = r));
-		Assert.True(PlayerLoop.RunUntil(() => result != null, 5));
-		return result.Value;
+		UIAdHelper helper = new GameObject("ads").AddComponent<UIAdHelper>();
+		helper.m_allBlock = new GameObject("block").AddComponent<UISprite>();
+		bool done = false;
+		show(helper, () => done = true);
+		Assert.True(helper.m_allBlock.gameObject.activeSelf);
+		Assert.True(PlayerLoop.RunUntil(() => done, 100));
+		Assert.False(helper.m_allBlock.gameObject.activeSelf);
 	}
 
 	static void AssertNextDate(string date, string interval)
@@ -166,13 +168,12 @@ public class ShopTests
 		GameWorld.Boot();
 		GameWorld.Login();
 		IDictionary store = Ok((go, cb) => Packet.StoreGold(0, "", go, cb));
-		Assert.Equal(AdCom.eCallBackResult.Done, WatchRewardedVideo());
-		IDictionary gold = Ok((go, cb) => Packet.AdsGoldReward(0, "", go, cb));
-		Assert.InRange((long)gold["reward_count"], (long)store["min_ads_gold"], (long)store["max_ads_gold"]);
-		AssertNextDate((string)gold["adsNextGoldDate"], "ads_bonus_gold_interval");
 		AppController app = GameWorld.App;
-		app.RecvCommonCurrency(gold);
-		Assert.Equal(1000L + (long)gold["reward_count"], app.Gold);
+		WatchRewardedAd((helper, done) => helper.showGoldReward(done));
+
+		Assert.InRange(app.Gold - 1000L, (long)store["min_ads_gold"], (long)store["max_ads_gold"]);
+		Assert.Equal(GameWorld.Game()["gold"], app.Gold);
+		AssertNextDate(app.adsNextGoldDate, "ads_bonus_gold_interval");
 	}
 
 	[Fact]
@@ -182,16 +183,8 @@ public class ShopTests
 		GameWorld.Login();
 		IDictionary store = Ok((go, cb) => Packet.ShopHook(0, "", go, cb));
 		AppController app = GameWorld.App;
-		SingletonMonoBehaviour<AdManager>.Instance.initialize(false);
-		PlayerLoop.RunFrame();
-		UIAdHelper helper = new GameObject("ads").AddComponent<UIAdHelper>();
-		helper.m_allBlock = new GameObject("block").AddComponent<UISprite>();
-		bool done = false;
-		helper.showHookReward(() => done = true);
-		Assert.True(helper.m_allBlock.gameObject.activeSelf);
-		Assert.True(PlayerLoop.RunUntil(() => done, 100));
+		WatchRewardedAd((helper, done) => helper.showHookReward(done));
 
-		Assert.False(helper.m_allBlock.gameObject.activeSelf);
 		Assert.InRange(app.Hook - 10L, (long)store["min_ads_hook"], (long)store["max_ads_hook"]);
 		Assert.Equal(GameWorld.Game()["hook"], app.Hook);
 		AssertNextDate(app.adsNextHookDate, "ads_bonus_hook_interval");
