@@ -21,6 +21,7 @@ public class AdMobClient : AdCom
     BannerView m_bannerView;
     InterstitialAd m_video;
     RewardBasedVideoAd m_reward;
+    bool m_isShowingVideo = false;
 
 
     public AdMobClient() : base()
@@ -92,6 +93,7 @@ public class AdMobClient : AdCom
         if (isLoadedVideo() == true)
         {
             base.showVideo(callback);
+            m_isShowingVideo = true;
             this.m_video.Show();
             return true;
         }
@@ -280,15 +282,19 @@ public class AdMobClient : AdCom
     }
 
     /// <summary>
-    /// A load failure finishes whatever callback is pending with Fail. The request started at close
-    /// time also lands here, so it can fail a callback that was stored later.
+    /// A load failure finishes the pending callback with Fail only while the interstitial is being
+    /// shown, so a callback stored by another ad is left alone.
     /// </summary>
     public void HandleVideoFailedToLoad(object sender, AdFailedToLoadEventArgs args)
     {
         CDebug.log("HandleVideoFailedToLoad event received with message: " + args.Message);
 
-        runCallBack(eCallBackResult.Fail, adCom);
-        clearCallBack();
+        if (m_isShowingVideo == true)
+        {
+            m_isShowingVideo = false;
+            runCallBack(eCallBackResult.Fail, adCom);
+            clearCallBack();
+        }
     }
 
 
@@ -305,6 +311,7 @@ public class AdMobClient : AdCom
     {
         CDebug.log("HandleVideoClosed event received");
 
+        m_isShowingVideo = false;
         runCallBack(eCallBackResult.Done, adCom);
         clearCallBack();
 
