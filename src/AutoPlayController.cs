@@ -602,6 +602,11 @@ public class AutoPlayController : StateBehaviour
 		setReelAlpha(1);
 	}
 
+	void UserPlayReady_Exit()
+	{
+		Time.timeScale = m_oldTimeScale;
+	}
+
 	void Update()
 	{
 		if(GetState() != null)
