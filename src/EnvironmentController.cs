@@ -250,13 +250,13 @@ public class EnvironmentController : StateBehaviour
     }
 
     /// <summary>
-    /// The new sky starts inactive; the caller decides when to show it.
+    /// The new sky starts active so that it is shown and its renderers can be faded.
     /// </summary>
     private GameObject LoadSky(string skyName)
     {
         var prefab = SingletonMonoBehaviour<ResourceManager>.Instance.Load("Sky/" + skyName);
         var sky = Instantiate(prefab) as GameObject;
-        sky.SetActive(false);
+        sky.SetActive(true);
         return sky;
     }
 
