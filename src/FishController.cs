@@ -817,8 +817,8 @@ public class FishController : Zenderex.StateMachine.StateBehaviour {
     /// </summary>
     public void ResultFailEvent()
     {
-        if (((States)GetState() != States.ResultFail) ||
-            ((States)GetState() != States.ResultSuccess) ||
+        if (((States)GetState() != States.ResultFail) &&
+            ((States)GetState() != States.ResultSuccess) &&
             ((States)GetState() != States.Landing))
         {
             ChangeState(States.ResultFail);
@@ -829,8 +829,8 @@ public class FishController : Zenderex.StateMachine.StateBehaviour {
     #region Pvp Result
     public void PvpResultLoseEvent()
     {
-        if (((States)GetState() != States.PvpResultLose) ||
-            ((States)GetState() != States.ResultSuccess) ||
+        if (((States)GetState() != States.PvpResultLose) &&
+            ((States)GetState() != States.ResultSuccess) &&
             ((States)GetState() != States.Landing))
         {
             ChangeState(States.PvpResultLose);
