@@ -1811,6 +1811,8 @@ public class GameRootViewController : ViewStateController
     void Fight_Enter()
     {
         m_fishStealHookFail = false;
+        m_fishStealHookType = PowerSkillType.None;
+        m_powerSkillType = PowerSkillType.None;
 
         m_fishTargetController.Create(m_fishController, m_tackleController.GetFishLineLength());
         m_tackleController.FightStartEvent();
