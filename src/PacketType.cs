@@ -21,7 +21,7 @@ public class PacketType
     public const string AdsLevelUp = "/ads/levelUp";
 
 	//룰렛광고
-	public const string AdsRoulette = "ads/roulette";
+	public const string AdsRoulette = "/ads/roulette";
 
 	//수족관.
 	public const string Aquariums = "/aquariums";

@@ -1015,7 +1015,7 @@ namespace Zenderex.Network
             parameter.Add("isRetry", isRetry);
 
             // This path has no leading slash, unlike every other endpoint here.
-            GameServer.Instance.Request("ads/roulette", parameter, callbackGameObject, callBack);
+            GameServer.Instance.Request("/ads/roulette", parameter, callbackGameObject, callBack);
         }
         #endregion
         #region 이벤트 : 출석부, 출석부보상, 패키지
