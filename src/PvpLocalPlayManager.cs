@@ -295,16 +295,16 @@ public class PvpLocalPlayManager : SingletonMonoBehaviour<PvpLocalPlayManager>
     /// </summary>
     void sendBotPlayDistanceDamageData()
     {
-        // While reeling, the distance shrinks at the provocation-based speed; otherwise it grows
-        // at the equipment-damage speed. With provocation 200 and damage 321, that is 2 and 3.21
+        // While reeling, the distance shrinks at the equipment-damage speed; otherwise it grows
+        // at the provocation-based speed. With damage 321 and provocation 200, that is 3.21 and 2
         // units per second.
         if (m_isButtonReel)
         {
-            m_fishDistance -= m_reelReleaseSpeed * Time.unscaledDeltaTime;
+            m_fishDistance -= m_reelPressSpeed * Time.unscaledDeltaTime;
         }
         else
         {
-            m_fishDistance += m_reelPressSpeed * Time.unscaledDeltaTime;
+            m_fishDistance += m_reelReleaseSpeed * Time.unscaledDeltaTime;
         }
 
         // The bot bounces between the two limits. Each bounce pulls the opposite limit 5 closer to
