@@ -220,7 +220,16 @@ namespace RankingServer
 			// A non-200 status or network failure shows up as a non-empty error; a success with an
 			// empty body reaches recvSuccess and is reported there as an error.
 			if (string.IsNullOrEmpty(www.error))
-				this.recvSuccess(protocolType, www.text, callback);
+			{
+				try
+				{
+					this.recvSuccess(protocolType, www.text, callback);
+				}
+				catch (System.Exception e)
+				{
+					this.recvError(e.ToString(), callback);
+				}
+			}
 			else
 				this.recvError(www.error, callback);
 		}
