@@ -284,9 +284,9 @@ public class ScheduleManager : SingletonMonoBehaviour<ScheduleManager>
 			TimeSpan stStandardTimeSpan = new TimeSpan(standardTime.Hour, standardTime.Minute, standardTime.Second);
 			TimeSpan stCurrentTimeSpan = new TimeSpan(currentTime.Hour, currentTime.Minute, currentTime.Second);
 
-			// Rounds to the nearest day, so 1.6 days counts as 2; the step below takes one back
+			// Counts calendar days between the two dates; the step below takes one back
 			// when today's reference clock time has not yet arrived.
-			long apart = (long)Math.Abs(Math.Round(differenceTimeSpan.TotalDays));
+			long apart = (long)Math.Abs(Math.Round((currentTime.Date - standardTime.Date).TotalDays));
             int sts = TimeSpan.Compare(stStandardTimeSpan, stCurrentTimeSpan);
             if (sts == 1) {
 				apart--;
@@ -396,6 +396,11 @@ public class ScheduleManager : SingletonMonoBehaviour<ScheduleManager>
 				startTides += 7;
 				stStandardTimeSpan = stStandardTimeSpan.Add(new TimeSpan(24, 0, 0));
 				remainTime = (long)((stStandardTimeSpan - stCurrentTimeSpan).TotalSeconds);
+			}
+
+			// A window end that falls on the next day's clock is one day too far ahead here.
+			if (remainTime > 86400) {
+				remainTime -= 86400;
 			}
 
 			// Folds values above 7 back down, e.g. 9 gives 9 % 7 - 1 = 1 and 14 gives 14 - 7 - 1 =
