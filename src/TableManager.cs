@@ -424,6 +424,8 @@ public class TableManager : SingletonMonoBehaviour<TableManager>
         catch (Exception e)
         {
             Debug.Log(e.ToString());
+            m_load = true;
+            UnLoad();
             // If the patch fails, the flag is cleared and Load() rebuilds from the bundled tables.
             // The method then returns false.
             m_isPatch = false;            
@@ -444,6 +446,8 @@ public class TableManager : SingletonMonoBehaviour<TableManager>
             m_tbMapDic = new Dictionary<long, TBMap>();
 
             m_tbFishDic = new Dictionary<long, TBFish>();
+
+            m_tbEventJumpFishDic = new Dictionary<long, TBEventJumpFish>();
 
             m_tbFishGradeDic = new Dictionary<long, TBFishGrade>();
             
@@ -527,6 +531,10 @@ public class TableManager : SingletonMonoBehaviour<TableManager>
             m_tbAttendanceRewards = new List<TBAttendanceReward>();
 
             m_tbDefaultInventoryItemDic = new Dictionary<long, TBDefaultItem>();
+
+            m_sevenGradeFishHashSet = new HashSet<long>();
+
+            m_sevenGradeFishList = new List<long>();
 
             m_load = false;
 		}
@@ -889,11 +897,11 @@ public class TableManager : SingletonMonoBehaviour<TableManager>
             table.SpawnMin = tanbleList[i].GetLong("spawn_min");
             table.SpawnMax = tanbleList[i].GetLong("spawn_max");
             table.FishStateGroupIdx = tanbleList[i].GetLong("fish_state_group_idx");
-            // Records grade-7 rows by their tb_fish_grade idx. LoadFishRare later matches these
+            // Records grade-7 rows by their fish idx. LoadFishRare later matches these
             // values against its fish_idx columns and then clears the set.
             if(table.Grade == 7L)
             {
-                m_sevenGradeFishHashSet.Add(table.Idx);
+                m_sevenGradeFishHashSet.Add(table.FishIdx);
             }
 
             m_tbFishGradeDic.Add(table.Idx, table);
