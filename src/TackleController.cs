@@ -187,7 +187,7 @@ public class TackleController : StateBehaviour
 		{
 			// Only the yaw of the look rotation is applied. Pitch and roll keep their current
 			// values.
-			Quaternion rotLook = Quaternion.LookRotation(fishController.transform.position, Vector3.up);
+			Quaternion rotLook = Quaternion.LookRotation(fishController.transform.position - transform.position, Vector3.up);
 			transform.eulerAngles = new Vector3(transform.eulerAngles.x, rotLook.eulerAngles.y, transform.eulerAngles.z);
 		}
 	}
@@ -221,7 +221,7 @@ public class TackleController : StateBehaviour
 
 		if(fishController != null)
 		{
-			Quaternion rotLook = Quaternion.LookRotation(fishController.transform.position, Vector3.up);
+			Quaternion rotLook = Quaternion.LookRotation(fishController.transform.position - transform.position, Vector3.up);
 			transform.eulerAngles = new Vector3(transform.eulerAngles.x, rotLook.eulerAngles.y, transform.eulerAngles.z);
 		}
 
@@ -302,7 +302,7 @@ public class TackleController : StateBehaviour
 
 		if(fishController != null)
 		{
-			Quaternion rotLook = Quaternion.LookRotation(fishController.transform.position, Vector3.up);
+			Quaternion rotLook = Quaternion.LookRotation(fishController.transform.position - transform.position, Vector3.up);
 			transform.eulerAngles = new Vector3(transform.eulerAngles.x, rotLook.eulerAngles.y, transform.eulerAngles.z);
 		}
 	}
