@@ -1416,6 +1416,7 @@ public class TutorialManager : SingletonMonoBehaviour<TutorialManager>
     {
         UIMessageBoxController.DelegateOk tempOk = () =>
         {
+            Time.timeScale = 1f;
             AppController.Instance.LoadLevel("Lobby");
             m_tutorialStates = TutorialStates.TutorialFinishPoint;
             // TutorialStep re-checks the stored step, so the reward claim runs only while the
