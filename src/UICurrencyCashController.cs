@@ -140,8 +140,9 @@ public class UICurrencyCashController : UICurrencyBaseController
 		
 		if (code == (long)NetTable.ResultInfo.success)
 		{
-			// Only SetStoreCash runs here, so m_isCheckCashSale and m_saleCashPoint keep the
-			// values that CreateContents reset.
+			// Sale data is parsed first, so SetStoreCash reads the current m_isCheckCashSale and
+			// m_saleCashPoint.
+			SetStoreSaleData(json);
 			SetStoreCash();
 		}
 		else
