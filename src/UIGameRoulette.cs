@@ -175,6 +175,7 @@ public class UIGameRoulette : UIRoulette {
         }
         else
         {
+            this.setActiveClose(true);
             SingletonMonoBehaviour<AppController>.Instance.DefaultErrorHandler(json);
         }
     }
