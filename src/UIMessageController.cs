@@ -237,6 +237,7 @@ public class UIMessageController : ViewController
 				this.m_uiAllGetButton.SetState(UIButtonColor.State.Disabled, true);
 				this.m_uiAllGetButton.isEnabled = false;
 			}
+			this.m_giftBoxGameObjectList.Clear();
 			this.SetGiftBox();
 		}
 		else
@@ -248,9 +249,8 @@ public class UIMessageController : ViewController
 	private void SetGiftBox()
 	{
 		this.m_messageStates = UIMessageController.MessageStates.giftbox;
-		// Once rows exist, a refresh does not rebuild the list; it only removes the row of the
-		// last gift claimed one by one (m_uiMessageGiftData). Rows go away wholesale only when the
-		// server returns an empty list, which clears m_giftBoxGameObjectList before this call.
+		// GiftsCallBack clears m_giftBoxGameObjectList before this call, so each refresh rebuilds
+		// the list from the server reply.
 		if (this.m_giftBoxGameObjectList.Count > 0)
 		{
 			this.ResetGiftBox();
@@ -607,6 +607,7 @@ public class UIMessageController : ViewController
 				// destroys the remaining grid children and builds nothing.
 				this.m_requestBoxGameObjectList.Clear();
 			}
+			this.m_requestBoxGameObjectList.Clear();
 			this.SetMessageBox();
 		}
 		else
@@ -618,9 +619,8 @@ public class UIMessageController : ViewController
 	private void SetMessageBox()
 	{
 		this.m_messageStates = UIMessageController.MessageStates.requestbox;
-		// Same rule as SetGiftBox: with rows present only the last accepted or declined request
-		// row is removed, and a full rebuild happens only when the list was emptied by an empty
-		// server reply.
+		// Same rule as SetGiftBox: MessagesCallBack clears the tracked list first, so each refresh
+		// rebuilds the rows.
 		if (this.m_requestBoxGameObjectList.Count > 0)
 		{
 			this.ResetRequestBox();
