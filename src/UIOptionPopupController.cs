@@ -169,8 +169,8 @@ public class UIOptionPopupController : ViewController
             return;
         }
 
-        // The buttons and colors show the current state only when rebuilt here; click handlers
-        // change the setting but do not refresh the buttons themselves.
+        // The buttons and colors are rebuilt here to show the current state; click handlers
+        // also refresh them after changing a setting.
         SetOnOffSountButton();
         SetOnOffConficButton();
         SetOnOffLabel();
@@ -326,48 +326,56 @@ public class UIOptionPopupController : ViewController
     public void OnBgmOnClick()
     {
         SoundManager.Instance.EnableBGM = true;
+        SetOnOffSountButton();
     }
 
     ///배경음 정지버튼
     public void OnBgmOffClick()
     {
         SoundManager.Instance.EnableBGM = false;
+        SetOnOffSountButton();
     }
 
     // 사운드 실행버튼
     public void OnSoundEffectOnClick()
     {
         SoundManager.Instance.EnableEffect = true;
+        SetOnOffSountButton();
     }
 
     // 사운드 정지버튼
     public void OnSoundEffectOffClick()
     {
         SoundManager.Instance.EnableEffect = false;
+        SetOnOffSountButton();
     }
 
     // 진동 실행버튼
     public void OnVibrateOnClick()
     {
         ConfigManager.Instance.EnableVibrateEffect = true;
+        SetOnOffConficButton();
     }
 
     // 진동 정지버튼
     public void OnVibrateOffClick()
     {
         ConfigManager.Instance.EnableVibrateEffect = false;
+        SetOnOffConficButton();
     }
 
     // 알람 실행버튼
     public void OnAlramOnClick()
     {
         ConfigManager.Instance.EnablePushAlram = true;
+        SetOnOffConficButton();
     }
 
     // 알람 정지버튼
     public void OnAlramOffClick()
     {
         ConfigManager.Instance.EnablePushAlram = false;
+        SetOnOffConficButton();
     }
 
     // 수면반사 실행버튼
@@ -389,6 +397,7 @@ public class UIOptionPopupController : ViewController
     void setEnableWaterReflection(bool enable)
     {
         ConfigManager.Instance.EnableWaterReflection = enable;
+        SetOnOffConficButton();
 
         LobbyRootViewController lobbyViewController = ViewControllerManager.Instance.GetLobbyViewController();
         if (null != lobbyViewController)
