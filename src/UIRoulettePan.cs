@@ -107,6 +107,7 @@ public class UIRoulettePan : MonoBehaviour {
     /// </summary>
     private void makeGroupByItemId()
     {
+        m_groupByItemId.Clear();
         for (int index = 0; index < m_items.Count; ++index)
         {
             UIRoulettePanItem item = m_items[index];
