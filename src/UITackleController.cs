@@ -21,7 +21,7 @@ public class UITackleController : StateBehaviour
 	void Idle_Enter()
 	{
 		m_rodAnimation.Play("idle01");
-		m_rodAnimation.Play("idle01");
+		m_reelAnimation.Play("idle01");
 	}
 
 	/// <summary>
