@@ -400,8 +400,9 @@ public class UITopController : MonoBehaviour
 				float fillAmount = Mathf.Lerp(tempPrevFillAmount , tempCurrentFillAmount , timer);
 				
 				gauage.fillAmount = fillAmount;
-				// gauagePercent is used without a null check here, only gauage is checked above.
-				gauagePercent.text = ((Mathf.Floor(gauage.fillAmount * 1000)) / 10) + SingletonMonoBehaviour<TableManager>.Instance.GetString("system_font_percent");
+				// gauagePercent is optional, so the label is written only when one was passed.
+				if(null != gauagePercent)
+					gauagePercent.text = ((Mathf.Floor(gauage.fillAmount * 1000)) / 10) + SingletonMonoBehaviour<TableManager>.Instance.GetString("system_font_percent");
 
 				timer += Time.deltaTime * speed;
 
