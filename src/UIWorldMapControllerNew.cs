@@ -12,6 +12,7 @@ public class UIWorldMapControllerNew : ViewController
 
     private int m_openMapCount = 0;
     private Dictionary<long, long> m_fishCounts = new Dictionary<long, long>();
+    private List<GameObject> m_worldMapRows = new List<GameObject>();
 
 
     private UIWorldMapHoleData m_uiWorldMapHoleData = null;
@@ -121,14 +122,25 @@ public class UIWorldMapControllerNew : ViewController
 
     void SetWorldMap()
     {
+        foreach (GameObject oldRow in m_worldMapRows)
+        {
+            if (oldRow != null)
+            {
+                oldRow.transform.parent = null;
+                Destroy(oldRow);
+            }
+        }
+        m_worldMapRows.Clear();
+
         List<long> worldMapIdxs = SingletonMonoBehaviour<TableManager>.Instance.GetMapIdxList();
         foreach (long mapIdx in worldMapIdxs)
         {
             TBMap tBMap = SingletonMonoBehaviour<TableManager>.Instance.GetMap(mapIdx);
 
-            // Every call adds a fresh row for each area without removing old ones, so this runs
-            // once per fish-book reply.
+            // Every call adds a fresh row for each area after removing the rows of the previous
+            // call; this runs once per fish-book reply.
             GameObject worldMapHole = NGUITools.AddChild(m_uiWorldMapGrid.gameObject, m_worldMapPrefab);
+            m_worldMapRows.Add(worldMapHole);
             worldMapHole.name = "WorldMap" + mapIdx;
             GameObject worldMapHoleObject = Util.GetGameObjectInChildren(worldMapHole, "Sprite(WorldMapHole)");
             UITexture worldMapHoleBgTex = Util.GetComponentInChildren<UITexture>(worldMapHoleObject, "Texture(WorldMapHoleBG)");
