@@ -669,7 +669,7 @@ public class Util
 			{
 				second = timeSpan.Seconds;
 				min = timeSpan.Minutes;
-				hour = timeSpan.Hours;
+				hour = (int)timeSpan.TotalHours;
 				isEnd = false;
 			}
 			else
@@ -713,7 +713,7 @@ public class Util
 		try
 		{
 			TimeZoneInfo destinationTimeZone = TimeZoneInfo.FindSystemTimeZoneById(zoneId);
-			DateTimeOffset dateTimeOffset = TimeZoneInfo.ConvertTime(DateTime.Now, destinationTimeZone);
+			DateTimeOffset dateTimeOffset = TimeZoneInfo.ConvertTime(DateTimeOffset.Now, destinationTimeZone);
 			return dateTimeOffset.Offset;
 		}
 		catch (Exception ex)
