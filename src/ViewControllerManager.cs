@@ -162,7 +162,7 @@ public class ViewControllerManager : SingletonMonoBehaviour<ViewControllerManage
 		m_activeList.AddRange(activeList);
 
 		CheckPanelDepth();
-		SetUiTopController(viewController);
+		SetUiTopController(m_activeList[m_activeList.Count - 1]);
 
 		viewController.CreateContents();
 
