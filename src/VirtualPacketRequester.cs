@@ -59,6 +59,7 @@ public class VirtualPacketRequester : PacketRequester
             // Requests with no callback are dropped without calling the server.
             if (requestInfo.existCallBack() == false)
             {
+                m_sendPacket = null;
                 gameServer.removeRequest(requestInfo);
                 return;
             }
@@ -116,6 +117,7 @@ public class VirtualPacketRequester : PacketRequester
             }
             else
             {
+                m_sendPacket = null;
                 gameServer.removeRequest(requestInfo);
             }
             
