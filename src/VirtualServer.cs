@@ -64,9 +64,9 @@ public class VirtualServer
         m_posts.Add("/ads/cash", new VirtualServerPostAdsCash());
         m_posts.Add("/ads/freeGift", new VirtualServerPostAdsFreeGift());
         m_posts.Add("/ads/levelUp", new VirtualServerPostAdsLevelUp());
-        // This key has no leading slash, so a lookup of "/ads/roulette" will not match it; lookups
-        // are exact string matches.
-        m_posts.Add("ads/roulette", new VirtualServerPostAdsRoulette());
+        // This key has a leading slash like the others, so a lookup of "/ads/roulette" matches it;
+        // lookups are exact string matches.
+        m_posts.Add("/ads/roulette", new VirtualServerPostAdsRoulette());
         m_posts.Add("/materials", new VirtualServerPostMaterials());
         m_posts.Add("/materials/all", new VirtualServerPostMaterialsAll());
         m_posts.Add("/item/equip", new VirtualServerPostItemEquip());
