@@ -43,12 +43,12 @@ public class VirtualUserAquariumDB: VirtualDB
 	}
 	
 	/// <summary>
-	/// Scale always comes from table aquarium 1 whatever aquarium_idx is passed; the unique idx
+	/// Scale comes from the table entry of the passed aquarium_idx; the unique idx
 	/// comes from the manager counter.
 	/// </summary>
 	public static Aquarium createAquarium( long aquarium_idx )
 	{
-		TBAquarium tb = TableManager.Instance.GetAquarium( 1 );
+		TBAquarium tb = TableManager.Instance.GetAquarium( (int)aquarium_idx );
 		
 		Aquarium aquarium = new Aquarium();
 		aquarium.idx		=  VirtualDBManager.Instance.makeAquariumIdx();
