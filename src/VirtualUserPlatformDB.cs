@@ -24,12 +24,12 @@ public class VirtualUserPlatformDB : VirtualDB
 	}
 	
 	/// <summary>
-	/// The branch tests the stored platform_id, not the argument: while the stored id is 0 the
+	/// The branch tests the passed _platform_id: when it is 0 the
 	/// record becomes a guest with id 1904732 + user_idx and the passed values are ignored.
 	/// </summary>
 	public void setPlatform( string _platform, int _platform_id, string _pf_name, string _pf_img )
 	{
-		if ( platform_id != 0 )
+		if ( _platform_id != 0 )
 		{
 			platform			= _platform;
 			platform_id			= _platform_id;
