@@ -218,9 +218,9 @@ public class ZenderexNetworkManager : NetworkManager
     public override void OnServerAddPlayer(NetworkConnection conn, short playerControllerId)
     {
         base.OnServerAddPlayer(conn, playerControllerId);
-        // numPlayers counts players added so far; with a match size of 2 this fires once the first
-        // player is in, e.g. 1 >= 2 - 1.
-        if (this.numPlayers >= (int)(this.matchSize - 1))
+        // numPlayers counts players added so far, the host's own included; with a match size of 2
+        // this fires once the joining player is in too, e.g. 2 >= 2.
+        if (this.numPlayers >= (int)this.matchSize)
         {
             if (this.matchMaker != null && m_matchInfo != null)
             {
