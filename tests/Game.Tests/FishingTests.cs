@@ -294,6 +294,26 @@ public class FishingTests
 		}
 	}
 
+	/// <summary>Map 1's reference time is 06:00: the multiplier holds from one 06:00 to the next, and before 06:00 the tide counts down to its next 3-hour step.</summary>
+	[Fact]
+	public void TheMapsMultiplierHoldsForItsDayAndTheTideCountsDownWithinItsStep()
+	{
+		GameWorld.Boot();
+		GameWorld.Login();
+		ScheduleManager schedule = SingletonMonoBehaviour<ScheduleManager>.Instance;
+		System.Func<string, long> mul = time =>
+		{
+			GameWorld.App.ServerTime = time;
+			return schedule.GetStartMul(1);
+		};
+		long day = mul("2024-05-02 10:00:30");
+		Assert.Equal(day, mul("2024-05-02 20:00:30"));
+		Assert.Equal(day, mul("2024-05-03 02:00:30"));
+		Assert.NotEqual(day, mul("2024-05-03 06:00:30"));
+		GameWorld.App.ServerTime = "2024-05-03 02:00:30";
+		Assert.InRange(schedule.GetStartTide(1)[1], 3569L, 3571L);
+	}
+
 	[Fact]
 	public void ASevenStarCatchOfTheWeekRegistersOnceAndEveryCatchIsCounted()
 	{

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using Zenderex.Network;
@@ -49,6 +50,29 @@ public class SessionTests
 		Assert.True(app.GetEquipTool("rod").IsUse);
 		Assert.Equal(30L, app.GetEquipItem("fish_bait").ItemCount);
 		Assert.False(app.GetEquipItem("ground_bait").IsUse);
+	}
+
+	[Fact]
+	public void ARequestWhoseScreenClosedBeforeTheReplyLeavesTheNextRequestItsOwnPacket()
+	{
+		GameWorld.Boot();
+		GameWorld.Login();
+		GameObject screen = new GameObject("screen");
+		Packet.Lobby(0, "", screen, json => { });
+		PlayerLoop.RunFrame();
+		Object.DestroyImmediate(screen);
+		PlayerLoop.RunFrame();
+		Assert.Equal(1000L, GameWorld.Code(GameWorld.Coupon("WELCOMEANGLER")));
+	}
+
+	[Fact]
+	public void AFailedTablePatchLeavesTheBundledTables()
+	{
+		GameWorld.Boot();
+		TableManager tables = SingletonMonoBehaviour<TableManager>.Instance;
+		Assert.False(tables.LoadPatchFile(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests", "no-patch")));
+		Assert.NotNull(tables.GetFish(1));
+		Assert.Equal(10, tables.getWeeklyFishes().Distinct().Count());
 	}
 
 	[Fact]
