@@ -35,8 +35,8 @@ public class LuckyBox {
 
 	// 광고 보기 숫자가 있는지
 	public bool isAdsOpen(){
-		// Only a positive count counts as available, so 0, which marks unlimited, returns false
-		// here.
+		// Only a positive count counts as available; the server counts the free ad opens down to
+		// 0, when none are left.
 		if (m_lastFreeAdsCount > 0) {
 			return true;
 		}

@@ -21,8 +21,7 @@ public class VirtualServerPostChestLuxury : VirtualServerPost
             return drawItem(cs.uidx, true, luckyBoxDB);
         }
 
-        // Any key row counts here, even with count 0; the draw itself decides whether a key is
-        // really spent.
+        // Only a key row with a count above 0 counts here; the draw then spends one key.
         if (existLuxuryBoxKey(cs.uidx) == true)
         {
             return drawItem(cs.uidx, false, luckyBoxDB);

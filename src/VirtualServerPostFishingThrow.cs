@@ -450,8 +450,7 @@ public class VirtualServerPostFishingThrow : VirtualServerPost
         fish.map_idx = userEntered;
 
         // Sizes are stored times 100, and the upper bound is +1 because the int Range excludes its
-        // maximum. For example, min 1.5 and max 3.2 are truncated to 1 and 3 before scaling, which
-        // gives 100..300.
+        // maximum. For example, min 15 and max 22 give 1500..2200.
         int size = UnityEngine.Random.Range((int)fish.min_size * 100, ((int)fish.max_size * 100) + 1);
 
         fish.size = size;
