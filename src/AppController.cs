@@ -1190,7 +1190,7 @@ public class AppController : SingletonMonoBehaviour<AppController>
         long code = (long)json["code"];
         // On 1000 the app restarts, because it cannot log in automatically with the id the server
         // returned.
-        if (code == 1000)
+        if (code == (long)NetTable.ResultInfo.success)
         {
             //Restart 서버에서 받은 id로 자동로그인이 불가능하므로 다시 시작.
             ApplicationRestart();
@@ -1255,7 +1255,7 @@ public class AppController : SingletonMonoBehaviour<AppController>
     private void UserUseCurCallBack(System.Collections.IDictionary json)
     {
         long code = (long)json["code"];
-        if (code == 1000)
+        if (code == (long)NetTable.ResultInfo.success)
         {
             //Restart 로그인 다시 시작
             SingletonMonoBehaviour<AppController>.Instance.ApplicationRestart();
@@ -1269,7 +1269,7 @@ public class AppController : SingletonMonoBehaviour<AppController>
     private void UserUsePrevCallBack(System.Collections.IDictionary json)
     {
         long code = (long)json["code"];
-        if (code == 1000)
+        if (code == (long)NetTable.ResultInfo.success)
         {
             //Restart 로그인 다시 시작
             SingletonMonoBehaviour<AppController>.Instance.ApplicationRestart();

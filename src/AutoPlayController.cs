@@ -254,7 +254,7 @@ public class AutoPlayController : StateBehaviour
 			
 			// A code of 1000 is treated as success. 2005 and 2006 lead to the gold and cash store
 			// prompts, and any other code goes to the default error handler.
-			if(code == 1000)
+			if(code == (long)NetTable.ResultInfo.success)
 			{
 				SingletonMonoBehaviour<SoundManager>.Instance.PlayOneShot("game_buy_or_repair_ok");
 				
@@ -308,7 +308,7 @@ public class AutoPlayController : StateBehaviour
 		if((States) GetState() == States.SendRepurchasePacket)
 		{
 			long code = (long) json["code"];
-			if(code == 1000)
+			if(code == (long)NetTable.ResultInfo.success)
 			{
 				SingletonMonoBehaviour<SoundManager>.Instance.PlayOneShot("game_buy_or_repair_ok");
 				

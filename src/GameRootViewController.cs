@@ -1076,7 +1076,7 @@ public class GameRootViewController : ViewStateController
         // 1000 is success; the listed 20xx codes get a message box with a way back, and anything
         // else goes to the critical error handler.
         long result = (long)json["code"];
-        if (result == 1000)
+        if (result == (long)NetTable.ResultInfo.success)
         {
 
             IDictionary fishInfo = (IDictionary)json["fish"];
@@ -1163,7 +1163,7 @@ public class GameRootViewController : ViewStateController
         }
 
         long result = (long)json["code"];
-        if (result == 1000)
+        if (result == (long)NetTable.ResultInfo.success)
         {
             m_contestThrowData.m_isOpen = (long)json["is_open"];
 

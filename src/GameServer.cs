@@ -159,7 +159,7 @@ public class GameServer : SingletonMonoBehaviour<GameServer>
 	private void ReLoginCallBack(IDictionary json)
 	{
 		long num = (long)json["code"];
-		if (num != 1000)
+		if (num != (long)NetTable.ResultInfo.success)
 		{
 			return;
 		}

@@ -176,7 +176,7 @@ public class PvpLocalPlayManager : SingletonMonoBehaviour<PvpLocalPlayManager>
     {
         // The casts assume MiniJSON returns integers as long, and a missing key throws.
         long resultCode = (long)json["code"];
-        if (resultCode == 1000)
+        if (resultCode == (long)NetTable.ResultInfo.success)
         {
             long log_idx = (long)json["log_idx"];
             m_logIdx = log_idx;
@@ -491,7 +491,7 @@ public class PvpLocalPlayManager : SingletonMonoBehaviour<PvpLocalPlayManager>
     private void PvpBotFinishCallBack(IDictionary json)
     {
         long resultCode = (long)json["code"];
-        if (resultCode == 1000)
+        if (resultCode == (long)NetTable.ResultInfo.success)
         {
             if (AppSettings.Instance.IsDebug) { Debug.Log("packet callback success"); }
         }

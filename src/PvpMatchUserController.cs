@@ -413,7 +413,7 @@ public class PvpMatchUserController : ViewSegmentController
 	void PvpStartCallBack(IDictionary json)
 	{               
 		long code = (long)json["code"];
-		if (code == 1000)
+		if (code == (long)NetTable.ResultInfo.success)
 		{	
 			if(isCheckMatchPlayerCallBack)
 			{

@@ -121,7 +121,7 @@ public class PvpRePurchaseInfoPopupController : ViewController
 	void ItemBuyInfoCallBack(IDictionary json)
 	{   	
 		long code = (long)json["code"];
-		if (code == 1000)
+		if (code == (long)NetTable.ResultInfo.success)
 		{	
 			string itemType = (string)json["item_type"];
 			long itemIdx = (long)json["item_idx"];

@@ -551,7 +551,7 @@ public class PvpUserFishStateController : ViewSegmentController
         long code = (long)json["code"];
 
         // Any code other than 1000 shows a server error box whose OK button returns to the lobby.
-        if (code == 1000L)
+        if (code == (long)NetTable.ResultInfo.success)
         {
             if (AppSettings.Instance.IsDebug) Debug.Log("win packet callback success");
         }

@@ -235,7 +235,7 @@ public class ReadyEquipController : ViewSegmentController
     private void ItemClearCountCallBack(IDictionary json)
     {
         var code = (long)json["code"];
-        if (code == 1000L)  //자동낚시 담당
+        if (code == (long)NetTable.ResultInfo.success)  //자동낚시 담당
         {
             var time_pass = (long)json["time_pass"];
             // The remaining time is stored before the auto-play decision, whatever its value.

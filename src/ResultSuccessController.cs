@@ -193,7 +193,7 @@ public class ResultSuccessController : ViewSegmentController
     private void weeklyFishesRegistCallback(IDictionary json)
     {
         long code = (long)json["code"];
-        if (code == 1000)
+        if (code == (long)NetTable.ResultInfo.success)
         {
             long idx = (long)json["fish_idx"];
             int status = Convert.ToInt32(json["status"]);
@@ -220,7 +220,7 @@ public class ResultSuccessController : ViewSegmentController
     private void caughtFishCountCallback(IDictionary json)
     {
         long code = (long)json["code"];
-        if (code == 1000)
+        if (code == (long)NetTable.ResultInfo.success)
         {
             int tmp = PlayerPrefs.GetInt("review", 0);
             if (tmp == 1)
@@ -732,7 +732,7 @@ public class ResultSuccessController : ViewSegmentController
     {
         m_isCheckFishHandling = false;
         long code = (long)json["code"];
-        if (code == 1000)
+        if (code == (long)NetTable.ResultInfo.success)
         {
             if(AppController.Instance.GameMode == GameMode.Tour)
             {
@@ -812,7 +812,7 @@ public class ResultSuccessController : ViewSegmentController
     private void ShareSnsCallBack(IDictionary json)
     {
         long code = (long)json["code"];
-        if (code == 1000)
+        if (code == (long)NetTable.ResultInfo.success)
         {
             AppController.Instance.ShareCount++;
             m_isCheckShareRewardSuccess = true;
@@ -983,7 +983,7 @@ public class ResultSuccessController : ViewSegmentController
     {
         m_isCheckFishHandling = false;
         long code = (long)json["code"];
-        if (code == 1000)
+        if (code == (long)NetTable.ResultInfo.success)
         {
             if(AppController.Instance.GameMode == GameMode.Tour)
             {

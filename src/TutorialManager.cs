@@ -272,7 +272,7 @@ public class TutorialManager : SingletonMonoBehaviour<TutorialManager>
     {
         long code = (long)json["code"];
 
-        if(code == 1000)
+        if(code == (long)NetTable.ResultInfo.success)
         {
             SetDefault();
             AppController.Instance.GameMode = GameMode.Test;
@@ -297,7 +297,7 @@ public class TutorialManager : SingletonMonoBehaviour<TutorialManager>
     {
         long code = (long)json["code"];
 
-        if (code == 1000)
+        if (code == (long)NetTable.ResultInfo.success)
         {
             TutorialDestroy();
         }
@@ -320,7 +320,7 @@ public class TutorialManager : SingletonMonoBehaviour<TutorialManager>
     {
         long code = (long)json["code"];
 
-        if(code == 1000)
+        if(code == (long)NetTable.ResultInfo.success)
         {
             Zenderex.Network.Packet.TutorialReward(AppController.Instance.UIdx, AppController.Instance.AdmitCode, gameObject, TutorialRewardCallBack);
         }
@@ -336,7 +336,7 @@ public class TutorialManager : SingletonMonoBehaviour<TutorialManager>
 
         // The tutorial is torn down on both success and failure. Only the failure path also passes
         // the reply to the shared error handler.
-        if(code == 1000)
+        if(code == (long)NetTable.ResultInfo.success)
         {
             TutorialDestroy();
             // The gift request is made from this reply only when AppSettings.isVirtualServer is

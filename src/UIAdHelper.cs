@@ -133,7 +133,7 @@ public class UIAdHelper : MonoBehaviour
     {
         long code = (long)json["code"];
 
-        if (1000 == code)
+        if ((long)NetTable.ResultInfo.success == code)
         {
             SingletonMonoBehaviour<AppController>.Instance.RecvCommonCurrency(json);
             SingletonMonoBehaviour<ViewControllerManager>.Instance.UpdateCash();
@@ -193,7 +193,7 @@ public class UIAdHelper : MonoBehaviour
     {
         long code = (long)json["code"];
 
-        if (1000 == code)
+        if ((long)NetTable.ResultInfo.success == code)
         {
             SingletonMonoBehaviour<AppController>.Instance.RecvCommonCurrency(json);
             SingletonMonoBehaviour<ViewControllerManager>.Instance.UpdateCash();
@@ -260,7 +260,7 @@ public class UIAdHelper : MonoBehaviour
     {
         long code = (long)json["code"];
 
-        if (1000 == code)
+        if ((long)NetTable.ResultInfo.success == code)
         {
             SingletonMonoBehaviour<AppController>.Instance.RecvCommonCurrency(json);
             SingletonMonoBehaviour<ViewControllerManager>.Instance.UpdateCash();

@@ -141,7 +141,7 @@ public class UIAdsFreeGift : MonoBehaviour
 	{
 		long code = (long)json["code"];
 		// Code 1000 means success; anything else goes to the shared error handler.
-		if (code == 1000)
+		if (code == (long)NetTable.ResultInfo.success)
 		{
 			SingletonMonoBehaviour<AppController>.Instance.RecvCommonCurrency(json);
 			SingletonMonoBehaviour<ViewControllerManager>.Instance.UpdateCash();

@@ -129,7 +129,7 @@ public class UIAttendancePopupController : ViewController
         // The code 1000 means success. Any other code goes to the shared error handler.
         long returnCode = (long)json["code"];
 
-        if (returnCode == 1000)     
+        if (returnCode == (long)NetTable.ResultInfo.success)     
         {
             // 성공
 
@@ -173,7 +173,7 @@ public class UIAttendancePopupController : ViewController
     {
         long returnCode = (long)json["code"];
 
-        if (returnCode == 1000)
+        if (returnCode == (long)NetTable.ResultInfo.success)
         {
             // The stamp animation ends by calling ResetAttendance, which reloads the sheet from
             // the server.

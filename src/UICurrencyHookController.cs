@@ -171,7 +171,7 @@ public class UICurrencyHookController : UICurrencyBaseController
 
         // Unlike the gold shop, the ad fields are read only on success and only after the buttons
         // have been filled in.
-        if (resultCode == 1000)
+        if (resultCode == (long)NetTable.ResultInfo.success)
         {
             SetHookShopData(json);
 
@@ -417,7 +417,7 @@ public class UICurrencyHookController : UICurrencyBaseController
     {
         long resultCode = (long)json["code"];
 
-        if (resultCode == 1000)
+        if (resultCode == (long)NetTable.ResultInfo.success)
         {
             // After a successful buy, one reload is skipped and the balances come from the
             // response.

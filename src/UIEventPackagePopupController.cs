@@ -114,7 +114,7 @@ public class UIEventPackagePopupController : ViewController
 	private void EventPackageCallBack(IDictionary json)
 	{
 		long result = (long)json["code"];
-		if(result == 1000)
+		if(result == (long)NetTable.ResultInfo.success)
 		{
 			IList packages = (IList)json["packages"];
 			// True means "close". It becomes false only when a matching package with time left is

@@ -76,7 +76,7 @@ public class UIFishBookController : ViewController
 	private void FishBookCallBack(IDictionary json)
 	{
 		long result = (long)json["code"];
-		if(result == 1000)
+		if(result == (long)NetTable.ResultInfo.success)
 		{
 			SetFishBookData(json);
 			SetFishBookList();

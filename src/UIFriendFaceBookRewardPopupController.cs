@@ -84,7 +84,7 @@ public class UIFriendFaceBookRewardPopupController : ViewController
 		// still drawn below.
 		long code 		= (long)json["code"];
 		
-		if(1000 == code)
+		if((long)NetTable.ResultInfo.success == code)
 		{
 			IList rewarded		= (IList)json["rewarded"];
 			SetReceiveRewardList(rewarded);
@@ -277,7 +277,7 @@ public class UIFriendFaceBookRewardPopupController : ViewController
 	{		
 		long code 						= (long)json["code"];
 		
-		if(code == 1000)
+		if(code == (long)NetTable.ResultInfo.success)
 		{
 			// Reruns the server check so the claimed tier turns gray and its button disables.
 			CreateContents();

@@ -117,7 +117,7 @@ public class UIFriendRemovePopupController : ViewController
 		
 		long code 							= (long)json["code"];
 		
-		if(code == 1000)
+		if(code == (long)NetTable.ResultInfo.success)
 		{
 			// Set before RemoveViewController so that DestroyContents puts true into IntentReturn.
 			m_isCheckFriendRemove			= true;

@@ -161,7 +161,7 @@ public class UIGameRoulette : UIRoulette {
         // The lobby is paused again whatever the response code.
         this.setLobbyViewPause(true);
         long resultCode = (long)json["code"];
-        if (resultCode == 1000)
+        if (resultCode == (long)NetTable.ResultInfo.success)
         {
             // Code 1000 resets the wheel and replays wheelani from its start; the new callback
             // shows Close and disables Retry.

@@ -32,7 +32,7 @@ public class UIMoreGamesController : ViewController
 		
 		long code = (long)json["code"];
 		
-		if(code == 1000)
+		if(code == (long)NetTable.ResultInfo.success)
 		{
 			IList datas = (IList)json["datas"];
 				
@@ -118,7 +118,7 @@ public class UIMoreGamesController : ViewController
 	{
 		long code = (long)json["code"];
 		
-		if(code == 1000)
+		if(code == (long)NetTable.ResultInfo.success)
 		{
 			long idx = (long)json["idx"];
 			string nextDate = (string)json["nextDate"];

@@ -221,7 +221,7 @@ public class UIMyBagController : ViewController
 
 		// Any code other than 1000 goes to the default error handler, and the lists, buttons and
 		// extend info stay as they were.
-		if (code == 1000)
+		if (code == (long)NetTable.ResultInfo.success)
 		{
 			// 마이백 정보를 parsing 한다.
 			SetMyBagData(json);
@@ -244,7 +244,7 @@ public class UIMyBagController : ViewController
 	{
 		long code = (long)json["code"];
 
-		if(code == 1000)
+		if(code == (long)NetTable.ResultInfo.success)
 		{
 			IList materials = (IList)json["materials"];
 			// Cleared first so a repeated call replaces the materials list rather than appending
@@ -1235,7 +1235,7 @@ public class UIMyBagController : ViewController
 	private void BagExtendCallBack(IDictionary json)
 	{
 		long code = (long)json["code"];
-		if (code == 1000)
+		if (code == (long)NetTable.ResultInfo.success)
 		{
 			// 소비한 자산.
 			SingletonMonoBehaviour<AppController>.Instance.Cash -= m_extendPrice;

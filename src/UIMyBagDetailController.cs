@@ -1068,7 +1068,7 @@ public class UIMyBagDetailController : ViewController
     {
         long resultCode     = (long)json["code"];
 
-        if (1000 == resultCode)
+        if ((long)NetTable.ResultInfo.success == resultCode)
         {
             SingletonMonoBehaviour<AppController>.Instance.RecvItemSell(json);
             SingletonMonoBehaviour<ViewControllerManager>.Instance.UpdateCash();
@@ -1209,7 +1209,7 @@ public class UIMyBagDetailController : ViewController
     {
         long resultCode     = (long)json["code"];
 
-        if (1000 == resultCode)
+        if ((long)NetTable.ResultInfo.success == resultCode)
         {
             SingletonMonoBehaviour<AppController>.Instance.RecvItemEquippedChange(json);
             // The item is marked equipped locally and the panel is rebuilt, so the equipped mark
@@ -1305,7 +1305,7 @@ public class UIMyBagDetailController : ViewController
     {
         long resultCode = (long)json["code"];
 
-        if (1000 == resultCode)
+        if ((long)NetTable.ResultInfo.success == resultCode)
         {
             SingletonMonoBehaviour<AppController>.Instance.RecvItemEquipBooster(json);
             // Marked as equipped locally, then rebuilt, which swaps the boost button for the
@@ -1408,7 +1408,7 @@ public class UIMyBagDetailController : ViewController
     {
         long resultCode = (long)json["code"];
 
-        if (1000 == resultCode)
+        if ((long)NetTable.ResultInfo.success == resultCode)
         {
             SingletonMonoBehaviour<AppController>.Instance.RecvItemReleaseBooster(json);
             // Marked as unequipped locally, then rebuilt, so the boost button shows again.
@@ -1481,7 +1481,7 @@ public class UIMyBagDetailController : ViewController
 
         long resultCode = (long)json["code"];
 
-        if (1000 == resultCode)
+        if ((long)NetTable.ResultInfo.success == resultCode)
         {
             SingletonMonoBehaviour<AppController>.Instance.RecvItemUseExp(json);
 
@@ -1560,7 +1560,7 @@ public class UIMyBagDetailController : ViewController
     {
         long resultCode = (long)json["code"];
 
-        if (1000 == resultCode)
+        if ((long)NetTable.ResultInfo.success == resultCode)
         {
             // The count is reduced before the toast and the rebuild, so the rebuilt panel shows
             // the new stack size.

@@ -112,7 +112,7 @@ public class UIMyBagEvolutionController : ViewController
     private void MaterialsCallBack(IDictionary json)
     {
         long code = (long)json["code"];
-        if (code == 1000)
+        if (code == (long)NetTable.ResultInfo.success)
         {
             m_materialItemDic = (IDictionary)json["item"];
 
@@ -325,7 +325,7 @@ public class UIMyBagEvolutionController : ViewController
         // Code 1000 means success. Only the local data is moved to the next item: m_idx, level and
         // durability are taken from the table, not from the response.
         long code = (long)json["code"];
-        if (code == 1000)
+        if (code == (long)NetTable.ResultInfo.success)
         {
             if (m_bagDetailData.m_type == Global.ItemType.rod.ToString())
             {

@@ -67,7 +67,7 @@ public class UIMyBagMaterialController : ViewController
 	void materialsAllCallBack(IDictionary json)
 	{
 		long code = (long)json["code"];
-		if(code == 1000)
+		if(code == (long)NetTable.ResultInfo.success)
 		{
 			IList materialsDatas = (IList)json["materials"];
 			// Replaces rather than appends, so a repeated fetch never doubles entries.

@@ -96,7 +96,7 @@ public class UIMyBagMaterialLinkPopupController : ViewController
 	void FishingGroundCallBack(IDictionary json)
 	{
 		long code = (long)json["code"];
-		if(code == 1000)
+		if(code == (long)NetTable.ResultInfo.success)
 		{
 			SingletonMonoBehaviour<AppController>.Instance.RecvFishingGround(json);
 			long caught_fish = (long)json["caught_fish"];

@@ -132,7 +132,7 @@ public class UIMyBagRepairPopupController : ViewController
 	void ToolRepairCallBack(IDictionary json)
 	{
 		long code = (long)json ["code"];
-		if(code == 1000)
+		if(code == (long)NetTable.ResultInfo.success)
 		{
 			SingletonMonoBehaviour<SoundManager>.Instance.PlayOneShot("game_buy_or_repair_ok");
 			SingletonMonoBehaviour<AppController>.Instance.RecvToolRepair(json);

@@ -184,7 +184,7 @@ public class UIPurchasePackageController : ViewController
 
             // 1000 means there is room. The purchase goes ahead and the input block stays on until
             // the store callback.
-            if (1000 == Code)       // 성공
+            if ((long)NetTable.ResultInfo.success == Code)       // 성공
             {
                 m_block.SetActive(true);
                 SingletonMonoBehaviour<PurchaseManager>.Instance.BuyProduct(m_storeIdx, CashBuyProductCallBack);

@@ -304,7 +304,7 @@ public class UIRankingController : ViewController
 		// The cast throws if "code" is missing or is not a long. MiniJSON returns integers as
 		// long. 1000 is the only success code handled.
 		long code = (long)json["code"];
-		if (code == 1000L)
+		if (code == (long)NetTable.ResultInfo.success)
 		{
 			SingletonMonoBehaviour<AppController>.Instance.RecvCommonCurrency(json);
 			SingletonMonoBehaviour<ViewControllerManager>.Instance.UpdateCash();

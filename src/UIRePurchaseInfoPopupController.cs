@@ -148,7 +148,7 @@ public class UIRePurchaseInfoPopupController : ViewController
 		long code = (long)json["code"];
 		
 		// 1000 is the success code; any other code goes to the default error handler.
-		if (code == 1000) {
+		if (code == (long)NetTable.ResultInfo.success) {
 			string itemtype = (string)json["item_type"];
 			long itemidx = (long)json["item_idx"];
 			long itemcount = (long)json["item_count"];

@@ -103,7 +103,7 @@ public class UIRePurchasePopupController : ViewController
 	private void ToolRepairCallBack(IDictionary json) {
 		long code = (long)json["code"];
 		
-		if (code == 1000) {
+		if (code == (long)NetTable.ResultInfo.success) {
 			SingletonMonoBehaviour<SoundManager>.Instance.PlayOneShot("game_buy_or_repair_ok");
 			
 			// Cleared here because no message box was opened on this path.
@@ -151,7 +151,7 @@ public class UIRePurchasePopupController : ViewController
 	private void ItemBuyCallBack(IDictionary json) {
 		long code = (long)json["code"];
 		
-		if (code == 1000) {
+		if (code == (long)NetTable.ResultInfo.success) {
 			SingletonMonoBehaviour<SoundManager>.Instance.PlayOneShot("game_buy_or_repair_ok");
 			
 			m_isCheckSever = false;

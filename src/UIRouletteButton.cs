@@ -268,7 +268,7 @@ public class UIRouletteButton : MonoBehaviour
 		//-------------------------------------------------------
 		long code 		= (long)json["code"];
 		// Code 1000 is treated as success; any other code goes to the shared error handler.
-		if (1000 == code)
+		if ((long)NetTable.ResultInfo.success == code)
         { 
             //-------------------------------------------------------
             // ゲームルーレットが始まるためベースのビューを消す

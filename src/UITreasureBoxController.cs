@@ -98,7 +98,7 @@ public class UITreasureBoxController : ViewController
 	void ChestEnterCallBack(IDictionary json)
 	{
 		long code = (long)json["code"];
-		if (code == 1000)
+		if (code == (long)NetTable.ResultInfo.success)
 		{
 			m_luxuryKeyCount	= (long)json["luxury"];
 
@@ -427,7 +427,7 @@ public class UITreasureBoxController : ViewController
 	void ChestLuxuryCallBack(IDictionary json)
 	{
 		long code = (long)json["code"];
-		if (code == 1000)
+		if (code == (long)NetTable.ResultInfo.success)
 		{
 			string type						= (string)json["type"];
 			long idx 						= (long)json["idx"];
@@ -677,7 +677,7 @@ public class UITreasureBoxController : ViewController
 	void ChestContinuousLuxuryCallBack(IDictionary json)
 	{
 		long code = (long)json["code"];
-		if (code == 1000)
+		if (code == (long)NetTable.ResultInfo.success)
 		{
 			// Subtracts exactly nine, matching the check before the request.
 			m_luxuryKeyCount -= 9;
@@ -795,7 +795,7 @@ public class UITreasureBoxController : ViewController
 
 		Packet.LuckyBox(uIdx, admitCode, gameObject, delegate (IDictionary json){
 			long code = (long)json["code"];
-			if (code == 1000)
+			if (code == (long)NetTable.ResultInfo.success)
 			{
 				LuckyBox lb = SingletonMonoBehaviour<AppController>.Instance.luckyBox;
 				lb.recvData(json);

@@ -52,7 +52,7 @@ public class UIWatertankController : ViewController {
 	/// </summary>
 	private void AquariumsCallback(IDictionary json){
 		long responseCode = (long)json["code"];
-		if (responseCode == 1000L) {
+		if (responseCode == (long)NetTable.ResultInfo.success) {
 			SetAquariumsData( json );
 			SetAquariumsList();
 
@@ -120,7 +120,7 @@ public class UIWatertankController : ViewController {
 
 	private void AquariumExtendCallBack(IDictionary json){
 		long responseCode = (long)json["code"];
-		if (responseCode == 1000L) {
+		if (responseCode == (long)NetTable.ResultInfo.success) {
 			SingletonMonoBehaviour<AppController>.Instance.RecvAquariumExtend( json );
 			SingletonMonoBehaviour<ViewControllerManager>.Instance.UpdateCash();
 
@@ -229,7 +229,7 @@ public class UIWatertankController : ViewController {
 
 	private void AquariumChangeMainCallBack(IDictionary json){
 		long responseCode = (long)json["code"];
-		if (responseCode == 1000L) {
+		if (responseCode == (long)NetTable.ResultInfo.success) {
 			SingletonMonoBehaviour<AppController>.Instance.RecvAquariumChangeMain( json );
 			SingletonMonoBehaviour<ViewControllerManager>.Instance.UpdateCash();
 		} else {
@@ -316,7 +316,7 @@ public class UIWatertankController : ViewController {
 
 	private void AquariumBuyCallBack(IDictionary json){
 		long responseCode = (long)json["code"];
-		if (responseCode == 1000L) {
+		if (responseCode == (long)NetTable.ResultInfo.success) {
 			SingletonMonoBehaviour<AppController>.Instance.RecvAquariumBuy( json );
 			SingletonMonoBehaviour<ViewControllerManager>.Instance.UpdateCash();
 

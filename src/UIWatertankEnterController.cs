@@ -126,7 +126,7 @@ public class UIWatertankEnterController : ViewController
 	private void WaterTankFishesCallback(IDictionary json)
 	{
 		long code = (long)json["code"];
-		if (code == 1000)
+		if (code == (long)NetTable.ResultInfo.success)
 		{
 			SetWaterTankEnterData(json);
 			SetWaterTankEnterFishList();
@@ -623,7 +623,7 @@ public class UIWatertankEnterController : ViewController
 	private void WaterTankFishSellCallBack(IDictionary json)
 	{
 		long code = (long)json["code"];
-		if (code == 1000)
+		if (code == (long)NetTable.ResultInfo.success)
 		{
 			m_isCheckResetPosition = false;
 			SetWaterTankEnterData(json);
@@ -665,7 +665,7 @@ public class UIWatertankEnterController : ViewController
 	private void WaterTankFishSellMaxCallBack(IDictionary json)
 	{
 		long code = (long)json["code"];
-		if (code == 1000)
+		if (code == (long)NetTable.ResultInfo.success)
 		{
 			m_isCheckResetPosition = false;
 			SetWaterTankEnterData(json);

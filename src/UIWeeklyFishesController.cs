@@ -46,7 +46,7 @@ public class UIWeeklyFishesController : ViewController
 	private void WeeklyFishesListCallback(IDictionary json)
 	{
 		long code = (long)json["code"];
-		if (code == 1000)
+		if (code == (long)NetTable.ResultInfo.success)
 		{
 			StartCoroutine(coSetScrollItems(json));
 		}

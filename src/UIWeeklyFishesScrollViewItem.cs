@@ -119,7 +119,7 @@ public class UIWeeklyFishesScrollViewItem : MonoBehaviour {
 		/// </summary>
 		private void PacketCallback(IDictionary json) {
 			long code = (long)json["code"];
-			if (code == 1000L) {
+			if (code == (long)NetTable.ResultInfo.success) {
 				long fishIdx = (long)json["fish_idx"];
 				long rewardCount = (long)json["reward_count"];
 				Global.eWeeklyFishesStatus status = (Global.eWeeklyFishesStatus)Convert.ToInt32(json["status"]);

@@ -70,7 +70,7 @@ public class UIWorldMapController : ViewController {
 	void FishingGOCallBack(IDictionary json)
 	{
 		long code = (long)json["code"];
-		if (code != 1000L)
+		if (code != (long)NetTable.ResultInfo.success)
 		{
 			AppController.Instance.DefaultErrorHandler(json);
 			return;
@@ -125,7 +125,7 @@ public class UIWorldMapController : ViewController {
     /// <param name="json"></param>
     private void FishBookCallBack(IDictionary json) {
         long code = (long)json["code"];
-        if (code != 1000L) {
+        if (code != (long)NetTable.ResultInfo.success) {
             AppController.Instance.DefaultErrorHandler(json);
             return;
         }
@@ -223,7 +223,7 @@ public class UIWorldMapController : ViewController {
             // Add throws if the server repeats a map index.
             Dictionary<long, int> caughtFishes = new Dictionary<long, int>();
             long code = (long)json["code"];
-            if (code == 1000L)
+            if (code == (long)NetTable.ResultInfo.success)
             {
                 // 잡은 물고기 수
                 IList json_caughtFish = (IList)json["caughtFish"];
@@ -495,7 +495,7 @@ public class UIWorldMapController : ViewController {
     void FishingGroundCallBack(IDictionary json)
     {
         long code = (long)json["code"];
-        if (code != 1000L)
+        if (code != (long)NetTable.ResultInfo.success)
         {
             AppController.Instance.DefaultErrorHandler(json);
             return;

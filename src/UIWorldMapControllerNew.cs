@@ -43,7 +43,7 @@ public class UIWorldMapControllerNew : ViewController
 
         // 1000 is the success code every reply here is checked against; any other code goes to the
         // shared error handler.
-        if (code == 1000L)
+        if (code == (long)NetTable.ResultInfo.success)
         {
             long mapIdx = (long)json["map_idx"];
 
@@ -89,7 +89,7 @@ public class UIWorldMapControllerNew : ViewController
     {
         long code = (long)json["code"];
 
-        if (code == 1000L)
+        if (code == (long)NetTable.ResultInfo.success)
         {
             SetFishBookData(json);
             SetWorldMap();
@@ -268,7 +268,7 @@ public class UIWorldMapControllerNew : ViewController
     {
         long code = (long)json["code"];
 
-        if (code == 1000L)
+        if (code == (long)NetTable.ResultInfo.success)
         {
             SingletonMonoBehaviour<AppController>.Instance.RecvFishingGround(json);
 

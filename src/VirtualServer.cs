@@ -142,7 +142,7 @@ public class VirtualServer
 
             // The local store is written only after the handler reports code 1000; any other code
             // leaves it untouched.
-            if (_sc.code == 1000)
+            if (_sc.code == (int)eServerError.ERR_NONE)
             {
                 SA_NonMonoSingleton<VirtualDBManager>.Instance.updateDB();
             }

@@ -287,7 +287,7 @@ namespace VellaRel
             // a long.
             long resCode = (long)json["code"];
 
-            if (resCode == 1000)
+            if (resCode == (long)NetTable.ResultInfo.success)
             {
                 SingletonMonoBehaviour<AppController>.Instance.RecvInappPayment(json);
 
