@@ -109,10 +109,10 @@ public class UIMyBagEnchantController : ViewController
 	public override void DestroyContents()
 	{
 		m_isCheckIntentReturn = true;
-		Dictionary<string, object> dictionary = new Dictionary<string, object>();
-		dictionary.Add("check_return", m_isCheckIntentReturn);
-		dictionary.Add("enchant_data", m_bagDetailData);
-		IntentReturn = dictionary;
+		Dictionary<string, object> returnData = new Dictionary<string, object>();
+		returnData.Add("check_return", m_isCheckIntentReturn);
+		returnData.Add("enchant_data", m_bagDetailData);
+		IntentReturn = returnData;
 	}
 
 	public void OnCancelClick()
@@ -136,11 +136,11 @@ public class UIMyBagEnchantController : ViewController
 		// straight to the server, and a shortage comes back as code 2071 or 2072.
 		if (SingletonMonoBehaviour<AppController>.Instance.Gold < m_enchantGold)
 		{
-			string text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_common_button_02");
+			string title = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_common_button_02");
 			string gold = SingletonMonoBehaviour<TableManager>.Instance.GetString("name_item_currency_gold");
 			// The message shows "not enough gold" plus a prompt to go to the store. The OK button
 			// opens the gold store, and cancel does nothing.
-			string text2 = SingletonMonoBehaviour<TableManager>.Instance.GetString("system_message_emety", gold) + "\n\n" + SingletonMonoBehaviour<TableManager>.Instance.GetString("system_message_qucikgoing");
+			string message = SingletonMonoBehaviour<TableManager>.Instance.GetString("system_message_emety", gold) + "\n\n" + SingletonMonoBehaviour<TableManager>.Instance.GetString("system_message_qucikgoing");
 			UIMessageBoxController.DelegateOk delegateOk = delegate
 			{
 				SingletonMonoBehaviour<ViewControllerManager>.Instance.CreateViewController("Panel(UIGoldStore)", null, null);
@@ -152,7 +152,7 @@ public class UIMyBagEnchantController : ViewController
 			{
 				return;
 			};
-			SingletonMonoBehaviour<ViewControllerManager>.Instance.ShowMessageBox(text, text2, base.gameObject, delegateOk, delegateCancel, Global.MessageBoxType.message_ads_gold, 0L, 0L, "Panel(MessageBox)");
+			SingletonMonoBehaviour<ViewControllerManager>.Instance.ShowMessageBox(title, message, base.gameObject, delegateOk, delegateCancel, Global.MessageBoxType.message_ads_gold, 0L, 0L, "Panel(MessageBox)");
 		}
 		else
 		{
@@ -169,11 +169,11 @@ public class UIMyBagEnchantController : ViewController
 	/// </summary>
 	private void ItemEnchantCallBack(IDictionary json)
 	{
-		long num = (long)json["code"];
-		if (num == 1000)
+		long code = (long)json["code"];
+		if (code == 1000)
 		{
-			string text = (string)json["enchant"];
-			if (text == "s")
+			string enchantResult = (string)json["enchant"];
+			if (enchantResult == "s")
 			{
 				if (m_enchantItemSuccessEffect != null)
 				{
@@ -184,16 +184,16 @@ public class UIMyBagEnchantController : ViewController
 				if (m_bagDetailData.m_type == Global.ItemType.rod.ToString())
 				{
 					TBRodEnchant rodEnchant = SingletonMonoBehaviour<TableManager>.Instance.GetRodEnchant(m_bagDetailData.m_idx);
-					TBRodEnchant rodEnchant2 = SingletonMonoBehaviour<TableManager>.Instance.GetRodEnchant(rodEnchant.NextIdx);
+					TBRodEnchant nextRodEnchant = SingletonMonoBehaviour<TableManager>.Instance.GetRodEnchant(rodEnchant.NextIdx);
 					// When NextIdx has no row, GetRodEnchant returns null and the item keeps its
 					// current idx, level and count.
-					if (rodEnchant != null && rodEnchant2 != null)
+					if (rodEnchant != null && nextRodEnchant != null)
 					{
 						// m_count takes the new level's full durability, so a successful enchant
 						// also resets wear.
-						m_bagDetailData.m_idx = rodEnchant2.Idx;
-						m_bagDetailData.m_level = rodEnchant2.Level;
-						m_bagDetailData.m_count = rodEnchant2.Durability;
+						m_bagDetailData.m_idx = nextRodEnchant.Idx;
+						m_bagDetailData.m_level = nextRodEnchant.Level;
+						m_bagDetailData.m_count = nextRodEnchant.Durability;
 						// An equipped item must be pushed to AppController too, or the equipped
 						// copy keeps the old idx and count.
 						if (m_bagDetailData.m_equipped == "y")
@@ -207,7 +207,7 @@ public class UIMyBagEnchantController : ViewController
 					}
 					// A NextIdx of zero or below marks the top level; buttons are then disabled
 					// because no further step exists.
-					if (rodEnchant2.NextIdx <= 0)
+					if (nextRodEnchant.NextIdx <= 0)
 					{
 						checkEnableEnchant();
 					}
@@ -215,22 +215,22 @@ public class UIMyBagEnchantController : ViewController
 				else if (m_bagDetailData.m_type == Global.ItemType.reel.ToString())
 				{
 					TBReelEnchant reelEnchant = SingletonMonoBehaviour<TableManager>.Instance.GetReelEnchant(m_bagDetailData.m_idx);
-					TBReelEnchant reelEnchant2 = SingletonMonoBehaviour<TableManager>.Instance.GetReelEnchant(reelEnchant.NextIdx);
-					if (reelEnchant != null && reelEnchant2 != null)
+					TBReelEnchant nextReelEnchant = SingletonMonoBehaviour<TableManager>.Instance.GetReelEnchant(reelEnchant.NextIdx);
+					if (reelEnchant != null && nextReelEnchant != null)
 					{
-						m_bagDetailData.m_idx = reelEnchant2.Idx;
-						m_bagDetailData.m_level = reelEnchant2.Level;
-						m_bagDetailData.m_count = reelEnchant2.Durability;
+						m_bagDetailData.m_idx = nextReelEnchant.Idx;
+						m_bagDetailData.m_level = nextReelEnchant.Level;
+						m_bagDetailData.m_count = nextReelEnchant.Durability;
 						if (m_bagDetailData.m_equipped == "y")
 						{
-							long userItemIdx2 = m_bagDetailData.m_userItemIdx;
-							long idx2 = m_bagDetailData.m_idx;
-							long count2 = m_bagDetailData.m_count;
-							string type2 = m_bagDetailData.m_type;
-							SingletonMonoBehaviour<AppController>.Instance.SetEquipItem(userItemIdx2, idx2, count2, type2);
+							long userItemIdx = m_bagDetailData.m_userItemIdx;
+							long idx = m_bagDetailData.m_idx;
+							long count = m_bagDetailData.m_count;
+							string type = m_bagDetailData.m_type;
+							SingletonMonoBehaviour<AppController>.Instance.SetEquipItem(userItemIdx, idx, count, type);
 						}
 					}
-					if (reelEnchant2.NextIdx <= 0)
+					if (nextReelEnchant.NextIdx <= 0)
 					{
 						checkEnableEnchant();
 					}
@@ -240,12 +240,12 @@ public class UIMyBagEnchantController : ViewController
 				SetUserEnChantTicketPacket();
 				SingletonMonoBehaviour<SoundManager>.Instance.PlayOneShot("enchant_success");
 			}
-			else if (text == "f")
+			else if (enchantResult == "f")
 			{
 				if (m_enchantItemFailEffect != null)
 				{
-					UnityEngine.GameObject particle2 = NGUITools.AddChild(m_enchantEffectPosition, m_enchantItemFailEffect);
-					StartCoroutine(coDestroyParticle(particle2));
+					UnityEngine.GameObject particle = NGUITools.AddChild(m_enchantEffectPosition, m_enchantItemFailEffect);
+					StartCoroutine(coDestroyParticle(particle));
 				}
 				SingletonMonoBehaviour<ViewControllerManager>.Instance.ShowToast(SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_popup_07"), Global.ToastType.toast_default, 1f, 0f, null, true, 0.1f, true, string.Empty);
 				SetUserEnChantTicketPacket();
@@ -275,32 +275,32 @@ public class UIMyBagEnchantController : ViewController
 		{
 			// 2071 and 2072 are the codes that open the ticket shop offer. The ticket name shown
 			// depends on whichever of m_isCheckPro or m_isCheckLuxury is set at that moment.
-			if (num == 2071 || num == 2072)
+			if (code == 2071 || code == 2072)
 			{
-				string text2 = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_common_button_02");
-				string empty = string.Empty;
+				string title = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_common_button_02");
+				string ticketName = string.Empty;
 				if (m_isCheckPro)
 				{
-					empty = SingletonMonoBehaviour<TableManager>.Instance.GetString("name_item_tiket_streng_nomal");
+					ticketName = SingletonMonoBehaviour<TableManager>.Instance.GetString("name_item_tiket_streng_nomal");
 				}
 				else if (m_isCheckLuxury)
 				{
-					empty = SingletonMonoBehaviour<TableManager>.Instance.GetString("name_item_tiket_streng_premi");
+					ticketName = SingletonMonoBehaviour<TableManager>.Instance.GetString("name_item_tiket_streng_premi");
 				}
-				string text3 = SingletonMonoBehaviour<TableManager>.Instance.GetString("system_message_emety", empty) + "\n\n" + SingletonMonoBehaviour<TableManager>.Instance.GetString("system_message_qucikgoing");
+				string message = SingletonMonoBehaviour<TableManager>.Instance.GetString("system_message_emety", ticketName) + "\n\n" + SingletonMonoBehaviour<TableManager>.Instance.GetString("system_message_qucikgoing");
 				UIMessageBoxController.DelegateOk delegateOk = delegate
 				{
 					m_uiBlock.gameObject.SetActive(false);
-					Dictionary<string, object> dictionary = new Dictionary<string, object>();
-					dictionary.Add("item_states", Global.ItemType.ticket);
-					dictionary.Add("shop_create_contents", false);
-					SingletonMonoBehaviour<ViewControllerManager>.Instance.CreateViewController("Panel(UIShop)", dictionary, null);
+					Dictionary<string, object> shopIntent = new Dictionary<string, object>();
+					shopIntent.Add("item_states", Global.ItemType.ticket);
+					shopIntent.Add("shop_create_contents", false);
+					SingletonMonoBehaviour<ViewControllerManager>.Instance.CreateViewController("Panel(UIShop)", shopIntent, null);
 				};
 				UIMessageBoxController.DelegateCancel delegateCancel = delegate
 				{
 					return;
 				};
-				SingletonMonoBehaviour<ViewControllerManager>.Instance.ShowMessageBox(text2, text3, base.gameObject, delegateOk, delegateCancel, Global.MessageBoxType.message_default, 0L, 0L, "Panel(MessageBox)");
+				SingletonMonoBehaviour<ViewControllerManager>.Instance.ShowMessageBox(title, message, base.gameObject, delegateOk, delegateCancel, Global.MessageBoxType.message_default, 0L, 0L, "Panel(MessageBox)");
 			}
 			else
 			{
@@ -362,69 +362,69 @@ public class UIMyBagEnchantController : ViewController
 		if (m_bagDetailData.m_type == Global.ItemType.rod.ToString())
 		{
 			TBRodEnchant rodEnchant = SingletonMonoBehaviour<TableManager>.Instance.GetRodEnchant(m_bagDetailData.m_idx);
-			TBRodEnchant rodEnchant2 = null;
+			TBRodEnchant nextRodEnchant = null;
 			TBRod rod = SingletonMonoBehaviour<TableManager>.Instance.GetRod(rodEnchant.RodIdx);
 			// NextIdx of zero or below is the top level. The next-row stays null, and no
 			// current-versus-next comparison is drawn.
 			if (rodEnchant.NextIdx > 0)
 			{
-				rodEnchant2 = SingletonMonoBehaviour<TableManager>.Instance.GetRodEnchant(rodEnchant.NextIdx);
+				nextRodEnchant = SingletonMonoBehaviour<TableManager>.Instance.GetRodEnchant(rodEnchant.NextIdx);
 			}
 			if (rod != null && rodEnchant != null)
 			{
 				m_uiItemName.text = "+" + m_bagDetailData.m_level + " " + SingletonMonoBehaviour<TableManager>.Instance.GetString(rod.NameCode);
 				m_uiRare.text = Util.GetRare((int)rod.Rare);
-				UILabel componentInChildren = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[0], "Label(Name)");
-				UILabel componentInChildren2 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[0], "Label(Count)");
-				UILabel componentInChildren3 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[0], "Label(DicePercent)");
-				UILabel componentInChildren4 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[0], "Label(NeedCountName)");
-				UILabel componentInChildren5 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[1], "Label(Name)");
-				UILabel componentInChildren6 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[1], "Label(Count)");
-				UILabel componentInChildren7 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[1], "Label(DicePercent)");
-				UILabel componentInChildren8 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[1], "Label(NeedCountName)");
-				UILabel componentInChildren9 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[2], "Label(Name)");
-				UILabel componentInChildren10 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[2], "Label(Count)");
-				UILabel componentInChildren11 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[2], "Label(DicePercent)");
-				UILabel componentInChildren12 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[2], "Label(NeedCountName)");
+				UILabel masterNameLabel = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[0], "Label(Name)");
+				UILabel masterCountLabel = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[0], "Label(Count)");
+				UILabel masterPercentLabel = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[0], "Label(DicePercent)");
+				UILabel masterNeedNameLabel = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[0], "Label(NeedCountName)");
+				UILabel premiumNameLabel = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[1], "Label(Name)");
+				UILabel premiumCountLabel = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[1], "Label(Count)");
+				UILabel premiumPercentLabel = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[1], "Label(DicePercent)");
+				UILabel premiumNeedNameLabel = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[1], "Label(NeedCountName)");
+				UILabel goldNameLabel = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[2], "Label(Name)");
+				UILabel goldCountLabel = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[2], "Label(Count)");
+				UILabel goldPercentLabel = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[2], "Label(DicePercent)");
+				UILabel goldNeedNameLabel = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[2], "Label(NeedCountName)");
 				// Toggle views are ordered master, premium, then gold, matching the "m", "p" and
 				// "n" attempts. Gold shows only the cost; tickets show "owned / needed".
-				if (componentInChildren != null && componentInChildren2 != null && componentInChildren3 != null)
+				if (masterNameLabel != null && masterCountLabel != null && masterPercentLabel != null)
 				{
-					componentInChildren.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_common_button_01");
-					componentInChildren2.text = SetEnchantTicketCount(m_enchantMasterTicket, rodEnchant.MMatCount);
-					componentInChildren3.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_common_button_02") + " " + rodEnchant.MPtg + "%";
-					componentInChildren4.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_ticket_01");
+					masterNameLabel.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_common_button_01");
+					masterCountLabel.text = SetEnchantTicketCount(m_enchantMasterTicket, rodEnchant.MMatCount);
+					masterPercentLabel.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_common_button_02") + " " + rodEnchant.MPtg + "%";
+					masterNeedNameLabel.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_ticket_01");
 				}
-				if (componentInChildren5 != null && componentInChildren6 != null && componentInChildren7 != null)
+				if (premiumNameLabel != null && premiumCountLabel != null && premiumPercentLabel != null)
 				{
-					componentInChildren5.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_common_button_01");
-					componentInChildren6.text = SetEnchantTicketCount(m_enchantPremiumTicket, rodEnchant.PMatCount);
-					componentInChildren7.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_common_button_02") + " " + rodEnchant.PPtg + "%";
-					componentInChildren8.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_ticket_02");
+					premiumNameLabel.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_common_button_01");
+					premiumCountLabel.text = SetEnchantTicketCount(m_enchantPremiumTicket, rodEnchant.PMatCount);
+					premiumPercentLabel.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_common_button_02") + " " + rodEnchant.PPtg + "%";
+					premiumNeedNameLabel.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_ticket_02");
 				}
-				if (componentInChildren9 != null && componentInChildren10 != null && componentInChildren11 != null)
+				if (goldNameLabel != null && goldCountLabel != null && goldPercentLabel != null)
 				{
-					componentInChildren9.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_common_button_01");
-					componentInChildren10.text = Util.GetComma(rodEnchant.NMatCount);
-					componentInChildren11.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_common_button_02") + " " + rodEnchant.NPtg + "%";
-					componentInChildren12.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_ticket_03");
+					goldNameLabel.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_common_button_01");
+					goldCountLabel.text = Util.GetComma(rodEnchant.NMatCount);
+					goldPercentLabel.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_common_button_02") + " " + rodEnchant.NPtg + "%";
+					goldNeedNameLabel.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_ticket_03");
 				}
-				if (rodEnchant2 != null)
+				if (nextRodEnchant != null)
 				{
 					if (m_uiRootStats[0] != null)
 					{
-						UILabel componentInChildren13 = Util.GetComponentInChildren<UILabel>(m_uiRootStats[0], "Label(Cur)");
-						UILabel componentInChildren14 = Util.GetComponentInChildren<UILabel>(m_uiRootStats[0], "Label(Next)");
-						componentInChildren13.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_common_des_03") + " : " + rodEnchant.Damage;
-						componentInChildren14.text = rodEnchant2.Damage.ToString();
+						UILabel curDamageLabel = Util.GetComponentInChildren<UILabel>(m_uiRootStats[0], "Label(Cur)");
+						UILabel nextDamageLabel = Util.GetComponentInChildren<UILabel>(m_uiRootStats[0], "Label(Next)");
+						curDamageLabel.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_common_des_03") + " : " + rodEnchant.Damage;
+						nextDamageLabel.text = nextRodEnchant.Damage.ToString();
 						m_uiRootStats[0].SetActive(true);
 					}
 					if (m_uiRootStats[1] != null)
 					{
-						UILabel componentInChildren15 = Util.GetComponentInChildren<UILabel>(m_uiRootStats[1], "Label(Cur)");
-						UILabel componentInChildren16 = Util.GetComponentInChildren<UILabel>(m_uiRootStats[1], "Label(Next)");
-						componentInChildren15.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_common_des_02") + " : " + rodEnchant.Durability;
-						componentInChildren16.text = rodEnchant2.Durability.ToString();
+						UILabel curDurabilityLabel = Util.GetComponentInChildren<UILabel>(m_uiRootStats[1], "Label(Cur)");
+						UILabel nextDurabilityLabel = Util.GetComponentInChildren<UILabel>(m_uiRootStats[1], "Label(Next)");
+						curDurabilityLabel.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_common_des_02") + " : " + rodEnchant.Durability;
+						nextDurabilityLabel.text = nextRodEnchant.Durability.ToString();
 						m_uiRootStats[1].SetActive(true);
 					}
 					// Option rows begin at index 2, after damage and durability. m_uiRootStats
@@ -433,13 +433,13 @@ public class UIMyBagEnchantController : ViewController
 					for (int j = 0; j < rodEnchant.OptionExplainList.Count; j++)
 					{
 						List<TBRodEnchant.OptionExplain> optionExplainList = rodEnchant.OptionExplainList;
-						UnityEngine.GameObject gameObject = m_uiRootStats[j + 2];
-						UILabel componentInChildren17 = Util.GetComponentInChildren<UILabel>(gameObject, "Label(Cur)");
-						UILabel componentInChildren18 = Util.GetComponentInChildren<UILabel>(gameObject, "Label(Next)");
-						componentInChildren17.text = optionExplainList[j].ExplainFullString;
-						List<TBRodEnchant.OptionExplain> optionExplainList2 = rodEnchant2.OptionExplainList;
-						componentInChildren18.text = optionExplainList2[j].percent;
-						gameObject.SetActive(true);
+						UnityEngine.GameObject statRow = m_uiRootStats[j + 2];
+						UILabel curOptionLabel = Util.GetComponentInChildren<UILabel>(statRow, "Label(Cur)");
+						UILabel nextOptionLabel = Util.GetComponentInChildren<UILabel>(statRow, "Label(Next)");
+						curOptionLabel.text = optionExplainList[j].ExplainFullString;
+						List<TBRodEnchant.OptionExplain> nextOptionExplainList = nextRodEnchant.OptionExplainList;
+						nextOptionLabel.text = nextOptionExplainList[j].percent;
+						statRow.SetActive(true);
 					}
 				}
 			}
@@ -447,77 +447,77 @@ public class UIMyBagEnchantController : ViewController
 		else if (m_bagDetailData.m_type == Global.ItemType.reel.ToString())
 		{
 			TBReelEnchant reelEnchant = SingletonMonoBehaviour<TableManager>.Instance.GetReelEnchant(m_bagDetailData.m_idx);
-			TBReelEnchant reelEnchant2 = null;
+			TBReelEnchant nextReelEnchant = null;
 			TBReel reel = SingletonMonoBehaviour<TableManager>.Instance.GetReel(reelEnchant.ReelIdx);
 			if (reelEnchant.NextIdx > 0)
 			{
-				reelEnchant2 = SingletonMonoBehaviour<TableManager>.Instance.GetReelEnchant(reelEnchant.NextIdx);
+				nextReelEnchant = SingletonMonoBehaviour<TableManager>.Instance.GetReelEnchant(reelEnchant.NextIdx);
 			}
 			if (reel != null && reelEnchant != null)
 			{
 				m_uiItemName.text = "+" + m_bagDetailData.m_level + " " + SingletonMonoBehaviour<TableManager>.Instance.GetString(reel.NameCode);
 				m_uiRare.text = Util.GetRare((int)reel.Rare);
-				UILabel componentInChildren19 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[0], "Label(Name)");
-				UILabel componentInChildren20 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[0], "Label(Count)");
-				UILabel componentInChildren21 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[0], "Label(DicePercent)");
-				UILabel componentInChildren22 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[0], "Label(NeedCountName)");
-				UILabel componentInChildren23 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[1], "Label(Name)");
-				UILabel componentInChildren24 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[1], "Label(Count)");
-				UILabel componentInChildren25 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[1], "Label(DicePercent)");
-				UILabel componentInChildren26 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[1], "Label(NeedCountName)");
-				UILabel componentInChildren27 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[2], "Label(Name)");
-				UILabel componentInChildren28 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[2], "Label(Count)");
-				UILabel componentInChildren29 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[2], "Label(DicePercent)");
-				UILabel componentInChildren30 = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[2], "Label(NeedCountName)");
-				if (componentInChildren19 != null && componentInChildren20 != null && componentInChildren21 != null)
+				UILabel masterNameLabel = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[0], "Label(Name)");
+				UILabel masterCountLabel = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[0], "Label(Count)");
+				UILabel masterPercentLabel = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[0], "Label(DicePercent)");
+				UILabel masterNeedNameLabel = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[0], "Label(NeedCountName)");
+				UILabel premiumNameLabel = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[1], "Label(Name)");
+				UILabel premiumCountLabel = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[1], "Label(Count)");
+				UILabel premiumPercentLabel = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[1], "Label(DicePercent)");
+				UILabel premiumNeedNameLabel = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[1], "Label(NeedCountName)");
+				UILabel goldNameLabel = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[2], "Label(Name)");
+				UILabel goldCountLabel = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[2], "Label(Count)");
+				UILabel goldPercentLabel = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[2], "Label(DicePercent)");
+				UILabel goldNeedNameLabel = Util.GetComponentInChildren<UILabel>(m_uiRootToggleView[2], "Label(NeedCountName)");
+				if (masterNameLabel != null && masterCountLabel != null && masterPercentLabel != null)
 				{
-					componentInChildren19.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_common_button_01");
-					componentInChildren20.text = SetEnchantTicketCount(m_enchantMasterTicket, reelEnchant.MMatCount);
-					componentInChildren21.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_common_button_02") + " " + reelEnchant.MPtg + "%";
-					componentInChildren22.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_ticket_01");
+					masterNameLabel.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_common_button_01");
+					masterCountLabel.text = SetEnchantTicketCount(m_enchantMasterTicket, reelEnchant.MMatCount);
+					masterPercentLabel.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_common_button_02") + " " + reelEnchant.MPtg + "%";
+					masterNeedNameLabel.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_ticket_01");
 				}
-				if (componentInChildren23 != null && componentInChildren24 != null && componentInChildren25 != null)
+				if (premiumNameLabel != null && premiumCountLabel != null && premiumPercentLabel != null)
 				{
-					componentInChildren23.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_common_button_01");
-					componentInChildren24.text = SetEnchantTicketCount(m_enchantPremiumTicket, reelEnchant.PMatCount);
-					componentInChildren25.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_common_button_02") + " " + reelEnchant.PPtg + "%";
-					componentInChildren26.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_ticket_02");
+					premiumNameLabel.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_common_button_01");
+					premiumCountLabel.text = SetEnchantTicketCount(m_enchantPremiumTicket, reelEnchant.PMatCount);
+					premiumPercentLabel.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_common_button_02") + " " + reelEnchant.PPtg + "%";
+					premiumNeedNameLabel.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_ticket_02");
 				}
-				if (componentInChildren27 != null && componentInChildren28 != null && componentInChildren29 != null)
+				if (goldNameLabel != null && goldCountLabel != null && goldPercentLabel != null)
 				{
-					componentInChildren27.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_common_button_01");
-					componentInChildren28.text = Util.GetComma(reelEnchant.NMatCount);
-					componentInChildren29.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_common_button_02") + " " + reelEnchant.NPtg + "%";
-					componentInChildren30.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_ticket_03");
+					goldNameLabel.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_common_button_01");
+					goldCountLabel.text = Util.GetComma(reelEnchant.NMatCount);
+					goldPercentLabel.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_common_button_02") + " " + reelEnchant.NPtg + "%";
+					goldNeedNameLabel.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_strength_ticket_03");
 				}
-				if (reelEnchant2 != null)
+				if (nextReelEnchant != null)
 				{
 					if (m_uiRootStats[0] != null)
 					{
-						UILabel componentInChildren31 = Util.GetComponentInChildren<UILabel>(m_uiRootStats[0], "Label(Cur)");
-						UILabel componentInChildren32 = Util.GetComponentInChildren<UILabel>(m_uiRootStats[0], "Label(Next)");
-						componentInChildren31.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_common_des_03") + " : " + reelEnchant.Damage;
-						componentInChildren32.text = reelEnchant2.Damage.ToString();
+						UILabel curDamageLabel = Util.GetComponentInChildren<UILabel>(m_uiRootStats[0], "Label(Cur)");
+						UILabel nextDamageLabel = Util.GetComponentInChildren<UILabel>(m_uiRootStats[0], "Label(Next)");
+						curDamageLabel.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_common_des_03") + " : " + reelEnchant.Damage;
+						nextDamageLabel.text = nextReelEnchant.Damage.ToString();
 						m_uiRootStats[0].SetActive(true);
 					}
 					if (m_uiRootStats[1] != null)
 					{
-						UILabel componentInChildren33 = Util.GetComponentInChildren<UILabel>(m_uiRootStats[1], "Label(Cur)");
-						UILabel componentInChildren34 = Util.GetComponentInChildren<UILabel>(m_uiRootStats[1], "Label(Next)");
-						componentInChildren33.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_common_des_02") + " : " + reelEnchant.Durability;
-						componentInChildren34.text = reelEnchant2.Durability.ToString();
+						UILabel curDurabilityLabel = Util.GetComponentInChildren<UILabel>(m_uiRootStats[1], "Label(Cur)");
+						UILabel nextDurabilityLabel = Util.GetComponentInChildren<UILabel>(m_uiRootStats[1], "Label(Next)");
+						curDurabilityLabel.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_common_des_02") + " : " + reelEnchant.Durability;
+						nextDurabilityLabel.text = nextReelEnchant.Durability.ToString();
 						m_uiRootStats[1].SetActive(true);
 					}
 					for (int k = 0; k < reelEnchant.OptionExplainList.Count; k++)
 					{
 						List<TBReelEnchant.OptionExplain> optionExplainList = reelEnchant.OptionExplainList;
-						UnityEngine.GameObject gameObject2 = m_uiRootStats[k + 2];
-						UILabel componentInChildren35 = Util.GetComponentInChildren<UILabel>(gameObject2, "Label(Cur)");
-						UILabel componentInChildren36 = Util.GetComponentInChildren<UILabel>(gameObject2, "Label(Next)");
-						componentInChildren35.text = optionExplainList[k].ExplainFullString;
-						List<TBReelEnchant.OptionExplain> optionExplainList2 = reelEnchant2.OptionExplainList;
-						componentInChildren36.text = optionExplainList2[k].percent;
-						gameObject2.SetActive(true);
+						UnityEngine.GameObject statRow = m_uiRootStats[k + 2];
+						UILabel curOptionLabel = Util.GetComponentInChildren<UILabel>(statRow, "Label(Cur)");
+						UILabel nextOptionLabel = Util.GetComponentInChildren<UILabel>(statRow, "Label(Next)");
+						curOptionLabel.text = optionExplainList[k].ExplainFullString;
+						List<TBReelEnchant.OptionExplain> nextOptionExplainList = nextReelEnchant.OptionExplainList;
+						nextOptionLabel.text = nextOptionExplainList[k].percent;
+						statRow.SetActive(true);
 					}
 				}
 			}
@@ -537,8 +537,8 @@ public class UIMyBagEnchantController : ViewController
 	/// </summary>
 	private void ToolEnchantTicketCallBack(IDictionary json)
 	{
-		long num = (long)json["code"];
-		if (num == 1000)
+		long code = (long)json["code"];
+		if (code == 1000)
 		{
 			m_enchantPremiumTicket = (long)json["premium"];
 			m_enchantMasterTicket = (long)json["master"];
@@ -557,17 +557,17 @@ public class UIMyBagEnchantController : ViewController
 	/// </summary>
 	private string SetEnchantTicketCount(long userTicketCount, long needTicketCount)
 	{
-		string empty = string.Empty;
+		string countText = string.Empty;
 		if (userTicketCount < needTicketCount)
 		{
-			empty += "[FF5F5FFF]";
+			countText += "[FF5F5FFF]";
 		}
 		else
 		{
-			empty += "[FFFFFFFF]";
+			countText += "[FFFFFFFF]";
 		}
-		empty += Util.GetComma(userTicketCount) + " / " + Util.GetComma(needTicketCount);
-		return empty;
+		countText += Util.GetComma(userTicketCount) + " / " + Util.GetComma(needTicketCount);
+		return countText;
 	}
 
 	/// <summary>
@@ -591,9 +591,9 @@ public class UIMyBagEnchantController : ViewController
 	{
 		if (UIHelper.isEnablItemEvolution(m_bagDetailData.m_level))
 		{
-			Dictionary<string, object> dictionary = new Dictionary<string, object>();
-			dictionary.Add("detail_data", m_bagDetailData);
-			SingletonMonoBehaviour<ViewControllerManager>.Instance.CreateViewController("Panel(MyBagEvolution)", dictionary, CheckEvolutionPopupCallBack);
+			Dictionary<string, object> evolutionIntent = new Dictionary<string, object>();
+			evolutionIntent.Add("detail_data", m_bagDetailData);
+			SingletonMonoBehaviour<ViewControllerManager>.Instance.CreateViewController("Panel(MyBagEvolution)", evolutionIntent, CheckEvolutionPopupCallBack);
 		}
 	}
 
@@ -635,14 +635,14 @@ public class UIMyBagEnchantController : ViewController
 			}
 			else if (m_bagDetailData.m_type == Global.ItemType.reel.ToString())
 			{
-				UIMyBagDetailData uIMyBagDetailData = m_bagDetailData;
+				UIMyBagDetailData detailData = m_bagDetailData;
 				UnityEngine.GameObject root3DMyBag = m_bagDetailData.m_root3DMyBag;
 				UnityEngine.GameObject rod3DMyBag = m_bagDetailData.m_Rod3DMyBag;
-				long num = m_bagDetailData.m_idx;
-				uIMyBagDetailData.m_Rod3DMyBag = Util.GetTackle3D(root3DMyBag, rod3DMyBag, 0L, num, true);
+				long idx = m_bagDetailData.m_idx;
+				detailData.m_Rod3DMyBag = Util.GetTackle3D(root3DMyBag, rod3DMyBag, 0L, idx, true);
 				UILabel uiDamageValue = m_bagDetailData.m_uiDamageValue;
-				num = m_bagDetailData.m_idx;
-				uiDamageValue.text = Util.GetComma(UIHelper.GetItemTotalDamage(0L, num, 0L));
+				idx = m_bagDetailData.m_idx;
+				uiDamageValue.text = Util.GetComma(UIHelper.GetItemTotalDamage(0L, idx, 0L));
 			}
 		}
 	}
