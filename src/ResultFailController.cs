@@ -128,23 +128,23 @@ public class ResultFailController : ViewSegmentController
 			// Without one, the labels are still filled and the popups still run.
 			if (Intent.ContainsKey("fish_run_transform"))
 			{
-				Transform transform = (Transform)Intent["fish_run_transform"];
-				GameObject gameObject = SingletonMonoBehaviour<ResourceManager>.Instance.LoadFishRun(fishGradeIdx);
-				if (gameObject != null)
+				Transform runTransform = (Transform)Intent["fish_run_transform"];
+				GameObject fishRun = SingletonMonoBehaviour<ResourceManager>.Instance.LoadFishRun(fishGradeIdx);
+				if (fishRun != null)
 				{
-					// The parent transform is reset and its "run" animation started before the
+					// The parent runTransform is reset and its "run" animation started before the
 					// fish is placed, so the fish takes the parent's new position.
-					transform.transform.position = new Vector3(0f, 0f, 2f);
-					transform.transform.rotation = Quaternion.identity;
-					Animation component = transform.GetComponent<Animation>();
-					component.Play("run");
-					gameObject.transform.position = transform.position;
-					gameObject.transform.eulerAngles = new Vector3(0f, 90f, 0f);
-					gameObject.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
-					m_fishRun = gameObject;
+					runTransform.transform.position = new Vector3(0f, 0f, 2f);
+					runTransform.transform.rotation = Quaternion.identity;
+					Animation runAnimation = runTransform.GetComponent<Animation>();
+					runAnimation.Play("run");
+					fishRun.transform.position = runTransform.position;
+					fishRun.transform.eulerAngles = new Vector3(0f, 90f, 0f);
+					fishRun.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
+					m_fishRun = fishRun;
 					// The fish is kept so HideContents can unload it; parenting makes it follow
-					// the animated transform.
-					m_fishRun.transform.parent = transform;
+					// the animated runTransform.
+					m_fishRun.transform.parent = runTransform;
 				}
 			}
 		}
@@ -167,27 +167,27 @@ public class ResultFailController : ViewSegmentController
 				int showFailEvolutionPopupCount = PlayerPrefs.GetInt("fishing_fail_evolution_popup", 0);
 				int maxFailEvolutionPopupCount = 3;
 				long level = SingletonMonoBehaviour<AppController>.Instance.Level;
-				long num = 10L;
-				long num2 = 4L;
-				long num3 = 5L;
+				long quickPopupLevelLimit = 10L;
+				long enchantPopupLevel = 4L;
+				long evolutionPopupLevel = 5L;
 				bool isShowQuickPopup = false;
 				bool isShowEnchantPopup = false;
 				bool isShowEvolutionPopup = false;
 				// Below level 10, a failure that qualifies for neither upgrade hint falls back to
 				// the plain fail-reason popup; at level 10 and above the same case shows nothing
 				// at all.
-				if (level < num)
+				if (level < quickPopupLevelLimit)
 				{
 					if (showFailPopupCount < maxFailPopupCount || showFailEvolutionPopupCount < maxFailEvolutionPopupCount)
 					{
 						// The enchant hint needs level 5 or more and the evolution hint level 6 or
 						// more, because both compare strictly against 4 and 5. Each is capped at 3
 						// showings, counted in PlayerPrefs.
-						if (showFailPopupCount < maxFailPopupCount && num2 < level)
+						if (showFailPopupCount < maxFailPopupCount && enchantPopupLevel < level)
 						{
 							isShowEnchantPopup = true;
 						}
-						if (showFailEvolutionPopupCount < maxFailEvolutionPopupCount && num3 < level)
+						if (showFailEvolutionPopupCount < maxFailEvolutionPopupCount && evolutionPopupLevel < level)
 						{
 							isShowEvolutionPopup = true;
 						}
@@ -198,13 +198,13 @@ public class ResultFailController : ViewSegmentController
 								// When both hints qualify, exactly one is picked at random.
 								// Random.Range with int arguments excludes the upper bound, so the
 								// result is only 0 or 1.
-								int num4 = UnityEngine.Random.Range(0, 2);
-								if (num4 == 0)
+								int pick = UnityEngine.Random.Range(0, 2);
+								if (pick == 0)
 								{
 									isShowEnchantPopup = true;
 									isShowEvolutionPopup = false;
 								}
-								else if (num4 == 1)
+								else if (pick == 1)
 								{
 									isShowEnchantPopup = false;
 									isShowEvolutionPopup = true;
@@ -227,11 +227,11 @@ public class ResultFailController : ViewSegmentController
 				}
 				else if (showFailPopupCount < maxFailPopupCount || showFailEvolutionPopupCount < maxFailEvolutionPopupCount)
 				{
-					if (showFailPopupCount < maxFailPopupCount && num2 < level)
+					if (showFailPopupCount < maxFailPopupCount && enchantPopupLevel < level)
 					{
 						isShowEnchantPopup = true;
 					}
-					if (showFailEvolutionPopupCount < maxFailEvolutionPopupCount && num3 < level)
+					if (showFailEvolutionPopupCount < maxFailEvolutionPopupCount && evolutionPopupLevel < level)
 					{
 						isShowEvolutionPopup = true;
 					}
@@ -239,13 +239,13 @@ public class ResultFailController : ViewSegmentController
 					{
 						if (isShowEnchantPopup && isShowEvolutionPopup)
 						{
-							int num5 = UnityEngine.Random.Range(0, 2);
-							if (num5 == 0)
+							int pick = UnityEngine.Random.Range(0, 2);
+							if (pick == 0)
 							{
 								isShowEnchantPopup = true;
 								isShowEvolutionPopup = false;
 							}
-							else if (num5 == 1)
+							else if (pick == 1)
 							{
 								isShowEnchantPopup = false;
 								isShowEvolutionPopup = true;
@@ -309,16 +309,16 @@ public class ResultFailController : ViewSegmentController
 		}
 		else
 		{
-			long globalInt = SingletonMonoBehaviour<TableManager>.Instance.GetGlobalInt("retry_fishing_price");
+			long retryPrice = SingletonMonoBehaviour<TableManager>.Instance.GetGlobalInt("retry_fishing_price");
 			// Cash is checked against the retry price before any gear is checked, so a player
 			// short on cash never sees the gear or hook prompts.
-			if (SingletonMonoBehaviour<AppController>.Instance.Cash < globalInt)
+			if (SingletonMonoBehaviour<AppController>.Instance.Cash < retryPrice)
 			{
-				string title2 = SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_ready_05");
-				string text = SingletonMonoBehaviour<TableManager>.Instance.GetString("name_item_currency_cash");
-				string message2 = SingletonMonoBehaviour<TableManager>.Instance.GetString("system_message_emety", new object[]
+				string title = SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_ready_05");
+				string cashName = SingletonMonoBehaviour<TableManager>.Instance.GetString("name_item_currency_cash");
+				string message = SingletonMonoBehaviour<TableManager>.Instance.GetString("system_message_emety", new object[]
 				{
-					text
+					cashName
 				}) + "\n\n" + SingletonMonoBehaviour<TableManager>.Instance.GetString("system_message_qucikgoing");
 				UIMessageBoxController.DelegateOk goShopCallBack = delegate
 				{
@@ -330,16 +330,16 @@ public class ResultFailController : ViewSegmentController
 				UIMessageBoxController.DelegateCancel cancelCallBack = delegate
 				{
 				};
-				SingletonMonoBehaviour<ViewControllerManager>.Instance.ShowMessageBox(title2, message2, base.gameObject, goShopCallBack, cancelCallBack, Global.MessageBoxType.message_default, 0L, 0L, "Panel(MessageBox)");
+				SingletonMonoBehaviour<ViewControllerManager>.Instance.ShowMessageBox(title, message, base.gameObject, goShopCallBack, cancelCallBack, Global.MessageBoxType.message_default, 0L, 0L, "Panel(MessageBox)");
 			}
 			else
 			{
-				bool flag = CheckRetry();
-				if (!flag)
+				bool retryBlocked = CheckRetry();
+				if (!retryBlocked)
 				{
-					Dictionary<string, object> dictionary = new Dictionary<string, object>();
-					dictionary.Add("retry", "true");
-					IntentReturn = dictionary;
+					Dictionary<string, object> returnData = new Dictionary<string, object>();
+					returnData.Add("retry", "true");
+					IntentReturn = returnData;
 					HideContents();
 				}
 			}
@@ -355,9 +355,9 @@ public class ResultFailController : ViewSegmentController
 	{
 		// Giving up clears the throw count, so the next session starts counting throws from zero.
 		SingletonMonoBehaviour<AppController>.Instance.ThrowCount = 0L;
-		Dictionary<string, object> dictionary = new Dictionary<string, object>();
-		dictionary.Add("giveup", "true");
-		IntentReturn = dictionary;
+		Dictionary<string, object> returnData = new Dictionary<string, object>();
+		returnData.Add("giveup", "true");
+		IntentReturn = returnData;
 		HideContents();
 	}
 
@@ -371,63 +371,63 @@ public class ResultFailController : ViewSegmentController
 
 	private bool CheckRetry()
 	{
-		EquipTool equipTool = SingletonMonoBehaviour<AppController>.Instance.GetEquipTool(Global.ItemType.rod.ToString());
-		EquipTool equipTool2 = SingletonMonoBehaviour<AppController>.Instance.GetEquipTool(Global.ItemType.reel.ToString());
-		EquipItem equipItem = SingletonMonoBehaviour<AppController>.Instance.GetEquipItem(Global.ItemType.fish_line.ToString());
-		EquipItem equipItem2 = SingletonMonoBehaviour<AppController>.Instance.GetEquipItem(Global.ItemType.fish_bait.ToString());
+		EquipTool rodTool = SingletonMonoBehaviour<AppController>.Instance.GetEquipTool(Global.ItemType.rod.ToString());
+		EquipTool reelTool = SingletonMonoBehaviour<AppController>.Instance.GetEquipTool(Global.ItemType.reel.ToString());
+		EquipItem lineItem = SingletonMonoBehaviour<AppController>.Instance.GetEquipItem(Global.ItemType.fish_line.ToString());
+		EquipItem baitItem = SingletonMonoBehaviour<AppController>.Instance.GetEquipItem(Global.ItemType.fish_bait.ToString());
 		long hook = SingletonMonoBehaviour<AppController>.Instance.Hook;
-		bool flag = false;
+		bool lacking = false;
 		Global.ItemType itemType = Global.ItemType.rod;
-		EquipTool equipTool3 = null;
-		EquipItem equipItem3 = null;
+		EquipTool lackingTool = null;
+		EquipItem lackingItem = null;
 		// Items are checked in a fixed order: rod, reel, line, bait, then hooks. Only the first
 		// missing or used-up item is reported, so a player may need several retries to learn about
 		// all of them.
-		if (!equipTool.IsUse || equipTool.Durability <= 0L)
+		if (!rodTool.IsUse || rodTool.Durability <= 0L)
 		{
-			flag = true;
+			lacking = true;
 			itemType = Global.ItemType.rod;
-			equipTool3 = equipTool;
+			lackingTool = rodTool;
 		}
-		else if (!equipTool2.IsUse || equipTool2.Durability <= 0L)
+		else if (!reelTool.IsUse || reelTool.Durability <= 0L)
 		{
-			flag = true;
+			lacking = true;
 			itemType = Global.ItemType.reel;
-			equipTool3 = equipTool2;
+			lackingTool = reelTool;
 		}
-		else if (!equipItem.IsUse || equipItem.ItemCount <= 0L)
+		else if (!lineItem.IsUse || lineItem.ItemCount <= 0L)
 		{
-			flag = true;
+			lacking = true;
 			itemType = Global.ItemType.fish_line;
-			equipItem3 = equipItem;
+			lackingItem = lineItem;
 		}
-		else if (!equipItem2.IsUse || equipItem2.ItemCount <= 0L)
+		else if (!baitItem.IsUse || baitItem.ItemCount <= 0L)
 		{
-			flag = true;
+			lacking = true;
 			itemType = Global.ItemType.fish_bait;
-			equipItem3 = equipItem2;
+			lackingItem = baitItem;
 		}
 		else if (hook <= 0L)
 		{
-			flag = true;
+			lacking = true;
 		}
 		else
 		{
-			flag = false;
+			lacking = false;
 		}
 		// When gear is lacking but hooks remain, the repurchase popup opens for that item. When
 		// hooks are zero, the hook store prompt wins even if gear is also lacking.
-		if (flag && hook > 0L)
+		if (lacking && hook > 0L)
 		{
-			SetRePurchasePopup(itemType, equipTool3, equipItem3);
+			SetRePurchasePopup(itemType, lackingTool, lackingItem);
 		}
-		else if (flag && hook <= 0L)
+		else if (lacking && hook <= 0L)
 		{
 			string title = SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_ready_05");
-			string text = SingletonMonoBehaviour<TableManager>.Instance.GetString("name_item_currency_hook");
+			string hookName = SingletonMonoBehaviour<TableManager>.Instance.GetString("name_item_currency_hook");
 			string message = SingletonMonoBehaviour<TableManager>.Instance.GetString("system_message_emety", new object[]
 			{
-				text
+				hookName
 			}) + "\n\n" + SingletonMonoBehaviour<TableManager>.Instance.GetString("system_message_qucikgoing");
 			UIMessageBoxController.DelegateOk goStoreCallBack = delegate
 			{
@@ -441,41 +441,41 @@ public class ResultFailController : ViewSegmentController
 		}
 		// Returns true when retry must be blocked. OnRetryClick only closes the view with a retry
 		// result when this is false.
-		return flag;
+		return lacking;
 	}
 
 	private void SetRePurchasePopup(Global.ItemType itemState, EquipTool equipTool = null, EquipItem equipItem = null)
 	{
+		long userItemIdx = 0L;
 		long itemIdx = 0L;
-		long itemIdx2 = 0L;
 		long itemCount = 0L;
 		string itemType = string.Empty;
 		if (equipTool != null)
 		{
-			itemIdx = equipTool.Idx;
-			itemIdx2 = equipTool.ItemIdx;
+			userItemIdx = equipTool.Idx;
+			itemIdx = equipTool.ItemIdx;
 			itemCount = equipTool.Durability;
 			itemType = equipTool.ItemType;
 		}
 		else if (equipItem != null)
 		{
-			itemIdx = equipItem.Idx;
-			itemIdx2 = equipItem.ItemIdx;
+			userItemIdx = equipItem.Idx;
+			itemIdx = equipItem.ItemIdx;
 			itemCount = equipItem.ItemCount;
 			itemType = equipItem.ItemType.ToString();
 		}
-		// The repurchase data is written onto the shared ReadyEquipData component on RootView
-		// rather than a new object, so later readers of that component see these values. When both
+		// The repurchase data is written onto the shared ReadyEquipData readyEquip on RootView
+		// rather than a new object, so later readers of that readyEquip see these values. When both
 		// equip arguments are null, the fields are reset to 0 and an empty type.
-		ReadyEquipData component = RootView.GetComponent<ReadyEquipData>();
-		component.m_userItemIdx = itemIdx;
-		component.m_itemIdx = itemIdx2;
-		component.m_itemCount = itemCount;
-		component.m_itemType = itemType;
-		component.m_itemState = itemState;
-		Dictionary<string, object> dictionary = new Dictionary<string, object>();
-		dictionary.Add("ready_equip", component);
-		SingletonMonoBehaviour<ViewControllerManager>.Instance.CreateViewController("Panel(RePurchaseInfoPopup)", dictionary, null);
+		ReadyEquipData readyEquip = RootView.GetComponent<ReadyEquipData>();
+		readyEquip.m_userItemIdx = userItemIdx;
+		readyEquip.m_itemIdx = itemIdx;
+		readyEquip.m_itemCount = itemCount;
+		readyEquip.m_itemType = itemType;
+		readyEquip.m_itemState = itemState;
+		Dictionary<string, object> popupIntent = new Dictionary<string, object>();
+		popupIntent.Add("ready_equip", readyEquip);
+		SingletonMonoBehaviour<ViewControllerManager>.Instance.CreateViewController("Panel(RePurchaseInfoPopup)", popupIntent, null);
 	}
 
 	public void SetResultFailText(string tip, bool isShowFailPopup = true)
@@ -508,11 +508,11 @@ public class ResultFailController : ViewSegmentController
 		UIMessageBoxController.DelegateOk callBack = delegate
 		{
 			SingletonMonoBehaviour<ViewControllerManager>.Instance.IsCheckDontCreateContents = true;
-			Dictionary<string, object> dictionary = new Dictionary<string, object>();
-			dictionary.Add("item_states", Global.ItemType.rod);
-			dictionary.Add("check_fail_enchant", true);
-			dictionary.Add("show_quick_popup_type", showFailQuickPopupType);
-			SingletonMonoBehaviour<ViewControllerManager>.Instance.CreateViewController("Panel(UIMyBag)", dictionary, null);
+			Dictionary<string, object> bagIntent = new Dictionary<string, object>();
+			bagIntent.Add("item_states", Global.ItemType.rod);
+			bagIntent.Add("check_fail_enchant", true);
+			bagIntent.Add("show_quick_popup_type", showFailQuickPopupType);
+			SingletonMonoBehaviour<ViewControllerManager>.Instance.CreateViewController("Panel(UIMyBag)", bagIntent, null);
 		};
 		UIMessageBoxController.DelegateCancel cancelCallBack = delegate
 		{
@@ -532,11 +532,11 @@ public class ResultFailController : ViewSegmentController
 		UIMessageBoxController.DelegateOk callBack = delegate
 		{
 			SingletonMonoBehaviour<ViewControllerManager>.Instance.IsCheckDontCreateContents = true;
-			Dictionary<string, object> dictionary = new Dictionary<string, object>();
-			dictionary.Add("item_states", Global.ItemType.rod);
-			dictionary.Add("check_fail_evolution", true);
-			dictionary.Add("show_quick_popup_type", showFailQuickPopupType);
-			SingletonMonoBehaviour<ViewControllerManager>.Instance.CreateViewController("Panel(UIMyBag)", dictionary, null);
+			Dictionary<string, object> bagIntent = new Dictionary<string, object>();
+			bagIntent.Add("item_states", Global.ItemType.rod);
+			bagIntent.Add("check_fail_evolution", true);
+			bagIntent.Add("show_quick_popup_type", showFailQuickPopupType);
+			SingletonMonoBehaviour<ViewControllerManager>.Instance.CreateViewController("Panel(UIMyBag)", bagIntent, null);
 		};
 		UIMessageBoxController.DelegateCancel cancelCallBack = delegate
 		{
