@@ -82,8 +82,8 @@ public class UIFishBookRewardController : ViewController
 
 	private void FishBookMapCallBack(IDictionary json)
 	{
-		long num = (long)json["code"];
-		if (num == 1000)
+		long code = (long)json["code"];
+		if (code == 1000)
 		{
 			SetFishBookMapData(json);
 			SetFishBookMap();
@@ -101,28 +101,28 @@ public class UIFishBookRewardController : ViewController
 	/// </summary>
 	private void SetFishBookMapData(IDictionary dic)
 	{
-		IList list = (IList)dic["rewards"];
+		IList rewards = (IList)dic["rewards"];
 		m_rewardListDic.Clear();
 		m_fishListDic.Clear();
-		if (list.Count > 0)
+		if (rewards.Count > 0)
 		{
-			for (int i = 0; i < list.Count; i++)
+			for (int i = 0; i < rewards.Count; i++)
 			{
-				IDictionary item = (IDictionary)list[i];
-				m_rewardListDic.Add(item);
+				IDictionary reward = (IDictionary)rewards[i];
+				m_rewardListDic.Add(reward);
 			}
 		}
-		IList list2 = (IList)dic["fishes"];
+		IList fishes = (IList)dic["fishes"];
 		// An empty "fishes" list leaves m_fishListDic empty, which makes every row show all fish
 		// as uncaught.
-		if (list2.Count <= 0)
+		if (fishes.Count <= 0)
 		{
 			return;
 		}
-		for (int j = 0; j < list2.Count; j++)
+		for (int j = 0; j < fishes.Count; j++)
 		{
-			IDictionary item2 = (IDictionary)list2[j];
-			m_fishListDic.Add(item2);
+			IDictionary fish = (IDictionary)fishes[j];
+			m_fishListDic.Add(fish);
 		}
 	}
 
@@ -145,159 +145,159 @@ public class UIFishBookRewardController : ViewController
 		List<TBFishBook> fishBookList = SingletonMonoBehaviour<TableManager>.Instance.GetFishBookList(m_mapIdx);
 		for (int i = 0; i < fishBookList.Count; i++)
 		{
-			GameObject gameObject = NGUITools.AddChild(m_uiFishBookRewardGrid.gameObject, m_fishBookRewardPrefab);
-			UILabel componentInChildren = Util.GetComponentInChildren<UILabel>(gameObject, "Label(Title)");
-			UISprite componentInChildren2 = Util.GetComponentInChildren<UISprite>(gameObject, "Sprite(Fish01)");
-			UISprite componentInChildren3 = Util.GetComponentInChildren<UISprite>(gameObject, "Sprite(Fish02)");
-			UISprite componentInChildren4 = Util.GetComponentInChildren<UISprite>(gameObject, "Sprite(Fish03)");
-			UIButton componentInChildren5 = Util.GetComponentInChildren<UIButton>(gameObject, "Sprite(RewardButton)");
-			UITexture componentInChildren6 = Util.GetComponentInChildren<UITexture>(gameObject, "Texture(Icon)");
-			UILabel componentInChildren7 = Util.GetComponentInChildren<UILabel>(gameObject, "Label(Reward)");
-			UISprite componentInChildren8 = Util.GetComponentInChildren<UISprite>(gameObject, "Sprite(Grade)");
-			UISprite componentInChildren9 = Util.GetComponentInChildren<UISprite>(gameObject, "Sprite(Clear)");
-			componentInChildren9.gameObject.SetActive(false);
-			componentInChildren.text = SingletonMonoBehaviour<TableManager>.Instance.GetString(fishBookList[i].NameCode);
-			componentInChildren5.isEnabled = false;
-			componentInChildren6.color = Color.gray;
-			List<UISprite> list = new List<UISprite>();
-			list.Add(componentInChildren2);
-			list.Add(componentInChildren3);
-			list.Add(componentInChildren4);
-			List<long> list2 = new List<long>();
+			GameObject row = NGUITools.AddChild(m_uiFishBookRewardGrid.gameObject, m_fishBookRewardPrefab);
+			UILabel titleLabel = Util.GetComponentInChildren<UILabel>(row, "Label(Title)");
+			UISprite fishSprite1 = Util.GetComponentInChildren<UISprite>(row, "Sprite(Fish01)");
+			UISprite fishSprite2 = Util.GetComponentInChildren<UISprite>(row, "Sprite(Fish02)");
+			UISprite fishSprite3 = Util.GetComponentInChildren<UISprite>(row, "Sprite(Fish03)");
+			UIButton rewardButton = Util.GetComponentInChildren<UIButton>(row, "Sprite(RewardButton)");
+			UITexture rewardIcon = Util.GetComponentInChildren<UITexture>(row, "Texture(Icon)");
+			UILabel rewardLabel = Util.GetComponentInChildren<UILabel>(row, "Label(Reward)");
+			UISprite gradeSprite = Util.GetComponentInChildren<UISprite>(row, "Sprite(Grade)");
+			UISprite clearSprite = Util.GetComponentInChildren<UISprite>(row, "Sprite(Clear)");
+			clearSprite.gameObject.SetActive(false);
+			titleLabel.text = SingletonMonoBehaviour<TableManager>.Instance.GetString(fishBookList[i].NameCode);
+			rewardButton.isEnabled = false;
+			rewardIcon.color = Color.gray;
+			List<UISprite> fishSprites = new List<UISprite>();
+			fishSprites.Add(fishSprite1);
+			fishSprites.Add(fishSprite2);
+			fishSprites.Add(fishSprite3);
+			List<long> caughtGrades = new List<long>();
 			List<long> fishIdxs = fishBookList[i].FishIdxs;
-			long num = 0L;
+			long fishCount = 0L;
 			// Counts the non-zero fish slots; a row is claimable only when every one of them has
 			// been caught.
 			for (int j = 0; j < fishIdxs.Count; j++)
 			{
 				if (fishIdxs[j] != 0)
 				{
-					num++;
+					fishCount++;
 				}
 			}
 			// Assumes FishIdxs has at least three entries, one per fish sprite; a shorter list
 			// would index out of range here.
-			for (int k = 0; k < list.Count; k++)
+			for (int k = 0; k < fishSprites.Count; k++)
 			{
-				UISprite componentInChildren10 = Util.GetComponentInChildren<UISprite>(list[k].gameObject, "Sprite(FishGrade)");
-				UITexture componentInChildren11 = Util.GetComponentInChildren<UITexture>(list[k].gameObject, "Texture(FishIcon)");
-				UILabel componentInChildren12 = Util.GetComponentInChildren<UILabel>(list[k].gameObject, "Label(FishName)");
-				componentInChildren10.gameObject.SetActive(false);
+				UISprite fishGradeSprite = Util.GetComponentInChildren<UISprite>(fishSprites[k].gameObject, "Sprite(FishGrade)");
+				UITexture fishIcon = Util.GetComponentInChildren<UITexture>(fishSprites[k].gameObject, "Texture(FishIcon)");
+				UILabel fishNameLabel = Util.GetComponentInChildren<UILabel>(fishSprites[k].gameObject, "Label(FishName)");
+				fishGradeSprite.gameObject.SetActive(false);
 				if (fishIdxs[k] == 0L)
 				{
-					list[k].gameObject.SetActive(false);
+					fishSprites[k].gameObject.SetActive(false);
 					continue;
 				}
-				list[k].gameObject.SetActive(true);
+				fishSprites[k].gameObject.SetActive(true);
 				Texture2D texture = SingletonMonoBehaviour<ResourceManager>.Instance.LoadFishUIIcon(fishIdxs[k]);
-				componentInChildren11.mainTexture = texture;
+				fishIcon.mainTexture = texture;
 				TBFish fish = SingletonMonoBehaviour<TableManager>.Instance.GetFish(fishIdxs[k]);
-				componentInChildren12.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("book_fish_notcatch");
+				fishNameLabel.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("book_fish_notcatch");
 				if (fish == null)
 				{
 					continue;
 				}
 				// A known but uncaught fish is drawn as a black silhouette; a caught one is
 				// switched to white below.
-				componentInChildren11.color = Color.black;
+				fishIcon.color = Color.black;
 				if (m_fishListDic.Count <= 0)
 				{
 					continue;
 				}
 				for (int l = 0; l < m_fishListDic.Count; l++)
 				{
-					IDictionary dictionary = m_fishListDic[l];
-					long num2 = (long)dictionary["fish_idx"];
-					long num3 = (long)dictionary["grade"];
-					if (fish.Idx == num2)
+					IDictionary caughtFish = m_fishListDic[l];
+					long fishIdx = (long)caughtFish["fish_idx"];
+					long grade = (long)caughtFish["grade"];
+					if (fish.Idx == fishIdx)
 					{
-						componentInChildren10.spriteName = "icon_grade_0" + num3;
-						componentInChildren12.text = SingletonMonoBehaviour<TableManager>.Instance.GetString(fish.NameCode);
-						componentInChildren11.color = Color.white;
-						componentInChildren10.gameObject.SetActive(true);
-						list2.Add(num3);
+						fishGradeSprite.spriteName = "icon_grade_0" + grade;
+						fishNameLabel.text = SingletonMonoBehaviour<TableManager>.Instance.GetString(fish.NameCode);
+						fishIcon.color = Color.white;
+						fishGradeSprite.gameObject.SetActive(true);
+						caughtGrades.Add(grade);
 						break;
 					}
 				}
 			}
 			// Next grade to claim: 1 when nothing was claimed yet, otherwise the last claimed
 			// grade plus one, so a claimed grade 3 gives 4.
-			long num4 = 1L;
+			long nextGrade = 1L;
 			if (m_rewardListDic.Count > 0)
 			{
 				for (int m = 0; m < m_rewardListDic.Count; m++)
 				{
-					IDictionary dictionary2 = m_rewardListDic[m];
-					long num5 = (long)dictionary2["fish_book_idx"];
-					long num6 = (long)dictionary2["grade"];
-					if (num5 != fishBookList[i].Idx)
+					IDictionary claimedReward = m_rewardListDic[m];
+					long fishBookIdx = (long)claimedReward["fish_book_idx"];
+					long claimedGrade = (long)claimedReward["grade"];
+					if (fishBookIdx != fishBookList[i].Idx)
 					{
 						continue;
 					}
-					num4 = num6 + 1;
+					nextGrade = claimedGrade + 1;
 					// Past grade 7 every reward is claimed; 8 marks the collection complete, hides
 					// the reward widgets and shows the clear mark.
-					if (num4 > 7)
+					if (nextGrade > 7)
 					{
-						num4 = 8L;
-						componentInChildren5.isEnabled = false;
-						componentInChildren6.color = Color.gray;
-						componentInChildren6.gameObject.SetActive(false);
-						componentInChildren7.gameObject.SetActive(false);
-						componentInChildren8.gameObject.SetActive(false);
+						nextGrade = 8L;
+						rewardButton.isEnabled = false;
+						rewardIcon.color = Color.gray;
+						rewardIcon.gameObject.SetActive(false);
+						rewardLabel.gameObject.SetActive(false);
+						gradeSprite.gameObject.SetActive(false);
 					}
 				}
 			}
-			bool flag = false;
+			bool claimable = false;
 			// Claimable only if every fish in the row is caught and each caught grade is at least
 			// the next grade, e.g. grades 4, 5, 6 allow claiming grade 4 but not 5.
-			if (list2.Count > 0 && num == (long)list2.Count)
+			if (caughtGrades.Count > 0 && fishCount == (long)caughtGrades.Count)
 			{
-				flag = true;
-				for (int n = 0; n < list2.Count; n++)
+				claimable = true;
+				for (int n = 0; n < caughtGrades.Count; n++)
 				{
-					long num7 = list2[n];
-					if (num4 > num7)
+					long caughtGrade = caughtGrades[n];
+					if (nextGrade > caughtGrade)
 					{
-						flag = false;
+						claimable = false;
 						break;
 					}
 				}
 			}
-			if (flag)
+			if (claimable)
 			{
-				componentInChildren5.isEnabled = true;
-				componentInChildren6.color = Color.white;
+				rewardButton.isEnabled = true;
+				rewardIcon.color = Color.white;
 			}
-			componentInChildren8.spriteName = "icon_grade_0" + num4;
+			gradeSprite.spriteName = "icon_grade_0" + nextGrade;
 			List<TBFishBook.Reward> rewards = fishBookList[i].Rewards;
 			Texture2D mainTexture = null;
-			string empty = string.Empty;
-			long number = 0L;
-			string empty2 = string.Empty;
-			if (num4 < 8)
+			string rewardType = string.Empty;
+			long rewardIdx = 0L;
+			string rewardCountText = string.Empty;
+			if (nextGrade < 8)
 			{
 				// Rewards is indexed by grade minus one, so it needs at least seven entries for
 				// grades 1 to 7.
-				empty = rewards[(int)(num4 - 1)].RewardType;
-				number = rewards[(int)(num4 - 1)].RewardIdx;
-				empty2 = "x " + Util.GetComma(rewards[(int)(num4 - 1)].RewardCount);
-				mainTexture = SingletonMonoBehaviour<ResourceManager>.Instance.LoadItemIcon(empty, number);
+				rewardType = rewards[(int)(nextGrade - 1)].RewardType;
+				rewardIdx = rewards[(int)(nextGrade - 1)].RewardIdx;
+				rewardCountText = "x " + Util.GetComma(rewards[(int)(nextGrade - 1)].RewardCount);
+				mainTexture = SingletonMonoBehaviour<ResourceManager>.Instance.LoadItemIcon(rewardType, rewardIdx);
 			}
 			else
 			{
 				mainTexture = null;
-				componentInChildren9.gameObject.SetActive(true);
+				clearSprite.gameObject.SetActive(true);
 			}
-			componentInChildren6.mainTexture = mainTexture;
-			componentInChildren7.text = empty2;
+			rewardIcon.mainTexture = mainTexture;
+			rewardLabel.text = rewardCountText;
 			// The button carries its collection index and grade on an attached data component,
 			// read back in OnRewardGradeClick.
-			EventDelegate.Add(componentInChildren5.onClick, OnRewardGradeClick);
-			componentInChildren5.gameObject.AddComponent<UIFishBookRewardData>();
-			UIFishBookRewardData component = componentInChildren5.gameObject.GetComponent<UIFishBookRewardData>();
-			component.m_fishBookIdx = fishBookList[i].Idx;
-			component.m_grade = num4;
+			EventDelegate.Add(rewardButton.onClick, OnRewardGradeClick);
+			rewardButton.gameObject.AddComponent<UIFishBookRewardData>();
+			UIFishBookRewardData rewardData = rewardButton.gameObject.GetComponent<UIFishBookRewardData>();
+			rewardData.m_fishBookIdx = fishBookList[i].Idx;
+			rewardData.m_grade = nextGrade;
 		}
 		m_uiFishBookRewardGrid.Reposition();
 		// Only the first build scrolls back to the top; later rebuilds after a claim keep the drag
@@ -317,8 +317,8 @@ public class UIFishBookRewardController : ViewController
 	{
 		// The button row's data component holds which collection and grade to claim; no request
 		// goes out if it is missing.
-		UIFishBookRewardData componentInParent = UIButton.current.GetComponentInParent<UIFishBookRewardData>();
-		m_uiFishBookRewardData = componentInParent;
+		UIFishBookRewardData rewardData = UIButton.current.GetComponentInParent<UIFishBookRewardData>();
+		m_uiFishBookRewardData = rewardData;
 		if (m_uiFishBookRewardData != null)
 		{
 			long uIdx = SingletonMonoBehaviour<AppController>.Instance.UIdx;
@@ -331,8 +331,8 @@ public class UIFishBookRewardController : ViewController
 
 	private void FishBookRewardCallBack(IDictionary json)
 	{
-		long num = (long)json["code"];
-		if (num == 1000)
+		long code = (long)json["code"];
+		if (code == 1000)
 		{
 			string rewardType = (string)json["reward_type"];
 			long rewardIdx = (long)json["reward_idx"];
