@@ -66,28 +66,28 @@ public class IntroRootViewController : MonoBehaviour
         m_uiTitleTextCn.gameObject.SetActive(false);
         m_uiTitleTextTw.gameObject.SetActive(false);
         GameObject result = m_uiTitleTextEn.gameObject;
-        string text = AppSettings.Instance.Language.ToString().ToLower();
-        if (text == SupportLanguage.kr.ToString())
+        string language = AppSettings.Instance.Language.ToString().ToLower();
+        if (language == SupportLanguage.kr.ToString())
         {
             m_uiTitleTextKr.gameObject.SetActive(true);
             result = m_uiTitleTextKr.gameObject;
         }
-        else if (text == SupportLanguage.en.ToString())
+        else if (language == SupportLanguage.en.ToString())
         {
             m_uiTitleTextEn.gameObject.SetActive(true);
             result = m_uiTitleTextEn.gameObject;
         }
-        else if (text == SupportLanguage.jp.ToString())
+        else if (language == SupportLanguage.jp.ToString())
         {
             m_uiTitleTextJp.gameObject.SetActive(true);
             result = m_uiTitleTextJp.gameObject;
         }
-        else if (text == SupportLanguage.cn.ToString())
+        else if (language == SupportLanguage.cn.ToString())
         {
             m_uiTitleTextCn.gameObject.SetActive(true);
             result = m_uiTitleTextCn.gameObject;
         }
-        else if (text == SupportLanguage.tw.ToString())
+        else if (language == SupportLanguage.tw.ToString())
         {
             m_uiTitleTextTw.gameObject.SetActive(true);
             result = m_uiTitleTextTw.gameObject;
@@ -159,9 +159,9 @@ public class IntroRootViewController : MonoBehaviour
         {
             SingletonMonoBehaviour<AndroidPermissionPlugin>.Instance.check(VirtualPsermissionCheckCallBack);
         };
-        string defaultOrString = SingletonMonoBehaviour<TableManager>.Instance.GetDefaultOrString("ingame_ui_ready_05");
-        string defaultOrString2 = SingletonMonoBehaviour<TableManager>.Instance.GetDefaultOrString("permission_denied_message");
-        SingletonMonoBehaviour<ViewControllerManager>.Instance.ShowMessageBox(defaultOrString, defaultOrString2, gameObject, delegateOk, null, Global.MessageBoxType.message_default, 0L, 0L, "Panel(MessageBox)");
+        string title = SingletonMonoBehaviour<TableManager>.Instance.GetDefaultOrString("ingame_ui_ready_05");
+        string message = SingletonMonoBehaviour<TableManager>.Instance.GetDefaultOrString("permission_denied_message");
+        SingletonMonoBehaviour<ViewControllerManager>.Instance.ShowMessageBox(title, message, gameObject, delegateOk, null, Global.MessageBoxType.message_default, 0L, 0L, "Panel(MessageBox)");
     }
 
     private void StartPatch()
@@ -186,25 +186,25 @@ public class IntroRootViewController : MonoBehaviour
         SingletonMonoBehaviour<ViewControllerManager>.Instance.StopRequestIndicator();
         if (string.IsNullOrEmpty(request.error))
         {
-            string text = string.Empty;
+            string responseText = string.Empty;
             // When encryption is on, the body is AES-decoded with the IV and key from AppSettings
             // before JSON parsing.
-            text = ((!AppSettings.Instance.IsEncrypt) ? request.text : AES.Decode(request.text, AppSettings.Instance.CryptoIV, AppSettings.Instance.CryptoKey));
-            bool flag = false;
-            IDictionary obj = (IDictionary)MiniJSON.Json.Deserialize(text);
+            responseText = ((!AppSettings.Instance.IsEncrypt) ? request.text : AES.Decode(request.text, AppSettings.Instance.CryptoIV, AppSettings.Instance.CryptoKey));
+            bool found = false;
+            IDictionary response = (IDictionary)MiniJSON.Json.Deserialize(responseText);
             // Expects a top-level object with a "clients" list; the casts throw if the shape
             // differs. The loop stops at the first entry CheckVersion accepts.
-            IList list = (IList)obj["clients"];
-            for (int i = 0; i < list.Count; i++)
+            IList clients = (IList)response["clients"];
+            for (int i = 0; i < clients.Count; i++)
             {
-                IDictionary clientDic = (IDictionary)list[i];
+                IDictionary clientDic = (IDictionary)clients[i];
                 if (CheckVersion(clientDic))
                 {
-                    flag = true;
+                    found = true;
                     break;
                 }
             }
-            if (flag)
+            if (found)
             {
                 CDebug.log("request version: exist build version");
             }
@@ -225,11 +225,11 @@ public class IntroRootViewController : MonoBehaviour
             {
                 SingletonMonoBehaviour<AdManager>.Instance.showApplicationQuit();
             };
-            string @string = SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_ready_05");
-            string text2 = string.Empty;
+            string title = SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_ready_05");
+            string message = string.Empty;
             // Debug builds put the raw request error above the localized reconnect text.
-            text2 = ((!AppSettings.Instance.IsDebug) ? SingletonMonoBehaviour<TableManager>.Instance.GetString("common_recontect_01") : (request.error + "\n" + SingletonMonoBehaviour<TableManager>.Instance.GetString("common_recontect_01")));
-            SingletonMonoBehaviour<ViewControllerManager>.Instance.ShowMessageBox(@string, text2, base.gameObject, delegateOk, delegateCancel, Global.MessageBoxType.message_error, 0L, 0L, "Panel(MessageBox)");
+            message = ((!AppSettings.Instance.IsDebug) ? SingletonMonoBehaviour<TableManager>.Instance.GetString("common_recontect_01") : (request.error + "\n" + SingletonMonoBehaviour<TableManager>.Instance.GetString("common_recontect_01")));
+            SingletonMonoBehaviour<ViewControllerManager>.Instance.ShowMessageBox(title, message, base.gameObject, delegateOk, delegateCancel, Global.MessageBoxType.message_error, 0L, 0L, "Panel(MessageBox)");
         }
         yield return null;
     }
@@ -264,10 +264,10 @@ public class IntroRootViewController : MonoBehaviour
         {
             SingletonMonoBehaviour<AdManager>.Instance.showApplicationQuit();
         };
-        string @string = SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_ready_05");
-        string text = string.Empty;
-        text = ((!AppSettings.Instance.IsDebug) ? SingletonMonoBehaviour<TableManager>.Instance.GetString("common_recontect_01") : (error + "\n" + SingletonMonoBehaviour<TableManager>.Instance.GetString("common_recontect_01")));
-        SingletonMonoBehaviour<ViewControllerManager>.Instance.ShowMessageBox(@string, text, base.gameObject, delegateOk, delegateCancel, Global.MessageBoxType.message_error, 0L, 0L, "Panel(MessageBox)");
+        string title = SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_ready_05");
+        string message = string.Empty;
+        message = ((!AppSettings.Instance.IsDebug) ? SingletonMonoBehaviour<TableManager>.Instance.GetString("common_recontect_01") : (error + "\n" + SingletonMonoBehaviour<TableManager>.Instance.GetString("common_recontect_01")));
+        SingletonMonoBehaviour<ViewControllerManager>.Instance.ShowMessageBox(title, message, base.gameObject, delegateOk, delegateCancel, Global.MessageBoxType.message_error, 0L, 0L, "Panel(MessageBox)");
     }
 
     private void PatchRecvCallBack(PatchManager.States curState, int total, int cur, float progress)
@@ -369,8 +369,8 @@ public class IntroRootViewController : MonoBehaviour
         // Codes are cast to long because MiniJSON parses integers as long. 1000 means success,
         // 1009 goes to platform-link handling, and anything else goes to the default error
         // handler.
-        long num = (long)json["code"];
-        if (num == 1000)
+        long code = (long)json["code"];
+        if (code == 1000)
         {
             SingletonMonoBehaviour<AppController>.Instance.UIdx = (long)json["uidx"];
             SingletonMonoBehaviour<AppController>.Instance.AdmitCode = (string)json["admit_code"];
@@ -385,7 +385,7 @@ public class IntroRootViewController : MonoBehaviour
             CDebug.log("!!!GameServerLogin Success!!!");
             OnGoLobbyClick();
         }
-        else if (num == 1009)
+        else if (code == 1009)
         {
             SingletonMonoBehaviour<AppController>.Instance.LinkPlatformCallBack(json);
         }
