@@ -181,8 +181,8 @@ public class LobbyRootViewController : ViewController
 	/// </summary>
 	private void LobbyCallBack(IDictionary json)
 	{
-		long num = (long)json["code"];
-		if (num == 1000)
+		long code = (long)json["code"];
+		if (code == 1000)
 		{
 			if (SingletonMonoBehaviour<TutorialManager>.Instance.IsCheckTutorial && SingletonMonoBehaviour<TutorialManager>.Instance.m_tutorialStates == TutorialManager.TutorialStates.ChangeLobbyPoint)
 			{
@@ -190,7 +190,7 @@ public class LobbyRootViewController : ViewController
 			}
 			// True when the attendance popup opened in this pass. It stops the lucky box alarm
 			// from opening at the same time.
-			bool flag = false;
+			bool attendanceOpened = false;
 			if (!SingletonMonoBehaviour<TutorialManager>.Instance.IsCheckTutorial)
 			{
 				long attendanceFlag = SingletonMonoBehaviour<AppController>.Instance.AttendanceFlag;
@@ -198,7 +198,7 @@ public class LobbyRootViewController : ViewController
 				// second lobby visit from opening it again.
 				if (attendanceFlag <= 0)
 				{
-					flag = true;
+					attendanceOpened = true;
 					SingletonMonoBehaviour<AppController>.Instance.AttendanceFlag = 1L;
 					SingletonMonoBehaviour<ViewControllerManager>.Instance.CreateViewController("Panel(UIAttendancePopup)");
 				}
@@ -228,7 +228,7 @@ public class LobbyRootViewController : ViewController
 			{
 				m_adsFreeGift.checkActive(SingletonMonoBehaviour<AppController>.Instance.ActiveFreeGift);
 			}
-			if (!flag)
+			if (!attendanceOpened)
 			{
 				checkLuckyBoxFreeOpen();
 			}
@@ -264,13 +264,13 @@ public class LobbyRootViewController : ViewController
 	/// </summary>
 	private void EnteredMapCallBack(IDictionary json)
 	{
-		long num = (long)json["code"];
-		if (num == 1000)
+		long code = (long)json["code"];
+		if (code == 1000)
 		{
-			long num2 = (long)json["entered_map_idx"];
+			long enteredMapIdx = (long)json["entered_map_idx"];
 			SingletonMonoBehaviour<AppController>.Instance.ThrowCount = 0L;
 			SingletonMonoBehaviour<AppController>.Instance.GameMode = GameMode.Tour;
-			SingletonMonoBehaviour<AppController>.Instance.PlayMapIdx = num2;
+			SingletonMonoBehaviour<AppController>.Instance.PlayMapIdx = enteredMapIdx;
 			SingletonMonoBehaviour<ScheduleManager>.Instance.GetStartMul(SingletonMonoBehaviour<AppController>.Instance.PlayMapIdx, true);
 			SingletonMonoBehaviour<ScheduleManager>.Instance.GetStartTide(SingletonMonoBehaviour<AppController>.Instance.PlayMapIdx, true);
 			// Set before loading the Game scene. ShowStartPackage reads this flag when it decides
@@ -290,7 +290,7 @@ public class LobbyRootViewController : ViewController
 		{
 			return;
 		}
-		bool flag = true;
+		bool showPackage = true;
 		List<long> packageList = SingletonMonoBehaviour<AppController>.Instance.PackageList;
 		// Owning the package whose index matches the start package's store entry hides the offer.
 		if (packageList.Count > 0)
@@ -300,46 +300,46 @@ public class LobbyRootViewController : ViewController
 			{
 				for (int i = 0; i < packageList.Count; i++)
 				{
-					long num = packageList[i];
-					if (num == store.PackageIdx)
+					long packageIdx = packageList[i];
+					if (packageIdx == store.PackageIdx)
 					{
-						flag = false;
+						showPackage = false;
 						break;
 					}
 				}
 			}
 		}
-		if (flag)
+		if (showPackage)
 		{
-			string @string = PlayerPrefs.GetString("start_package");
-			DateTime dateTimeCheck = Util.GetDateTimeCheck(SingletonMonoBehaviour<AppController>.Instance.ServerTime);
+			string firstVisitText = PlayerPrefs.GetString("start_package");
+			DateTime serverTime = Util.GetDateTimeCheck(SingletonMonoBehaviour<AppController>.Instance.ServerTime);
 			// The first visit has no saved time. It shows a 4-day label and saves the time further
 			// down.
-			if (!string.IsNullOrEmpty(@string))
+			if (!string.IsNullOrEmpty(firstVisitText))
 			{
-				DateTime dateTimeCheck2 = Util.GetDateTimeCheck(@string, false);
+				DateTime firstVisit = Util.GetDateTimeCheck(firstVisitText, false);
 				// Whole days since the first visit, truncated. For example, 4.9 days counts as 4,
 				// so the offer still shows.
-				long num2 = (long)(dateTimeCheck - dateTimeCheck2).TotalDays;
-				if (num2 >= m_startPackageTerm)
+				long elapsedDays = (long)(serverTime - firstVisit).TotalDays;
+				if (elapsedDays >= m_startPackageTerm)
 				{
 					m_startPackage.SetActive(false);
 					SingletonMonoBehaviour<ScheduleManager>.Instance.isCheckStartPackage = false;
 					SingletonMonoBehaviour<ScheduleManager>.Instance.StartPackageTimer = 0L;
 					return;
 				}
-				long num3 = 0L;
+				long hoursLeft = 0L;
 				// Remaining seconds until 5 days after the first visit. For example, a visit 2
 				// days ago leaves 259200 s, which is 72 h and shows as 3 days.
-				dateTimeCheck2 = dateTimeCheck2.AddDays(5.0);
-				long num4 = (long)(dateTimeCheck2 - dateTimeCheck).TotalSeconds;
+				firstVisit = firstVisit.AddDays(5.0);
+				long secondsLeft = (long)(firstVisit - serverTime).TotalSeconds;
 				// Zero or negative time left hides the offer and stops the schedule timer.
-				if (num4 > 0)
+				if (secondsLeft > 0)
 				{
-					num3 = num4 / 3600;
+					hoursLeft = secondsLeft / 3600;
 					m_startPackage.SetActive(true);
 					SingletonMonoBehaviour<ScheduleManager>.Instance.isCheckStartPackage = true;
-					SingletonMonoBehaviour<ScheduleManager>.Instance.StartPackageTimer = num4;
+					SingletonMonoBehaviour<ScheduleManager>.Instance.StartPackageTimer = secondsLeft;
 				}
 				else
 				{
@@ -350,9 +350,9 @@ public class LobbyRootViewController : ViewController
 				}
 				// More than 24 hours shows whole days, cut down by integer division. For example,
 				// 47 h shows 1. At 24 hours or less the full time format is shown.
-				if (num3 > 24)
+				if (hoursLeft > 24)
 				{
-					m_uiPackageTime.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("common_timeevent_01", num3 / 24);
+					m_uiPackageTime.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("common_timeevent_01", hoursLeft / 24);
 				}
 				else
 				{
@@ -370,12 +370,12 @@ public class LobbyRootViewController : ViewController
 				OnStartPackageClick();
 				return;
 			}
-			string string2 = PlayerPrefs.GetString("start_package");
+			string savedTime = PlayerPrefs.GetString("start_package");
 			// Saves the first-visit time only if it is not already stored, so the 5-day window is
 			// never restarted.
-			if (string.IsNullOrEmpty(string2))
+			if (string.IsNullOrEmpty(savedTime))
 			{
-				string value = dateTimeCheck.ToString();
+				string value = serverTime.ToString();
 				PlayerPrefs.SetString("start_package", value);
 				return;
 			}
@@ -401,34 +401,34 @@ public class LobbyRootViewController : ViewController
 	/// </summary>
 	private void EventPackageCallBack(IDictionary json)
 	{
-		long num = (long)json["code"];
-		if (num == 1000)
+		long code = (long)json["code"];
+		if (code == 1000)
 		{
-			IList list = (IList)json["packages"];
+			IList packages = (IList)json["packages"];
 			m_eventPackageDic.Clear();
-			long num2 = -1L;
-			if (list.Count > 0)
+			long minDiffTime = -1L;
+			if (packages.Count > 0)
 			{
-				for (int i = 0; i < list.Count; i++)
+				for (int i = 0; i < packages.Count; i++)
 				{
-					IDictionary dictionary = (IDictionary)list[i];
-					long num3 = (long)dictionary["idx"];
-					if (num3 != m_startPackageIdx)
+					IDictionary package = (IDictionary)packages[i];
+					long storeIdx = (long)package["idx"];
+					if (storeIdx != m_startPackageIdx)
 					{
-						long num4 = (long)dictionary["diff_time"];
-						if (num4 > 0)
+						long diffTime = (long)package["diff_time"];
+						if (diffTime > 0)
 						{
 							// A negative value means nothing has been kept yet, so the first kept
 							// value is taken as is.
-							if (num2 < 0)
+							if (minDiffTime < 0)
 							{
-								num2 = num4;
+								minDiffTime = diffTime;
 							}
-							else if (num2 > num4)
+							else if (minDiffTime > diffTime)
 							{
-								num2 = num4;
+								minDiffTime = diffTime;
 							}
-							m_eventPackageDic.Add(dictionary);
+							m_eventPackageDic.Add(package);
 						}
 					}
 				}
@@ -436,7 +436,7 @@ public class LobbyRootViewController : ViewController
 			if (m_eventPackageDic.Count > 0)
 			{
 				SetEventPackage();
-				SingletonMonoBehaviour<ScheduleManager>.Instance.EventPackageTimer = num2;
+				SingletonMonoBehaviour<ScheduleManager>.Instance.EventPackageTimer = minDiffTime;
 				SingletonMonoBehaviour<ScheduleManager>.Instance.isCheckEventPackage = true;
 				SingletonMonoBehaviour<ScheduleManager>.Instance.UpdateEventPackageCallBack = GetEventPackage;
 			}
@@ -467,70 +467,70 @@ public class LobbyRootViewController : ViewController
 		Util.DestroyChildAll(m_uiPackageGrid.transform);
 		if (m_eventPackageDic.Count > 0)
 		{
-			int num = 0;
+			int iconNumber = 0;
 			for (int i = 0; i < m_eventPackageDic.Count; i++)
 			{
-				IDictionary dictionary = m_eventPackageDic[i];
-				long num2 = (long)dictionary["idx"];
-				long num3 = (long)dictionary["package_idx"];
-				long num4 = (long)dictionary["diff_time"];
-				GameObject gameObject = NGUITools.AddChild(m_uiPackageGrid.gameObject, m_eventPackagePrefab);
-				UIButton componentInChildren = Util.GetComponentInChildren<UIButton>(gameObject, "Sprite(EventPackage)");
-				UISprite componentInChildren2 = Util.GetComponentInChildren<UISprite>(gameObject, "Sprite(EventPackage)");
-				UILabel componentInChildren3 = Util.GetComponentInChildren<UILabel>(gameObject, "Label(Time)");
-				componentInChildren3.text = string.Empty;
-				TBStore store = SingletonMonoBehaviour<TableManager>.Instance.GetStore(num2);
+				IDictionary package = m_eventPackageDic[i];
+				long storeIdx = (long)package["idx"];
+				long packageIdx = (long)package["package_idx"];
+				long diffTime = (long)package["diff_time"];
+				GameObject item = NGUITools.AddChild(m_uiPackageGrid.gameObject, m_eventPackagePrefab);
+				UIButton button = Util.GetComponentInChildren<UIButton>(item, "Sprite(EventPackage)");
+				UISprite icon = Util.GetComponentInChildren<UISprite>(item, "Sprite(EventPackage)");
+				UILabel timeLabel = Util.GetComponentInChildren<UILabel>(item, "Label(Time)");
+				timeLabel.text = string.Empty;
+				TBStore store = SingletonMonoBehaviour<TableManager>.Instance.GetStore(storeIdx);
 				if (store != null)
 				{
 					// Icons are numbered 1, 2, 3 and so on among packages found in the store
 					// table. When a numbered sprite is missing from the atlas, numbering goes back
 					// to 1 and later packages continue from there.
-					num++;
-					string text = "icon_package_0" + num;
-					componentInChildren2.spriteName = text;
-					if (!componentInChildren2.isValid)
+					iconNumber++;
+					string iconName = "icon_package_0" + iconNumber;
+					icon.spriteName = iconName;
+					if (!icon.isValid)
 					{
-						num = 1;
-						text = "icon_package_0" + num;
-						componentInChildren2.spriteName = text;
+						iconNumber = 1;
+						iconName = "icon_package_0" + iconNumber;
+						icon.spriteName = iconName;
 					}
 				}
-				EventDelegate.Add(componentInChildren.onClick, OnEventPackageClick);
-				gameObject.gameObject.AddComponent<EventPackageData>();
-				EventPackageData component = gameObject.gameObject.GetComponent<EventPackageData>();
-				component.m_storeTableIdx = num2;
-				component.m_packageIdx = num3;
-				UIEventPackageTimeController component2 = gameObject.GetComponent<UIEventPackageTimeController>();
+				EventDelegate.Add(button.onClick, OnEventPackageClick);
+				item.gameObject.AddComponent<EventPackageData>();
+				EventPackageData packageData = item.gameObject.GetComponent<EventPackageData>();
+				packageData.m_storeTableIdx = storeIdx;
+				packageData.m_packageIdx = packageIdx;
+				UIEventPackageTimeController timeController = item.GetComponent<UIEventPackageTimeController>();
 				// More than one hour left shows hours. More than 24 hours shows days. More than 30
 				// days shows no text. For example, 100000 s is 27 h and shows 1 day.
-				if (num4 > 3600)
+				if (diffTime > 3600)
 				{
-					long num5 = num4 / 3600;
-					if (num5 > 24)
+					long hours = diffTime / 3600;
+					if (hours > 24)
 					{
-						long num6 = num5 / 24;
-						if (num6 > 30)
+						long days = hours / 24;
+						if (days > 30)
 						{
-							componentInChildren3.text = string.Empty;
+							timeLabel.text = string.Empty;
 						}
 						else
 						{
-							componentInChildren3.text = num6 + SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_message_06");
+							timeLabel.text = days + SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_message_06");
 						}
 					}
 					else
 					{
-						componentInChildren3.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("event_text_03", num5);
+						timeLabel.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("event_text_03", hours);
 					}
 					// Only packages with more than an hour left get a live countdown.
-					component2.m_diffTime = num4;
-					component2.m_isCheckTimeUpdate = true;
+					timeController.m_diffTime = diffTime;
+					timeController.m_isCheckTimeUpdate = true;
 				}
 				else
 				{
-					componentInChildren3.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("event_text_03", 1);
-					component2.m_diffTime = num4;
-					component2.m_isCheckTimeUpdate = false;
+					timeLabel.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("event_text_03", 1);
+					timeController.m_diffTime = diffTime;
+					timeController.m_isCheckTimeUpdate = false;
 				}
 			}
 			m_uiPackageGrid.Reposition();
@@ -584,169 +584,169 @@ public class LobbyRootViewController : ViewController
 		{
 			for (int i = 1; i <= m_waterScaleTotal; i++)
 			{
-				GameObject gameObject = NGUITools.AddChild(m_uiWaterScaleWrap.gameObject, m_uiWaterScalePrefab);
+				GameObject item = NGUITools.AddChild(m_uiWaterScaleWrap.gameObject, m_uiWaterScalePrefab);
 				// Names are zero-padded so SortAlphabetically keeps map order. For example, "02"
 				// sorts before "10", while "2" would sort after "10".
 				if (i < 10)
 				{
-					gameObject.name = "0" + i;
+					item.name = "0" + i;
 				}
 				else if (i >= 10)
 				{
-					gameObject.name = i.ToString();
+					item.name = i.ToString();
 				}
-				UILabel componentInChildren = Util.GetComponentInChildren<UILabel>(gameObject, "Label(NationName)");
-				UILabel componentInChildren2 = Util.GetComponentInChildren<UILabel>(gameObject, "Label(WaterFlow)");
-				UILabel componentInChildren3 = Util.GetComponentInChildren<UILabel>(gameObject, "Label(LowTide)");
-				UILabel componentInChildren4 = Util.GetComponentInChildren<UILabel>(gameObject, "Label(HighTide)");
-				UISprite componentInChildren5 = Util.GetComponentInChildren<UISprite>(gameObject, "Sprite(BestIcon)");
-				UISprite componentInChildren6 = Util.GetComponentInChildren<UISprite>(gameObject, "Sprite(HighGoodIcon)");
-				UISprite componentInChildren7 = Util.GetComponentInChildren<UISprite>(gameObject, "Sprite(BadIcon)");
-				UISprite componentInChildren8 = Util.GetComponentInChildren<UISprite>(gameObject, "Sprite(LowGoodIcon)");
-				UISprite componentInChildren9 = Util.GetComponentInChildren<UISprite>(gameObject, "Sprite(Lock)");
-				string text = string.Empty;
-				string text2 = string.Empty;
-				componentInChildren5.gameObject.SetActive(false);
-				componentInChildren6.gameObject.SetActive(false);
-				componentInChildren7.gameObject.SetActive(false);
-				componentInChildren8.gameObject.SetActive(false);
-				UISprite componentInChildren10 = Util.GetComponentInChildren<UISprite>(gameObject, "Sprite(TideTimeEffect)");
-				componentInChildren10.gameObject.SetActive(false);
-				WaterFlowData component = gameObject.GetComponent<WaterFlowData>();
-				UIButton component2 = gameObject.GetComponent<UIButton>();
-				List<GameObject> list = new List<GameObject>();
-				List<GameObject> list2 = new List<GameObject>();
-				List<GameObject> list3 = new List<GameObject>();
-				List<GameObject> list4 = new List<GameObject>();
+				UILabel nationName = Util.GetComponentInChildren<UILabel>(item, "Label(NationName)");
+				UILabel waterFlow = Util.GetComponentInChildren<UILabel>(item, "Label(WaterFlow)");
+				UILabel lowTide = Util.GetComponentInChildren<UILabel>(item, "Label(LowTide)");
+				UILabel highTide = Util.GetComponentInChildren<UILabel>(item, "Label(HighTide)");
+				UISprite bestIcon = Util.GetComponentInChildren<UISprite>(item, "Sprite(BestIcon)");
+				UISprite highGoodIcon = Util.GetComponentInChildren<UISprite>(item, "Sprite(HighGoodIcon)");
+				UISprite badIcon = Util.GetComponentInChildren<UISprite>(item, "Sprite(BadIcon)");
+				UISprite lowGoodIcon = Util.GetComponentInChildren<UISprite>(item, "Sprite(LowGoodIcon)");
+				UISprite lockIcon = Util.GetComponentInChildren<UISprite>(item, "Sprite(Lock)");
+				string lowTideText = string.Empty;
+				string highTideText = string.Empty;
+				bestIcon.gameObject.SetActive(false);
+				highGoodIcon.gameObject.SetActive(false);
+				badIcon.gameObject.SetActive(false);
+				lowGoodIcon.gameObject.SetActive(false);
+				UISprite tideEffect = Util.GetComponentInChildren<UISprite>(item, "Sprite(TideTimeEffect)");
+				tideEffect.gameObject.SetActive(false);
+				WaterFlowData waterFlowData = item.GetComponent<WaterFlowData>();
+				UIButton button = item.GetComponent<UIButton>();
+				List<GameObject> lightFish = new List<GameObject>();
+				List<GameObject> darkFish = new List<GameObject>();
+				List<GameObject> lowTideCells = new List<GameObject>();
+				List<GameObject> highTideCells = new List<GameObject>();
 				// Defaults: multiplier 0, tide state 0, tide step 0. The show step is 5 and the
 				// high-range extension is 6. If the schedule returns no tide, state 0 is used with
 				// step 5.
-				long num = 0L;
-				long num2 = 0L;
-				long num3 = 0L;
-				int num4 = 5;
-				int num5 = 6;
-				List<long> list5 = new List<long>();
-				if (component != null)
+				long multiplier = 0L;
+				long tideState = 0L;
+				long tideStep = 0L;
+				int showStep = 5;
+				int rangeExtension = 6;
+				List<long> tide = new List<long>();
+				if (waterFlowData != null)
 				{
-					list = component.LightFishList;
-					list2 = component.DarkFishList;
-					list3 = component.LowTideList;
-					list4 = component.HighTideList;
+					lightFish = waterFlowData.LightFishList;
+					darkFish = waterFlowData.DarkFishList;
+					lowTideCells = waterFlowData.LowTideList;
+					highTideCells = waterFlowData.HighTideList;
 				}
 				// All four cell lists must be non-empty. Otherwise the item keeps its default
 				// labels and gets no hole data.
-				if (list.Count > 0 && list2.Count > 0 && list3.Count > 0 && list4.Count > 0)
+				if (lightFish.Count > 0 && darkFish.Count > 0 && lowTideCells.Count > 0 && highTideCells.Count > 0)
 				{
 					// The dark fish list is indexed with the light list's count, so it must be at
 					// least as long. The same applies to the high tide list against the low tide
 					// list.
-					for (int j = 0; j < list.Count; j++)
+					for (int j = 0; j < lightFish.Count; j++)
 					{
-						list[j].SetActive(false);
-						list2[j].SetActive(false);
+						lightFish[j].SetActive(false);
+						darkFish[j].SetActive(false);
 					}
-					for (int k = 0; k < list3.Count; k++)
+					for (int k = 0; k < lowTideCells.Count; k++)
 					{
-						list3[k].SetActive(false);
-						list4[k].SetActive(false);
+						lowTideCells[k].SetActive(false);
+						highTideCells[k].SetActive(false);
 					}
 					// Strip positions start at 1 and match map table indices.
 					TBMap map = SingletonMonoBehaviour<TableManager>.Instance.GetMap(i);
 					if (map != null)
 					{
-						componentInChildren.text = SingletonMonoBehaviour<TableManager>.Instance.GetString(map.NameCode);
-						num = SingletonMonoBehaviour<ScheduleManager>.Instance.GetStartMul(map.Idx, false);
+						nationName.text = SingletonMonoBehaviour<TableManager>.Instance.GetString(map.NameCode);
+						multiplier = SingletonMonoBehaviour<ScheduleManager>.Instance.GetStartMul(map.Idx, false);
 						long level = SingletonMonoBehaviour<AppController>.Instance.Level;
 						if (level < map.LimitLevel)
 						{
-							componentInChildren9.gameObject.SetActive(true);
+							lockIcon.gameObject.SetActive(true);
 						}
 						else
 						{
-							componentInChildren9.gameObject.SetActive(false);
+							lockIcon.gameObject.SetActive(false);
 						}
-						TBFishActivity fishActivity = SingletonMonoBehaviour<TableManager>.Instance.GetFishActivity(map.Idx, num);
+						TBFishActivity fishActivity = SingletonMonoBehaviour<TableManager>.Instance.GetFishActivity(map.Idx, multiplier);
 						if (fishActivity != null)
 						{
-							for (int l = 0; l < list.Count; l++)
+							for (int l = 0; l < lightFish.Count; l++)
 							{
 								// Activity N lights the first N fish cells and shows the dark
 								// version in the rest. For example, activity 3 out of 5 gives 3
 								// light and 2 dark.
 								if (fishActivity.Activity >= l + 1)
 								{
-									list[l].SetActive(true);
-									list2[l].SetActive(false);
+									lightFish[l].SetActive(true);
+									darkFish[l].SetActive(false);
 								}
 								else
 								{
-									list[l].gameObject.SetActive(false);
-									list2[l].gameObject.SetActive(true);
+									lightFish[l].gameObject.SetActive(false);
+									darkFish[l].gameObject.SetActive(true);
 								}
 							}
 						}
-						list5 = SingletonMonoBehaviour<ScheduleManager>.Instance.GetStartTide(map.Idx, false);
-						if (list5.Count > 0)
+						tide = SingletonMonoBehaviour<ScheduleManager>.Instance.GetStartTide(map.Idx, false);
+						if (tide.Count > 0)
 						{
 							// The tide list holds the state first and a tide value second. A
 							// non-empty list must have at least two entries.
-							num2 = list5[0];
-							num3 = list5[1];
-							num4 = (int)SingletonMonoBehaviour<ScheduleManager>.Instance.GetShowTide(num3);
+							tideState = tide[0];
+							tideStep = tide[1];
+							showStep = (int)SingletonMonoBehaviour<ScheduleManager>.Instance.GetShowTide(tideStep);
 						}
-						for (int m = 0; m < list3.Count; m++)
+						for (int m = 0; m < lowTideCells.Count; m++)
 						{
 							// States 0, 1, 4 and 5 fill low tide cells. States 0 and 4 fill cells
 							// 0 through the show step. States 1 and 5 fill through the show step
 							// plus 6. For example, step 3 fills 4 cells, or 10 cells. States 2, 3,
 							// 6 and 7 fill every low cell.
-							if (num2 == 0L || num2 == 1L || num2 == 4L || num2 == 5L)
+							if (tideState == 0L || tideState == 1L || tideState == 4L || tideState == 5L)
 							{
-								if (num2 == 0L || num2 == 4L)
+								if (tideState == 0L || tideState == 4L)
 								{
-									list3[m].gameObject.SetActive(true);
-									if (m == num4)
+									lowTideCells[m].gameObject.SetActive(true);
+									if (m == showStep)
 									{
 										break;
 									}
 								}
-								else if (num2 == 1L || num2 == 5L)
+								else if (tideState == 1L || tideState == 5L)
 								{
-									list3[m].gameObject.SetActive(true);
-									if (m == num4 + num5)
+									lowTideCells[m].gameObject.SetActive(true);
+									if (m == showStep + rangeExtension)
 									{
 										break;
 									}
 								}
 							}
-							else if (num2 == 2L || num2 == 3L || num2 == 6L || num2 == 7L)
+							else if (tideState == 2L || tideState == 3L || tideState == 6L || tideState == 7L)
 							{
-								list3[m].gameObject.SetActive(true);
+								lowTideCells[m].gameObject.SetActive(true);
 							}
 						}
-						for (int n = 0; n < list4.Count; n++)
+						for (int n = 0; n < highTideCells.Count; n++)
 						{
 							// High tide cells use the same rule for states 2, 3, 6 and 7. The low
 							// tide states leave every high cell off.
-							if (num2 == 0L || num2 == 1L || num2 == 4L || num2 == 5L)
+							if (tideState == 0L || tideState == 1L || tideState == 4L || tideState == 5L)
 							{
-								list4[n].gameObject.SetActive(false);
+								highTideCells[n].gameObject.SetActive(false);
 							}
-							else if (num2 == 2L || num2 == 3L || num2 == 6L || num2 == 7L)
+							else if (tideState == 2L || tideState == 3L || tideState == 6L || tideState == 7L)
 							{
-								if (num2 == 2L || num2 == 6L)
+								if (tideState == 2L || tideState == 6L)
 								{
-									list4[n].gameObject.SetActive(true);
-									if (n == num4)
+									highTideCells[n].gameObject.SetActive(true);
+									if (n == showStep)
 									{
 										break;
 									}
 								}
-								else if (num2 == 3L || num2 == 7L)
+								else if (tideState == 3L || tideState == 7L)
 								{
-									list4[n].gameObject.SetActive(true);
-									if (n == num4 + num5)
+									highTideCells[n].gameObject.SetActive(true);
+									if (n == showStep + rangeExtension)
 									{
 										break;
 									}
@@ -755,69 +755,69 @@ public class LobbyRootViewController : ViewController
 						}
 						// The tide effect shows when the fifth fish cell is lit during a low tide
 						// state. The light fish list needs at least five entries.
-						if (list[4].activeSelf && (num2 == 0L || num2 == 1L || num2 == 4L || num2 == 5L))
+						if (lightFish[4].activeSelf && (tideState == 0L || tideState == 1L || tideState == 4L || tideState == 5L))
 						{
-							componentInChildren10.gameObject.SetActive(true);
+							tideEffect.gameObject.SetActive(true);
 						}
 					}
 					// The hole data carries the map's name, boss, level limit, caught count and
 					// rewards to the world map panel when the item is clicked.
-					component2.gameObject.AddComponent<UIWorldMapHoleData>();
-					UIWorldMapHoleData component3 = component2.gameObject.GetComponent<UIWorldMapHoleData>();
-					component3.m_fishingHoleName = map.NameCode;
-					component3.m_bossFishIdx = map.BossFish;
-					component3.m_levelLimit = map.LimitLevel;
-					component3.m_mapIdx = map.Idx;
-					component3.m_mapCaught = SingletonMonoBehaviour<TableManager>.Instance.GetFishBookListCount(map.Idx);
-					for (int num6 = 0; num6 < map.Rewards.Count; num6++)
+					button.gameObject.AddComponent<UIWorldMapHoleData>();
+					UIWorldMapHoleData holeData = button.gameObject.GetComponent<UIWorldMapHoleData>();
+					holeData.m_fishingHoleName = map.NameCode;
+					holeData.m_bossFishIdx = map.BossFish;
+					holeData.m_levelLimit = map.LimitLevel;
+					holeData.m_mapIdx = map.Idx;
+					holeData.m_mapCaught = SingletonMonoBehaviour<TableManager>.Instance.GetFishBookListCount(map.Idx);
+					for (int rewardIndex = 0; rewardIndex < map.Rewards.Count; rewardIndex++)
 					{
 						UIWorldMapHoleData.WorldMapReward worldMapReward = new UIWorldMapHoleData.WorldMapReward();
-						worldMapReward.WorldMapRewardType = map.Rewards[num6].RewardType;
-						worldMapReward.WorldMapRewardCount = map.Rewards[num6].RewardCount;
-						worldMapReward.WorldMapRewardIdx = map.Rewards[num6].RewardIdx;
-						component3.m_rewardList.Add(worldMapReward);
+						worldMapReward.WorldMapRewardType = map.Rewards[rewardIndex].RewardType;
+						worldMapReward.WorldMapRewardCount = map.Rewards[rewardIndex].RewardCount;
+						worldMapReward.WorldMapRewardIdx = map.Rewards[rewardIndex].RewardIdx;
+						holeData.m_rewardList.Add(worldMapReward);
 					}
 				}
 				// The lit fish count picks the icon. A low state with all 5 lit shows Best,
 				// otherwise HighGood. A high state with 1 or fewer lit shows Bad, otherwise
 				// LowGood.
-				long num7 = 0L;
-				for (int num8 = 0; num8 < list.Count; num8++)
+				long litCount = 0L;
+				for (int cell = 0; cell < lightFish.Count; cell++)
 				{
-					if (list[num8].activeSelf)
+					if (lightFish[cell].activeSelf)
 					{
-						num7 += 1L;
+						litCount += 1L;
 					}
 				}
-				if (num2 == 0L || num2 == 1L || num2 == 4L || num2 == 5L)
+				if (tideState == 0L || tideState == 1L || tideState == 4L || tideState == 5L)
 				{
-					text2 = SingletonMonoBehaviour<TableManager>.Instance.GetString("lobby_menu_tide_02");
-					if (num7 == 5)
+					highTideText = SingletonMonoBehaviour<TableManager>.Instance.GetString("lobby_menu_tide_02");
+					if (litCount == 5)
 					{
-						componentInChildren5.gameObject.SetActive(true);
+						bestIcon.gameObject.SetActive(true);
 					}
 					else
 					{
-						componentInChildren6.gameObject.SetActive(true);
+						highGoodIcon.gameObject.SetActive(true);
 					}
 				}
-				else if (num2 == 2L || num2 == 3L || num2 == 6L || num2 == 7L)
+				else if (tideState == 2L || tideState == 3L || tideState == 6L || tideState == 7L)
 				{
-					text = SingletonMonoBehaviour<TableManager>.Instance.GetString("lobby_menu_tide_01");
-					if (num7 <= 1)
+					lowTideText = SingletonMonoBehaviour<TableManager>.Instance.GetString("lobby_menu_tide_01");
+					if (litCount <= 1)
 					{
-						componentInChildren7.gameObject.SetActive(true);
+						badIcon.gameObject.SetActive(true);
 					}
 					else
 					{
-						componentInChildren8.gameObject.SetActive(true);
+						lowGoodIcon.gameObject.SetActive(true);
 					}
 				}
-				componentInChildren3.text = text;
-				componentInChildren4.text = text2;
-				componentInChildren2.text = num + SingletonMonoBehaviour<TableManager>.Instance.GetString("lobby_menu_tide_03");
-				EventDelegate.Add(component2.onClick, OnGoFishingHoleClick);
-				m_WaterScaleList.Add(gameObject);
+				lowTide.text = lowTideText;
+				highTide.text = highTideText;
+				waterFlow.text = multiplier + SingletonMonoBehaviour<TableManager>.Instance.GetString("lobby_menu_tide_03");
+				EventDelegate.Add(button.onClick, OnGoFishingHoleClick);
+				m_WaterScaleList.Add(item);
 			}
 			// Sorts only once, after the first build. Scrolling in Update starts only after this.
 			if (!m_isCheckWaterScaleMove)
@@ -837,192 +837,192 @@ public class LobbyRootViewController : ViewController
 		{
 			for (int i = 0; i < m_WaterScaleList.Count; i++)
 			{
-				UILabel componentInChildren = Util.GetComponentInChildren<UILabel>(m_WaterScaleList[i], "Label(NationName)");
-				UILabel componentInChildren2 = Util.GetComponentInChildren<UILabel>(m_WaterScaleList[i], "Label(WaterFlow)");
-				UILabel componentInChildren3 = Util.GetComponentInChildren<UILabel>(m_WaterScaleList[i], "Label(LowTide)");
-				UILabel componentInChildren4 = Util.GetComponentInChildren<UILabel>(m_WaterScaleList[i], "Label(HighTide)");
-				UISprite componentInChildren5 = Util.GetComponentInChildren<UISprite>(m_WaterScaleList[i], "Sprite(BestIcon)");
-				UISprite componentInChildren6 = Util.GetComponentInChildren<UISprite>(m_WaterScaleList[i], "Sprite(HighGoodIcon)");
-				UISprite componentInChildren7 = Util.GetComponentInChildren<UISprite>(m_WaterScaleList[i], "Sprite(BadIcon)");
-				UISprite componentInChildren8 = Util.GetComponentInChildren<UISprite>(m_WaterScaleList[i], "Sprite(LowGoodIcon)");
-				UISprite componentInChildren9 = Util.GetComponentInChildren<UISprite>(m_WaterScaleList[i], "Sprite(Lock)");
-				string text = string.Empty;
-				string text2 = string.Empty;
-				componentInChildren5.gameObject.SetActive(false);
-				componentInChildren6.gameObject.SetActive(false);
-				componentInChildren7.gameObject.SetActive(false);
-				componentInChildren8.gameObject.SetActive(false);
-				UISprite componentInChildren10 = Util.GetComponentInChildren<UISprite>(m_WaterScaleList[i], "Sprite(TideTimeEffect)");
-				componentInChildren10.gameObject.SetActive(false);
-				componentInChildren3.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("lobby_menu_tide_01");
-				componentInChildren4.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("lobby_menu_tide_02");
-				WaterFlowData component = m_WaterScaleList[i].GetComponent<WaterFlowData>();
-				List<GameObject> list = new List<GameObject>();
-				List<GameObject> list2 = new List<GameObject>();
-				List<GameObject> list3 = new List<GameObject>();
-				List<GameObject> list4 = new List<GameObject>();
-				long num = 0L;
-				long num2 = 0L;
-				long num3 = 0L;
-				int num4 = 5;
-				int num5 = 6;
-				List<long> list5 = new List<long>();
-				if (component != null)
+				UILabel nationName = Util.GetComponentInChildren<UILabel>(m_WaterScaleList[i], "Label(NationName)");
+				UILabel waterFlow = Util.GetComponentInChildren<UILabel>(m_WaterScaleList[i], "Label(WaterFlow)");
+				UILabel lowTide = Util.GetComponentInChildren<UILabel>(m_WaterScaleList[i], "Label(LowTide)");
+				UILabel highTide = Util.GetComponentInChildren<UILabel>(m_WaterScaleList[i], "Label(HighTide)");
+				UISprite bestIcon = Util.GetComponentInChildren<UISprite>(m_WaterScaleList[i], "Sprite(BestIcon)");
+				UISprite highGoodIcon = Util.GetComponentInChildren<UISprite>(m_WaterScaleList[i], "Sprite(HighGoodIcon)");
+				UISprite badIcon = Util.GetComponentInChildren<UISprite>(m_WaterScaleList[i], "Sprite(BadIcon)");
+				UISprite lowGoodIcon = Util.GetComponentInChildren<UISprite>(m_WaterScaleList[i], "Sprite(LowGoodIcon)");
+				UISprite lockIcon = Util.GetComponentInChildren<UISprite>(m_WaterScaleList[i], "Sprite(Lock)");
+				string lowTideText = string.Empty;
+				string highTideText = string.Empty;
+				bestIcon.gameObject.SetActive(false);
+				highGoodIcon.gameObject.SetActive(false);
+				badIcon.gameObject.SetActive(false);
+				lowGoodIcon.gameObject.SetActive(false);
+				UISprite tideEffect = Util.GetComponentInChildren<UISprite>(m_WaterScaleList[i], "Sprite(TideTimeEffect)");
+				tideEffect.gameObject.SetActive(false);
+				lowTide.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("lobby_menu_tide_01");
+				highTide.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("lobby_menu_tide_02");
+				WaterFlowData waterFlowData = m_WaterScaleList[i].GetComponent<WaterFlowData>();
+				List<GameObject> lightFish = new List<GameObject>();
+				List<GameObject> darkFish = new List<GameObject>();
+				List<GameObject> lowTideCells = new List<GameObject>();
+				List<GameObject> highTideCells = new List<GameObject>();
+				long multiplier = 0L;
+				long tideState = 0L;
+				long tideStep = 0L;
+				int showStep = 5;
+				int rangeExtension = 6;
+				List<long> tide = new List<long>();
+				if (waterFlowData != null)
 				{
-					list = component.LightFishList;
-					list2 = component.DarkFishList;
-					list3 = component.LowTideList;
-					list4 = component.HighTideList;
+					lightFish = waterFlowData.LightFishList;
+					darkFish = waterFlowData.DarkFishList;
+					lowTideCells = waterFlowData.LowTideList;
+					highTideCells = waterFlowData.HighTideList;
 				}
-				if (list.Count > 0 && list2.Count > 0 && list3.Count > 0 && list4.Count > 0)
+				if (lightFish.Count > 0 && darkFish.Count > 0 && lowTideCells.Count > 0 && highTideCells.Count > 0)
 				{
-					for (int j = 0; j < list.Count; j++)
+					for (int j = 0; j < lightFish.Count; j++)
 					{
-						list[j].SetActive(false);
-						list2[j].SetActive(false);
+						lightFish[j].SetActive(false);
+						darkFish[j].SetActive(false);
 					}
-					for (int k = 0; k < list3.Count; k++)
+					for (int k = 0; k < lowTideCells.Count; k++)
 					{
-						list3[k].SetActive(false);
-						list4[k].SetActive(false);
+						lowTideCells[k].SetActive(false);
+						highTideCells[k].SetActive(false);
 					}
 					TBMap map = SingletonMonoBehaviour<TableManager>.Instance.GetMap(i + 1);
 					if (map != null)
 					{
-						componentInChildren.text = SingletonMonoBehaviour<TableManager>.Instance.GetString(map.NameCode);
-						num = SingletonMonoBehaviour<ScheduleManager>.Instance.GetStartMul(map.Idx, false);
+						nationName.text = SingletonMonoBehaviour<TableManager>.Instance.GetString(map.NameCode);
+						multiplier = SingletonMonoBehaviour<ScheduleManager>.Instance.GetStartMul(map.Idx, false);
 						long level = SingletonMonoBehaviour<AppController>.Instance.Level;
 						if (level < map.LimitLevel)
 						{
-							componentInChildren9.gameObject.SetActive(true);
+							lockIcon.gameObject.SetActive(true);
 						}
 						else
 						{
-							componentInChildren9.gameObject.SetActive(false);
+							lockIcon.gameObject.SetActive(false);
 						}
-						TBFishActivity fishActivity = SingletonMonoBehaviour<TableManager>.Instance.GetFishActivity(map.Idx, num);
+						TBFishActivity fishActivity = SingletonMonoBehaviour<TableManager>.Instance.GetFishActivity(map.Idx, multiplier);
 						if (fishActivity != null)
 						{
-							for (int l = 0; l < list.Count; l++)
+							for (int l = 0; l < lightFish.Count; l++)
 							{
 								if (fishActivity.Activity >= l + 1)
 								{
-									list[l].SetActive(true);
-									list2[l].SetActive(false);
+									lightFish[l].SetActive(true);
+									darkFish[l].SetActive(false);
 								}
 								else
 								{
-									list[l].gameObject.SetActive(false);
-									list2[l].gameObject.SetActive(true);
+									lightFish[l].gameObject.SetActive(false);
+									darkFish[l].gameObject.SetActive(true);
 								}
 							}
 						}
-						list5 = SingletonMonoBehaviour<ScheduleManager>.Instance.GetStartTide(map.Idx, false);
-						if (list5.Count > 0)
+						tide = SingletonMonoBehaviour<ScheduleManager>.Instance.GetStartTide(map.Idx, false);
+						if (tide.Count > 0)
 						{
-							num2 = list5[0];
-							num3 = list5[1];
-							num4 = (int)SingletonMonoBehaviour<ScheduleManager>.Instance.GetShowTide(num3);
+							tideState = tide[0];
+							tideStep = tide[1];
+							showStep = (int)SingletonMonoBehaviour<ScheduleManager>.Instance.GetShowTide(tideStep);
 						}
-						for (int m = 0; m < list3.Count; m++)
+						for (int m = 0; m < lowTideCells.Count; m++)
 						{
-							if (num2 == 0L || num2 == 1L || num2 == 4L || num2 == 5L)
+							if (tideState == 0L || tideState == 1L || tideState == 4L || tideState == 5L)
 							{
-								if (num2 == 0L || num2 == 4L)
+								if (tideState == 0L || tideState == 4L)
 								{
-									list3[m].gameObject.SetActive(true);
-									if (m == num4)
+									lowTideCells[m].gameObject.SetActive(true);
+									if (m == showStep)
 									{
 										break;
 									}
 								}
-								else if (num2 == 1L || num2 == 5L)
+								else if (tideState == 1L || tideState == 5L)
 								{
-									list3[m].gameObject.SetActive(true);
-									if (m == num4 + num5)
-									{
-										break;
-									}
-								}
-							}
-							else if (num2 == 2L || num2 == 3L || num2 == 6L || num2 == 7L)
-							{
-								list3[m].gameObject.SetActive(true);
-							}
-						}
-						for (int n = 0; n < list4.Count; n++)
-						{
-							if (num2 == 0L || num2 == 1L || num2 == 4L || num2 == 5L)
-							{
-								list4[n].gameObject.SetActive(false);
-							}
-							else if (num2 == 2L || num2 == 3L || num2 == 6L || num2 == 7L)
-							{
-								if (num2 == 2L || num2 == 6L)
-								{
-									list4[n].gameObject.SetActive(true);
-									if (n == num4)
-									{
-										break;
-									}
-								}
-								else if (num2 == 3L || num2 == 7L)
-								{
-									list4[n].gameObject.SetActive(true);
-									if (n == num4 + num5)
+									lowTideCells[m].gameObject.SetActive(true);
+									if (m == showStep + rangeExtension)
 									{
 										break;
 									}
 								}
 							}
+							else if (tideState == 2L || tideState == 3L || tideState == 6L || tideState == 7L)
+							{
+								lowTideCells[m].gameObject.SetActive(true);
+							}
 						}
-						if (list[4].activeSelf && (num2 == 0L || num2 == 1L || num2 == 4L || num2 == 5L))
+						for (int n = 0; n < highTideCells.Count; n++)
 						{
-							componentInChildren10.gameObject.SetActive(true);
+							if (tideState == 0L || tideState == 1L || tideState == 4L || tideState == 5L)
+							{
+								highTideCells[n].gameObject.SetActive(false);
+							}
+							else if (tideState == 2L || tideState == 3L || tideState == 6L || tideState == 7L)
+							{
+								if (tideState == 2L || tideState == 6L)
+								{
+									highTideCells[n].gameObject.SetActive(true);
+									if (n == showStep)
+									{
+										break;
+									}
+								}
+								else if (tideState == 3L || tideState == 7L)
+								{
+									highTideCells[n].gameObject.SetActive(true);
+									if (n == showStep + rangeExtension)
+									{
+										break;
+									}
+								}
+							}
+						}
+						if (lightFish[4].activeSelf && (tideState == 0L || tideState == 1L || tideState == 4L || tideState == 5L))
+						{
+							tideEffect.gameObject.SetActive(true);
 						}
 					}
 				}
-				long num6 = 0L;
-				for (int num7 = 0; num7 < list.Count; num7++)
+				long litCount = 0L;
+				for (int cell = 0; cell < lightFish.Count; cell++)
 				{
-					if (list[num7].activeSelf)
+					if (lightFish[cell].activeSelf)
 					{
-						num6 += 1L;
+						litCount += 1L;
 					}
 				}
 				// Icons from the opposite tide state are switched off again here, so an item that
 				// changes state never shows two icons.
-				if (num2 == 0L || num2 == 1L || num2 == 4L || num2 == 5L)
+				if (tideState == 0L || tideState == 1L || tideState == 4L || tideState == 5L)
 				{
-					text2 = SingletonMonoBehaviour<TableManager>.Instance.GetString("lobby_menu_tide_02");
-					componentInChildren7.gameObject.SetActive(false);
-					componentInChildren8.gameObject.SetActive(false);
-					if (num6 == 5)
+					highTideText = SingletonMonoBehaviour<TableManager>.Instance.GetString("lobby_menu_tide_02");
+					badIcon.gameObject.SetActive(false);
+					lowGoodIcon.gameObject.SetActive(false);
+					if (litCount == 5)
 					{
-						componentInChildren5.gameObject.SetActive(true);
+						bestIcon.gameObject.SetActive(true);
 					}
 					else
 					{
-						componentInChildren6.gameObject.SetActive(true);
+						highGoodIcon.gameObject.SetActive(true);
 					}
 				}
-				else if (num2 == 2L || num2 == 3L || num2 == 6L || num2 == 7L)
+				else if (tideState == 2L || tideState == 3L || tideState == 6L || tideState == 7L)
 				{
-					text = SingletonMonoBehaviour<TableManager>.Instance.GetString("lobby_menu_tide_01");
-					componentInChildren5.gameObject.SetActive(false);
-					componentInChildren6.gameObject.SetActive(false);
-					if (num6 <= 1)
+					lowTideText = SingletonMonoBehaviour<TableManager>.Instance.GetString("lobby_menu_tide_01");
+					bestIcon.gameObject.SetActive(false);
+					highGoodIcon.gameObject.SetActive(false);
+					if (litCount <= 1)
 					{
-						componentInChildren7.gameObject.SetActive(true);
+						badIcon.gameObject.SetActive(true);
 					}
 					else
 					{
-						componentInChildren8.gameObject.SetActive(true);
+						lowGoodIcon.gameObject.SetActive(true);
 					}
 				}
-				componentInChildren3.text = text;
-				componentInChildren4.text = text2;
-				componentInChildren2.text = num + SingletonMonoBehaviour<TableManager>.Instance.GetString("lobby_menu_tide_03");
+				lowTide.text = lowTideText;
+				highTide.text = highTideText;
+				waterFlow.text = multiplier + SingletonMonoBehaviour<TableManager>.Instance.GetString("lobby_menu_tide_03");
 			}
 		}
 	}
@@ -1032,22 +1032,22 @@ public class LobbyRootViewController : ViewController
 	/// </summary>
 	public void OnGoFishingHoleClick()
 	{
-		Transform transform = UIButton.current.transform;
-		UIWorldMapHoleData component = transform.GetComponent<UIWorldMapHoleData>();
-		m_uiWorldMapHoleData = component;
+		Transform buttonTransform = UIButton.current.transform;
+		UIWorldMapHoleData holeData = buttonTransform.GetComponent<UIWorldMapHoleData>();
+		m_uiWorldMapHoleData = holeData;
 		if (m_uiWorldMapHoleData != null)
 		{
 			long level = SingletonMonoBehaviour<AppController>.Instance.Level;
-			bool flag = false;
+			bool unlocked = false;
 			if (level >= m_uiWorldMapHoleData.m_levelLimit)
 			{
-				flag = true;
+				unlocked = true;
 			}
-			if (flag)
+			if (unlocked)
 			{
-				Dictionary<string, object> dictionary = new Dictionary<string, object>();
-				dictionary.Add("worldmap_hole_data", m_uiWorldMapHoleData);
-				SingletonMonoBehaviour<ViewControllerManager>.Instance.CreateViewController("Panel(UIWorldMap)", dictionary);
+				Dictionary<string, object> intent = new Dictionary<string, object>();
+				intent.Add("worldmap_hole_data", m_uiWorldMapHoleData);
+				SingletonMonoBehaviour<ViewControllerManager>.Instance.CreateViewController("Panel(UIWorldMap)", intent);
 			}
 			else
 			{
@@ -1057,9 +1057,9 @@ public class LobbyRootViewController : ViewController
 					// changed.
 					m_isCheckCreateContents = false;
 				};
-				string @string = SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_ready_05");
-				string string2 = SingletonMonoBehaviour<TableManager>.Instance.GetString("lobby_menu_tide_04");
-				SingletonMonoBehaviour<ViewControllerManager>.Instance.ShowMessageBox(@string, string2, base.gameObject, aCallBack);
+				string title = SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_ready_05");
+				string message = SingletonMonoBehaviour<TableManager>.Instance.GetString("lobby_menu_tide_04");
+				SingletonMonoBehaviour<ViewControllerManager>.Instance.ShowMessageBox(title, message, base.gameObject, aCallBack);
 			}
 		}
 	}
@@ -1076,9 +1076,9 @@ public class LobbyRootViewController : ViewController
 			}
 			else
 			{
-				Dictionary<string, object> dictionary = new Dictionary<string, object>();
-				dictionary.Add("facebook_invite", SingletonMonoBehaviour<SocialFriendsManager>.Instance.IsLogin);
-				SingletonMonoBehaviour<ViewControllerManager>.Instance.CreateViewController("Panel(UIFriend)", dictionary);
+				Dictionary<string, object> intent = new Dictionary<string, object>();
+				intent.Add("facebook_invite", SingletonMonoBehaviour<SocialFriendsManager>.Instance.IsLogin);
+				SingletonMonoBehaviour<ViewControllerManager>.Instance.CreateViewController("Panel(UIFriend)", intent);
 			}
 		}
 	}
@@ -1163,9 +1163,9 @@ public class LobbyRootViewController : ViewController
 	public void OnStartWorldMapClick()
 	{
 		SingletonMonoBehaviour<AppController>.Instance.ThrowCount = 0L;
-		Dictionary<string, object> dictionary = new Dictionary<string, object>();
-		dictionary.Add("auto_open_enter", true);
-		SingletonMonoBehaviour<ViewControllerManager>.Instance.CreateViewController("Panel(UIWorldMap)", dictionary);
+		Dictionary<string, object> intent = new Dictionary<string, object>();
+		intent.Add("auto_open_enter", true);
+		SingletonMonoBehaviour<ViewControllerManager>.Instance.CreateViewController("Panel(UIWorldMap)", intent);
 	}
 	public void OnLevelInfoClick()
 	{
@@ -1177,13 +1177,13 @@ public class LobbyRootViewController : ViewController
 	}
 	public void OnEventPackageClick()
 	{
-		EventPackageData componentInParent = UIButton.current.GetComponentInParent<EventPackageData>();
-		m_eventPackageData = componentInParent;
+		EventPackageData packageData = UIButton.current.GetComponentInParent<EventPackageData>();
+		m_eventPackageData = packageData;
 		if (m_eventPackageData != null && m_eventPackageData.m_storeTableIdx > 0 && m_eventPackageData.m_packageIdx > 0)
 		{
-			Dictionary<string, object> dictionary = new Dictionary<string, object>();
-			dictionary.Add("event_package", m_eventPackageData);
-			SingletonMonoBehaviour<ViewControllerManager>.Instance.CreateViewController("Panel(UIEventPackagePopup)", dictionary);
+			Dictionary<string, object> intent = new Dictionary<string, object>();
+			intent.Add("event_package", m_eventPackageData);
+			SingletonMonoBehaviour<ViewControllerManager>.Instance.CreateViewController("Panel(UIEventPackagePopup)", intent);
 		}
 	}
 	public void OnPvpStartClick()
@@ -1222,10 +1222,10 @@ public class LobbyRootViewController : ViewController
 				}
 				else
 				{
-					long num = SingletonMonoBehaviour<ScheduleManager>.Instance.StartPackageTimer / 3600;
-					if (num > 24)
+					long hoursLeft = SingletonMonoBehaviour<ScheduleManager>.Instance.StartPackageTimer / 3600;
+					if (hoursLeft > 24)
 					{
-						m_uiPackageTime.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("common_timeevent_01", num / 24);
+						m_uiPackageTime.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("common_timeevent_01", hoursLeft / 24);
 					}
 					else
 					{
@@ -1271,8 +1271,8 @@ public class LobbyRootViewController : ViewController
 		}
 		if (topViewController.GetType() == base.GetType())
 		{
-			string @string = SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_pause_01");
-			string string2 = SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_pause_text");
+			string title = SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_pause_01");
+			string message = SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_pause_text");
 			// Time stops while the pause dialog is open. Only the OK handler sets the time scale
 			// back to 1.
 			Time.timeScale = 0f;
@@ -1281,7 +1281,7 @@ public class LobbyRootViewController : ViewController
 				Time.timeScale = 1f;
 				SingletonMonoBehaviour<ViewControllerManager>.Instance.IsCheckDontCreateContents = true;
 			};
-			UIMessageBoxController messageBox = SingletonMonoBehaviour<ViewControllerManager>.Instance.ShowMessageBox(@string, string2, base.gameObject, aCallBack);
+			UIMessageBoxController messageBox = SingletonMonoBehaviour<ViewControllerManager>.Instance.ShowMessageBox(title, message, base.gameObject, aCallBack);
 			messageBox.setActiveAdsButton();
 		}
 		else
@@ -1315,8 +1315,8 @@ public class LobbyRootViewController : ViewController
 			{
 				return;
 			}
-			string @string = SingletonMonoBehaviour<TableManager>.Instance.GetString("lobby_menu_end_01");
-			string string2 = SingletonMonoBehaviour<TableManager>.Instance.GetString("lobby_menu_end_02");
+			string title = SingletonMonoBehaviour<TableManager>.Instance.GetString("lobby_menu_end_01");
+			string message = SingletonMonoBehaviour<TableManager>.Instance.GetString("lobby_menu_end_02");
 			UIMessageBoxController.DelegateOk aCallBack = delegate
 			{
 				SingletonMonoBehaviour<AdManager>.Instance.showApplicationQuit();
@@ -1327,7 +1327,7 @@ public class LobbyRootViewController : ViewController
 				// the prompt does not rebuild the lobby.
 				SingletonMonoBehaviour<ViewControllerManager>.Instance.IsCheckDontCreateContents = true;
 			};
-			SingletonMonoBehaviour<ViewControllerManager>.Instance.ShowMessageBox(@string, string2, base.gameObject, aCallBack, aCancelCallBack);
+			SingletonMonoBehaviour<ViewControllerManager>.Instance.ShowMessageBox(title, message, base.gameObject, aCallBack, aCancelCallBack);
 		}
 		else
 		{
