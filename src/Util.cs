@@ -21,12 +21,12 @@ public class Util
 		{
 			return default(T);
 		}
-		Component[] componentsInChildren = go.GetComponentsInChildren<T>(true);
-		for (int i = 0; i < componentsInChildren.Length; i++)
+		Component[] components = go.GetComponentsInChildren<T>(true);
+		for (int i = 0; i < components.Length; i++)
 		{
-			if (componentsInChildren[i].gameObject.name.Equals(goName))
+			if (components[i].gameObject.name.Equals(goName))
 			{
-				return (T)(object)componentsInChildren[i];
+				return (T)(object)components[i];
 			}
 		}
 		return default(T);
@@ -38,12 +38,12 @@ public class Util
 		{
 			return null;
 		}
-		Transform[] componentsInChildren = go.GetComponentsInChildren<Transform>(true);
-		for (int i = 0; i < componentsInChildren.Length; i++)
+		Transform[] transforms = go.GetComponentsInChildren<Transform>(true);
+		for (int i = 0; i < transforms.Length; i++)
 		{
-			if (componentsInChildren[i].gameObject.name.Equals(goName))
+			if (transforms[i].gameObject.name.Equals(goName))
 			{
-				return componentsInChildren[i].gameObject;
+				return transforms[i].gameObject;
 			}
 		}
 		return null;
@@ -69,21 +69,21 @@ public class Util
 		string value = second.ToString();
 		int result;
 		int.TryParse(value, out result);
-		int num = result / 24 / 3600;
-		int num2 = result % 86400 / 3600;
-		int num3 = result % 3600 / 60;
+		int days = result / 24 / 3600;
+		int hours = result % 86400 / 3600;
+		int minutes = result % 3600 / 60;
 		string result2;
-		if (num > 0)
+		if (days > 0)
 		{
-			result2 = string.Format("{0}일", num + 1);
+			result2 = string.Format("{0}일", days + 1);
 		}
-		else if (num2 > 0)
+		else if (hours > 0)
 		{
-			result2 = string.Format("{0}시", num2 + 1);
+			result2 = string.Format("{0}시", hours + 1);
 		}
 		else
 		{
-			result2 = string.Format("{0}분", num3 + 1);
+			result2 = string.Format("{0}분", minutes + 1);
 		}
 		return result2;
 	}
@@ -128,31 +128,31 @@ public class Util
 	{
 		// Children are collected first because destroying by index would shift childCount
 		// mid-loop.
-		List<Transform> list = new List<Transform>();
+		List<Transform> children = new List<Transform>();
 		for (int i = 0; i < root.childCount; i++)
 		{
-			list.Add(root.GetChild(i));
+			children.Add(root.GetChild(i));
 		}
-		foreach (Transform item in list)
+		foreach (Transform child in children)
 		{
-			UnityEngine.Object.DestroyImmediate(item.gameObject);
+			UnityEngine.Object.DestroyImmediate(child.gameObject);
 		}
 	}
 
 	public static void DisplayCurTime(UILabel Hour, UILabel Minute)
 	{
-		string text = DateTime.Now.Hour.ToString();
+		string hourText = DateTime.Now.Hour.ToString();
 		if (DateTime.Now.Hour < 10)
 		{
-			text = "0" + DateTime.Now.Hour.ToString();
+			hourText = "0" + DateTime.Now.Hour.ToString();
 		}
-		string text2 = DateTime.Now.Minute.ToString();
+		string minuteText = DateTime.Now.Minute.ToString();
 		if (DateTime.Now.Minute < 10)
 		{
-			text2 = "0" + DateTime.Now.Minute.ToString();
+			minuteText = "0" + DateTime.Now.Minute.ToString();
 		}
-		Hour.text = text;
-		Minute.text = text2;
+		Hour.text = hourText;
+		Minute.text = minuteText;
 	}
 
 	/// <summary>
@@ -162,24 +162,24 @@ public class Util
 	public static DateTime GetCurStartTime(string stardTime)
 	{
 		DateTime now = DateTime.Now;
-		TimeSpan timeSpan = now - DateTime.Parse(stardTime);
-		int num = Convert.ToInt32(timeSpan.TotalSeconds);
-		int num2 = num / 24 / 3600;
-		double num3 = num2 % 15;
+		TimeSpan elapsed = now - DateTime.Parse(stardTime);
+		int elapsedSeconds = Convert.ToInt32(elapsed.TotalSeconds);
+		int elapsedDays = elapsedSeconds / 24 / 3600;
+		double cycleDay = elapsedDays % 15;
 		DateTime result = DateTime.Parse(stardTime);
-		result = result.AddHours(num3 * 18.0);
-		double num4 = num3 * 18.0 / 24.0;
-		return result.AddDays(num2 - (int)num4);
+		result = result.AddHours(cycleDay * 18.0);
+		double hourShiftDays = cycleDay * 18.0 / 24.0;
+		return result.AddDays(elapsedDays - (int)hourShiftDays);
 	}
 
 	public static string RandomString(int length)
 	{
 		// Integer Random.Range excludes the max, so all 62 characters can be picked.
-		string text = "abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ0123456789";
+		string characters = "abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ0123456789";
 		StringBuilder stringBuilder = new StringBuilder(length);
 		for (int i = 0; i < length; i++)
 		{
-			stringBuilder.Append(text[UnityEngine.Random.Range(0, text.Length)]);
+			stringBuilder.Append(characters[UnityEngine.Random.Range(0, characters.Length)]);
 		}
 		return stringBuilder.ToString();
 	}
@@ -189,12 +189,12 @@ public class Util
 	/// </summary>
 	public static string GetMD5Hash(string input)
 	{
-		MD5CryptoServiceProvider mD5CryptoServiceProvider = new MD5CryptoServiceProvider();
+		MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
 		byte[] bytes = Encoding.UTF8.GetBytes(input);
-		bytes = mD5CryptoServiceProvider.ComputeHash(bytes);
+		bytes = md5.ComputeHash(bytes);
 		StringBuilder stringBuilder = new StringBuilder();
-		byte[] array = bytes;
-		foreach (byte b in array)
+		byte[] hashBytes = bytes;
+		foreach (byte b in hashBytes)
 		{
 			stringBuilder.Append(b.ToString("x2").ToLower());
 		}
@@ -207,12 +207,12 @@ public class Util
 	/// </summary>
 	public static string GetRare(int rareCount)
 	{
-		string text = string.Empty;
+		string rare = string.Empty;
 		for (int i = 0; i < rareCount; i++)
 		{
-			text += "1";
+			rare += "1";
 		}
-		return text;
+		return rare;
 	}
 
 	/// <summary>
@@ -220,7 +220,7 @@ public class Util
 	/// </summary>
 	public static string GetItemName(string itemType, long itemIdx)
 	{
-		string empty = string.Empty;
+		string itemName = string.Empty;
 		if (itemType == Global.ItemType.rod.ToString())
 		{
 			TBRodEnchant rodEnchant = SingletonMonoBehaviour<TableManager>.Instance.GetRodEnchant(itemIdx);
@@ -230,7 +230,7 @@ public class Util
 				if (rod != null)
 				{
 					// The enchant level goes in front of the name, e.g. "+3" then the rod name.
-					empty = "+" + rodEnchant.Level + SingletonMonoBehaviour<TableManager>.Instance.GetString(rod.NameCode);
+					itemName = "+" + rodEnchant.Level + SingletonMonoBehaviour<TableManager>.Instance.GetString(rod.NameCode);
 				}
 			}
 		}
@@ -242,7 +242,7 @@ public class Util
 				TBReel reel = SingletonMonoBehaviour<TableManager>.Instance.GetReel(reelEnchant.ReelIdx);
 				if (reel != null)
 				{
-					empty = "+" + reelEnchant.Level + SingletonMonoBehaviour<TableManager>.Instance.GetString(reel.NameCode);
+					itemName = "+" + reelEnchant.Level + SingletonMonoBehaviour<TableManager>.Instance.GetString(reel.NameCode);
 				}
 			}
 		}
@@ -251,7 +251,7 @@ public class Util
 			TBFishLine fishLine = SingletonMonoBehaviour<TableManager>.Instance.GetFishLine(itemIdx);
 			if (fishLine != null)
 			{
-				empty = SingletonMonoBehaviour<TableManager>.Instance.GetString(fishLine.NameCode);
+				itemName = SingletonMonoBehaviour<TableManager>.Instance.GetString(fishLine.NameCode);
 			}
 		}
 		else if (itemType == Global.ItemType.fish_bait.ToString())
@@ -259,7 +259,7 @@ public class Util
 			TBFishBait fishBait = SingletonMonoBehaviour<TableManager>.Instance.GetFishBait(itemIdx);
 			if (fishBait != null)
 			{
-				empty = SingletonMonoBehaviour<TableManager>.Instance.GetString(fishBait.NameCode);
+				itemName = SingletonMonoBehaviour<TableManager>.Instance.GetString(fishBait.NameCode);
 			}
 		}
 		else if (itemType == Global.ItemType.ground_bait.ToString())
@@ -267,7 +267,7 @@ public class Util
 			TBGroundBait groundBait = SingletonMonoBehaviour<TableManager>.Instance.GetGroundBait(itemIdx);
 			if (groundBait != null)
 			{
-				empty = SingletonMonoBehaviour<TableManager>.Instance.GetString(groundBait.NameCode);
+				itemName = SingletonMonoBehaviour<TableManager>.Instance.GetString(groundBait.NameCode);
 			}
 		}
 		else if (itemType == Global.ItemType.ticket.ToString())
@@ -276,7 +276,7 @@ public class Util
 			if (ticket != null)
 			{
 				// Type 6 tickets pass ticket.Value into the name string.
-				empty = ((ticket.Type != 6) ? SingletonMonoBehaviour<TableManager>.Instance.GetString(ticket.NameCode) : SingletonMonoBehaviour<TableManager>.Instance.GetString(ticket.NameCode, ticket.Value));
+				itemName = ((ticket.Type != 6) ? SingletonMonoBehaviour<TableManager>.Instance.GetString(ticket.NameCode) : SingletonMonoBehaviour<TableManager>.Instance.GetString(ticket.NameCode, ticket.Value));
 			}
 		}
 		else if (itemType != Global.ItemType.boost.ToString() && itemType == Global.ItemType.currency.ToString())
@@ -284,10 +284,10 @@ public class Util
 			TBCurrency currency = SingletonMonoBehaviour<TableManager>.Instance.GetCurrency(itemIdx);
 			if (currency != null)
 			{
-				empty = SingletonMonoBehaviour<TableManager>.Instance.GetString(currency.NameCode);
+				itemName = SingletonMonoBehaviour<TableManager>.Instance.GetString(currency.NameCode);
 			}
 		}
-		return empty;
+		return itemName;
 	}
 
 	public static GameObject GetTackle3D(GameObject root3D, GameObject unLoadObject, long rodItemIdx = 0L, long reelItemIdx = 0L, bool isLayerChange = false)
@@ -300,55 +300,55 @@ public class Util
 		// use.
 		if (rodItemIdx <= 0)
 		{
-			EquipTool equipTool = SingletonMonoBehaviour<AppController>.Instance.GetEquipTool(Global.ItemType.rod.ToString());
-			rodItemIdx = equipTool.ItemIdx;
-			if (!equipTool.IsUse)
+			EquipTool equipRod = SingletonMonoBehaviour<AppController>.Instance.GetEquipTool(Global.ItemType.rod.ToString());
+			rodItemIdx = equipRod.ItemIdx;
+			if (!equipRod.IsUse)
 			{
 				rodItemIdx = 1L;
 			}
 		}
 		if (reelItemIdx <= 0)
 		{
-			EquipTool equipTool2 = SingletonMonoBehaviour<AppController>.Instance.GetEquipTool(Global.ItemType.reel.ToString());
-			reelItemIdx = equipTool2.ItemIdx;
-			if (!equipTool2.IsUse)
+			EquipTool equipReel = SingletonMonoBehaviour<AppController>.Instance.GetEquipTool(Global.ItemType.reel.ToString());
+			reelItemIdx = equipReel.ItemIdx;
+			if (!equipReel.IsUse)
 			{
 				reelItemIdx = 1L;
 			}
 		}
-		GameObject gameObject = SingletonMonoBehaviour<ResourceManager>.Instance.LoadUITackle(rodItemIdx, reelItemIdx, isLayerChange);
-		if (gameObject != null)
+		GameObject tackle = SingletonMonoBehaviour<ResourceManager>.Instance.LoadUITackle(rodItemIdx, reelItemIdx, isLayerChange);
+		if (tackle != null)
 		{
 			// World pose is copied before parenting, and assigning parent keeps the world
 			// position, so the model sits on the root.
-			gameObject.transform.rotation = root3D.transform.rotation;
-			gameObject.transform.position = root3D.transform.position;
-			gameObject.transform.localScale = root3D.transform.localScale;
-			gameObject.transform.parent = root3D.transform;
-			string name = "_EmissionColor";
-			MeshRenderer[] componentsInChildren = gameObject.GetComponentsInChildren<MeshRenderer>();
-			MeshRenderer[] array = componentsInChildren;
-			foreach (MeshRenderer meshRenderer in array)
+			tackle.transform.rotation = root3D.transform.rotation;
+			tackle.transform.position = root3D.transform.position;
+			tackle.transform.localScale = root3D.transform.localScale;
+			tackle.transform.parent = root3D.transform;
+			string emissionName = "_EmissionColor";
+			MeshRenderer[] meshRenderers = tackle.GetComponentsInChildren<MeshRenderer>();
+			MeshRenderer[] renderers = meshRenderers;
+			foreach (MeshRenderer meshRenderer in renderers)
 			{
 				// Reading materials gives this renderer its own instances, so the dark emission
 				// leaves shared assets unchanged.
 				Material[] materials = meshRenderer.materials;
-				int num = materials.Length;
-				if (num <= 0)
+				int materialCount = materials.Length;
+				if (materialCount <= 0)
 				{
 					continue;
 				}
-				for (int j = 0; j < num; j++)
+				for (int j = 0; j < materialCount; j++)
 				{
 					Material material = materials[j];
 					if (material != null)
 					{
-						materials[j].SetColor(name, new Color(0.1f, 0.1f, 0.1f));
+						materials[j].SetColor(emissionName, new Color(0.1f, 0.1f, 0.1f));
 					}
 				}
 			}
 		}
-		return gameObject;
+		return tackle;
 	}
 
 	/// <summary>
@@ -360,15 +360,15 @@ public class Util
 		{
 			SingletonMonoBehaviour<ResourceManager>.Instance.UnLoad(unLoadObject);
 		}
-		GameObject gameObject = SingletonMonoBehaviour<ResourceManager>.Instance.LoadUIFish(tbFishGradeIdx);
-		if (gameObject != null)
+		GameObject fish = SingletonMonoBehaviour<ResourceManager>.Instance.LoadUIFish(tbFishGradeIdx);
+		if (fish != null)
 		{
-			gameObject.transform.rotation = root3D.transform.rotation;
-			gameObject.transform.position = root3D.transform.position;
-			gameObject.transform.localScale = root3D.transform.localScale;
-			gameObject.transform.parent = root3D.transform;
+			fish.transform.rotation = root3D.transform.rotation;
+			fish.transform.position = root3D.transform.position;
+			fish.transform.localScale = root3D.transform.localScale;
+			fish.transform.parent = root3D.transform;
 		}
-		return gameObject;
+		return fish;
 	}
 
 	/// <summary>
@@ -378,19 +378,19 @@ public class Util
 	/// </summary>
 	public static bool CheckToday(string stringType, bool isSave = true)
 	{
-		int @int = PlayerPrefs.GetInt(stringType);
+		int storedSeconds = PlayerPrefs.GetInt(stringType);
 		bool result = false;
 		DateTime now = DateTime.Now;
-		DateTime dateTime = DateTime.Now.AddDays(1.0).Date;
-		TimeSpan timeSpan = now - DateTime.Parse("1970-01-01 09:00:00");
-		TimeSpan timeSpan2 = dateTime - DateTime.Parse("1970-01-01 09:00:00");
-		int num = Convert.ToInt32(timeSpan.TotalSeconds);
-		if (@int == 0 || @int <= num)
+		DateTime tomorrow = DateTime.Now.AddDays(1.0).Date;
+		TimeSpan nowSpan = now - DateTime.Parse("1970-01-01 09:00:00");
+		TimeSpan tomorrowSpan = tomorrow - DateTime.Parse("1970-01-01 09:00:00");
+		int nowSeconds = Convert.ToInt32(nowSpan.TotalSeconds);
+		if (storedSeconds == 0 || storedSeconds <= nowSeconds)
 		{
-			@int = Convert.ToInt32(timeSpan2.TotalSeconds);
+			storedSeconds = Convert.ToInt32(tomorrowSpan.TotalSeconds);
 			if (isSave)
 			{
-				PlayerPrefs.SetInt(stringType, @int);
+				PlayerPrefs.SetInt(stringType, storedSeconds);
 			}
 			result = true;
 		}
@@ -409,8 +409,8 @@ public class Util
 		{
 			DateTime utcNow = DateTime.UtcNow;
 			DateTime now = DateTime.Now;
-			TimeSpan timeSpan = now - utcNow;
-			result = ((!flowCompareServerTimeCheck) ? (Convert.ToDateTime(timeString) + timeSpan) : (Convert.ToDateTime(timeString) + timeSpan).AddSeconds(SingletonMonoBehaviour<ScheduleManager>.Instance.FlowCompareServerTime));
+			TimeSpan utcOffset = now - utcNow;
+			result = ((!flowCompareServerTimeCheck) ? (Convert.ToDateTime(timeString) + utcOffset) : (Convert.ToDateTime(timeString) + utcOffset).AddSeconds(SingletonMonoBehaviour<ScheduleManager>.Instance.FlowCompareServerTime));
 		}
 		catch (Exception ex)
 		{
@@ -425,26 +425,26 @@ public class Util
 	/// </summary>
 	public static string GetFormatTime(int second)
 	{
-		int num = second / 60 / 60;
-		int num2 = second % 3600 / 60;
-		int num3 = second % 3600 % 60;
-		return string.Format("{0:d2}", num) + ":" + string.Format("{0:d2}", num2) + ":" + string.Format("{0:d2}", num3);
+		int hours = second / 60 / 60;
+		int minutes = second % 3600 / 60;
+		int seconds = second % 3600 % 60;
+		return string.Format("{0:d2}", hours) + ":" + string.Format("{0:d2}", minutes) + ":" + string.Format("{0:d2}", seconds);
 	}
 
 	public static string GetFormatTimeMin(int second)
 	{
 		// Hours are folded into minutes: 3725 seconds gives "62:05".
-		int num = second / 60 / 60 * 60;
-		int num2 = second % 3600 / 60;
-		int num3 = second % 3600 % 60;
-		return string.Format("{0:d2}", num + num2) + ":" + string.Format("{0:d2}", num3);
+		int hourMinutes = second / 60 / 60 * 60;
+		int minutes = second % 3600 / 60;
+		int seconds = second % 3600 % 60;
+		return string.Format("{0:d2}", hourMinutes + minutes) + ":" + string.Format("{0:d2}", seconds);
 	}
 
 	public static string GetFormatTimeHour(int second)
 	{
-		int num = second / 60 / 60;
-		int num2 = second % 3600 / 60;
-		return string.Format("{0:d2}", num) + ":" + string.Format("{0:d2}", num2);
+		int hours = second / 60 / 60;
+		int minutes = second % 3600 / 60;
+		return string.Format("{0:d2}", hours) + ":" + string.Format("{0:d2}", minutes);
 	}
 
 	/// <summary>
@@ -452,11 +452,11 @@ public class Util
 	/// </summary>
 	public static string GetFormatTimeMilliseconds(float millisecond)
 	{
-		int num = (int)(millisecond / 60f);
-		float num2 = millisecond % 60f;
-		string text = num2.ToString("00.00");
-		text = text.Replace(".", ":");
-		return num.ToString("00") + ":" + text;
+		int minutes = (int)(millisecond / 60f);
+		float seconds = millisecond % 60f;
+		string secondsText = seconds.ToString("00.00");
+		secondsText = secondsText.Replace(".", ":");
+		return minutes.ToString("00") + ":" + secondsText;
 	}
 
 	/// <summary>
@@ -468,19 +468,19 @@ public class Util
 	{
 		DateTime utcNow = DateTime.UtcNow;
 		DateTime now = DateTime.Now;
-		TimeSpan timeSpan = now - utcNow;
-		DateTime dateTime;
-		DateTime dateTime2;
+		TimeSpan utcOffset = now - utcNow;
+		DateTime startDate;
+		DateTime endDate;
 		try
 		{
-			dateTime = Convert.ToDateTime(startTime) + timeSpan;
-			dateTime2 = Convert.ToDateTime(endTime) + timeSpan;
+			startDate = Convert.ToDateTime(startTime) + utcOffset;
+			endDate = Convert.ToDateTime(endTime) + utcOffset;
 		}
 		catch (Exception)
 		{
 			return string.Empty;
 		}
-		string text = string.Empty;
+		string result = string.Empty;
 		if (day >= 0 && day <= 7)
 		{
 			switch ((int)day)
@@ -488,56 +488,56 @@ public class Util
 			case 0:
 				break;
 			case 1:
-				text = SingletonMonoBehaviour<TableManager>.Instance.GetString("contest_day_sun");
+				result = SingletonMonoBehaviour<TableManager>.Instance.GetString("contest_day_sun");
 				break;
 			case 2:
-				text = SingletonMonoBehaviour<TableManager>.Instance.GetString("contest_day_mon");
+				result = SingletonMonoBehaviour<TableManager>.Instance.GetString("contest_day_mon");
 				break;
 			case 3:
-				text = SingletonMonoBehaviour<TableManager>.Instance.GetString("contest_day_tue");
+				result = SingletonMonoBehaviour<TableManager>.Instance.GetString("contest_day_tue");
 				break;
 			case 4:
-				text = SingletonMonoBehaviour<TableManager>.Instance.GetString("contest_day_wed");
+				result = SingletonMonoBehaviour<TableManager>.Instance.GetString("contest_day_wed");
 				break;
 			case 5:
-				text = SingletonMonoBehaviour<TableManager>.Instance.GetString("contest_day_thu");
+				result = SingletonMonoBehaviour<TableManager>.Instance.GetString("contest_day_thu");
 				break;
 			case 6:
-				text = SingletonMonoBehaviour<TableManager>.Instance.GetString("contest_day_fri");
+				result = SingletonMonoBehaviour<TableManager>.Instance.GetString("contest_day_fri");
 				break;
 			case 7:
-				text = SingletonMonoBehaviour<TableManager>.Instance.GetString("contest_day_sat");
+				result = SingletonMonoBehaviour<TableManager>.Instance.GetString("contest_day_sat");
 				break;
 			}
 		}
 		if (day == 0)
 		{
-			text = dateTime.ToString("yy/MM/dd") + " ~ " + dateTime2.ToString("yy/MM/dd");
+			result = startDate.ToString("yy/MM/dd") + " ~ " + endDate.ToString("yy/MM/dd");
 		}
 		else
 		{
-			string text2 = text;
-			text = text2 + "  " + dateTime.ToString("HH:mm") + " ~ " + dateTime2.ToString("HH:mm");
+			string dayName = result;
+			result = dayName + "  " + startDate.ToString("HH:mm") + " ~ " + endDate.ToString("HH:mm");
 		}
-		return text;
+		return result;
 	}
 
 	public static string GetFormatStringTime(string stringTime)
 	{
 		DateTime utcNow = DateTime.UtcNow;
 		DateTime now = DateTime.Now;
-		TimeSpan timeSpan = now - utcNow;
-		DateTime dateTime;
+		TimeSpan utcOffset = now - utcNow;
+		DateTime localTime;
 		try
 		{
-			dateTime = Convert.ToDateTime(stringTime) + timeSpan;
+			localTime = Convert.ToDateTime(stringTime) + utcOffset;
 		}
 		catch (Exception)
 		{
 			return string.Empty;
 		}
 		string result = string.Empty;
-		result = dateTime.ToString("yy/MM/dd");
+		result = localTime.ToString("yy/MM/dd");
 		return result;
 	}
 
@@ -545,10 +545,10 @@ public class Util
 	{
 		go.layer = LayerMask.NameToLayer(layerName);
 		// Inactive children are skipped because includeInactive is not passed.
-		Transform[] componentsInChildren = go.GetComponentsInChildren<Transform>();
-		for (int i = 0; i <= componentsInChildren.Length - 1; i++)
+		Transform[] transforms = go.GetComponentsInChildren<Transform>();
+		for (int i = 0; i <= transforms.Length - 1; i++)
 		{
-			componentsInChildren[i].gameObject.layer = LayerMask.NameToLayer(layerName);
+			transforms[i].gameObject.layer = LayerMask.NameToLayer(layerName);
 		}
 	}
 
@@ -567,10 +567,10 @@ public class Util
 	/// </summary>
 	public static bool CheckVersion(string client, string preVer, string curVer)
 	{
-		Version version = new Version(client);
-		Version version2 = new Version(curVer);
-		Version version3 = new Version(preVer);
-		if (version <= version2 && version >= version3)
+		Version clientVersion = new Version(client);
+		Version curVersion = new Version(curVer);
+		Version preVersion = new Version(preVer);
+		if (clientVersion <= curVersion && clientVersion >= preVersion)
 		{
 			return true;
 		}
@@ -590,28 +590,28 @@ public class Util
 	{
 		int width = Screen.width;
 		int height = Screen.height;
-		int num;
-		int num2;
+		int dividend;
+		int divisor;
 		if (width < height)
 		{
-			num = width;
-			num2 = height;
+			dividend = width;
+			divisor = height;
 		}
 		else
 		{
-			num = height;
-			num2 = width;
+			dividend = height;
+			divisor = width;
 		}
-		int num3;
-		while (num % num2 != 0)
+		int remainder;
+		while (dividend % divisor != 0)
 		{
-			num3 = num % num2;
-			num = num2;
-			num2 = num3;
+			remainder = dividend % divisor;
+			dividend = divisor;
+			divisor = remainder;
 		}
-		int num4 = num2;
-		w_ratio = width / num4;
-		h_ratio = height / num4;
+		int gcd = divisor;
+		w_ratio = width / gcd;
+		h_ratio = height / gcd;
 	}
 
 	/// <summary>
@@ -624,12 +624,12 @@ public class Util
 		{
 			return Color.white;
 		}
-		string[] array = strColor.Split('|');
+		string[] parts = strColor.Split('|');
 		return new Color
 		{
-			r = Convert.ToSingle(array[0]) / 255f,
-			g = Convert.ToSingle(array[1]) / 255f,
-			b = Convert.ToSingle(array[2]) / 255f
+			r = Convert.ToSingle(parts[0]) / 255f,
+			g = Convert.ToSingle(parts[1]) / 255f,
+			b = Convert.ToSingle(parts[2]) / 255f
 		};
 	}
 
@@ -660,16 +660,16 @@ public class Util
 		while (loop)
 		{
 			DateTime nextDate = DateTime.Parse(dateTime);
-			TimeSpan timeSpan = nextDate - DateTime.Now;
+			TimeSpan remaining = nextDate - DateTime.Now;
 			int second;
 			int min;
 			int hour;
 			bool isEnd = true;
-			if (0.0 < timeSpan.TotalSeconds)
+			if (0.0 < remaining.TotalSeconds)
 			{
-				second = timeSpan.Seconds;
-				min = timeSpan.Minutes;
-				hour = (int)timeSpan.TotalHours;
+				second = remaining.Seconds;
+				min = remaining.Minutes;
+				hour = (int)remaining.TotalHours;
 				isEnd = false;
 			}
 			else
@@ -680,7 +680,7 @@ public class Util
 				loop = false;
 			}
 			Color labelColor = Color.white;
-			if (0 < warningSecond && timeSpan.TotalSeconds <= (double)warningSecond)
+			if (0 < warningSecond && remaining.TotalSeconds <= (double)warningSecond)
 			{
 				labelColor = Color.red;
 			}
@@ -730,16 +730,16 @@ public class Util
 	public static int getDiffTimeZoneOffsetWithServer(int serverTimeZoneOffset, string zoneId = null)
 	{
 		TimeSpan timeZoneTimeSpan = getTimeZoneTimeSpan(zoneId);
-		int num = (int)timeZoneTimeSpan.TotalMinutes;
-		int result = num - serverTimeZoneOffset;
+		int zoneOffset = (int)timeZoneTimeSpan.TotalMinutes;
+		int result = zoneOffset - serverTimeZoneOffset;
 		return result;
 	}
 
 	public static string minuteToStr(int minute)
 	{
-		int num = minute / 60;
-		int num2 = minute % 60;
-		return string.Format("{0:00}:{1:00}", num, num2);
+		int hours = minute / 60;
+		int minutes = minute % 60;
+		return string.Format("{0:00}:{1:00}", hours, minutes);
 	}
 
 	/// <summary>
@@ -749,27 +749,27 @@ public class Util
 	public static string fishSizeToStandardUnit(long fishSize)
 	{
 		Global.eStandardUnit standardUnit = SingletonMonoBehaviour<ConfigManager>.Instance.StandardUnit;
-		string text = null;
+		string unitKey = null;
 		switch (standardUnit)
 		{
 		case Global.eStandardUnit.meter:
-			text = "standardunit_cm";
+			unitKey = "standardunit_cm";
 			break;
 		case Global.eStandardUnit.inch_yard:
-			text = "standardunit_in";
+			unitKey = "standardunit_in";
 			break;
 		}
-		float num = 0f;
+		float size = 0f;
 		switch (standardUnit)
 		{
 		case Global.eStandardUnit.meter:
-			num = (float)fishSize;
+			size = (float)fishSize;
 			break;
 		case Global.eStandardUnit.inch_yard:
-			num = (float)fishSize * 0.3936996f;
+			size = (float)fishSize * 0.3936996f;
 			break;
 		}
-		return string.Format("{0:0.00} {1}", num / 100f, SingletonMonoBehaviour<TableManager>.Instance.GetString(text));
+		return string.Format("{0:0.00} {1}", size / 100f, SingletonMonoBehaviour<TableManager>.Instance.GetString(unitKey));
 	}
 
 	/// <summary>
@@ -778,27 +778,27 @@ public class Util
 	public static string fishLineToStandardUnit(float meter)
 	{
 		Global.eStandardUnit standardUnit = SingletonMonoBehaviour<ConfigManager>.Instance.StandardUnit;
-		string text = null;
+		string unitKey = null;
 		switch (standardUnit)
 		{
 		case Global.eStandardUnit.meter:
-			text = "standardunit_m";
+			unitKey = "standardunit_m";
 			break;
 		case Global.eStandardUnit.inch_yard:
-			text = "standardunit_yd";
+			unitKey = "standardunit_yd";
 			break;
 		}
-		float num = 0f;
+		float length = 0f;
 		switch (standardUnit)
 		{
 		case Global.eStandardUnit.meter:
-			num = meter;
+			length = meter;
 			break;
 		case Global.eStandardUnit.inch_yard:
-			num = meter * 1.09361f;
+			length = meter * 1.09361f;
 			break;
 		}
-		return string.Format("{0:0.0} {1}", num, SingletonMonoBehaviour<TableManager>.Instance.GetString(text));
+		return string.Format("{0:0.0} {1}", length, SingletonMonoBehaviour<TableManager>.Instance.GetString(unitKey));
 	}
 
 	/// <summary>
@@ -808,15 +808,15 @@ public class Util
 	{
 		min = int.MaxValue;
 		max = int.MinValue;
-		foreach (int item in list)
+		foreach (int value in list)
 		{
-			if (min > item)
+			if (min > value)
 			{
-				min = item;
+				min = value;
 			}
-			if (max < item)
+			if (max < value)
 			{
-				max = item;
+				max = value;
 			}
 		}
 	}
