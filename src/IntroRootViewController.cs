@@ -186,10 +186,9 @@ public class IntroRootViewController : MonoBehaviour
         SingletonMonoBehaviour<ViewControllerManager>.Instance.StopRequestIndicator();
         if (string.IsNullOrEmpty(request.error))
         {
-            string responseText = string.Empty;
             // When encryption is on, the body is AES-decoded with the IV and key from AppSettings
             // before JSON parsing.
-            responseText = ((!AppSettings.Instance.IsEncrypt) ? request.text : AES.Decode(request.text, AppSettings.Instance.CryptoIV, AppSettings.Instance.CryptoKey));
+            string responseText = ((!AppSettings.Instance.IsEncrypt) ? request.text : AES.Decode(request.text, AppSettings.Instance.CryptoIV, AppSettings.Instance.CryptoKey));
             bool found = false;
             IDictionary response = (IDictionary)MiniJSON.Json.Deserialize(responseText);
             // Expects a top-level object with a "clients" list; the casts throw if the shape
@@ -226,9 +225,8 @@ public class IntroRootViewController : MonoBehaviour
                 SingletonMonoBehaviour<AdManager>.Instance.showApplicationQuit();
             };
             string title = SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_ready_05");
-            string message = string.Empty;
             // Debug builds put the raw request error above the localized reconnect text.
-            message = ((!AppSettings.Instance.IsDebug) ? SingletonMonoBehaviour<TableManager>.Instance.GetString("common_recontect_01") : (request.error + "\n" + SingletonMonoBehaviour<TableManager>.Instance.GetString("common_recontect_01")));
+            string message = ((!AppSettings.Instance.IsDebug) ? SingletonMonoBehaviour<TableManager>.Instance.GetString("common_recontect_01") : (request.error + "\n" + SingletonMonoBehaviour<TableManager>.Instance.GetString("common_recontect_01")));
             SingletonMonoBehaviour<ViewControllerManager>.Instance.ShowMessageBox(title, message, base.gameObject, delegateOk, delegateCancel, Global.MessageBoxType.message_error, 0L, 0L, "Panel(MessageBox)");
         }
         yield return null;
@@ -265,8 +263,7 @@ public class IntroRootViewController : MonoBehaviour
             SingletonMonoBehaviour<AdManager>.Instance.showApplicationQuit();
         };
         string title = SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_ready_05");
-        string message = string.Empty;
-        message = ((!AppSettings.Instance.IsDebug) ? SingletonMonoBehaviour<TableManager>.Instance.GetString("common_recontect_01") : (error + "\n" + SingletonMonoBehaviour<TableManager>.Instance.GetString("common_recontect_01")));
+        string message = ((!AppSettings.Instance.IsDebug) ? SingletonMonoBehaviour<TableManager>.Instance.GetString("common_recontect_01") : (error + "\n" + SingletonMonoBehaviour<TableManager>.Instance.GetString("common_recontect_01")));
         SingletonMonoBehaviour<ViewControllerManager>.Instance.ShowMessageBox(title, message, base.gameObject, delegateOk, delegateCancel, Global.MessageBoxType.message_error, 0L, 0L, "Panel(MessageBox)");
     }
 

@@ -10,10 +10,9 @@ public class ResourceManager : SingletonMonoBehaviour<ResourceManager> {
 	/// <returns>The load.</returns>
 	/// <param name="pathName">Path name.</param>
 	public Object Load (string pathName) {	
-		Object instanceObject = null;		
 		// Resources.Load returns null when no asset exists at pathName under a Resources folder;
 		// callers must check the result.
-		instanceObject = Resources.Load (pathName);
+		Object instanceObject = Resources.Load (pathName);
 		return instanceObject;
 	}
 

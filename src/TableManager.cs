@@ -1971,8 +1971,7 @@ public class TableManager : SingletonMonoBehaviour<TableManager>
             // Resources path without extension, under a Resources/Table folder. A missing asset
             // leaves ta null and throws on ta.text.
             string path = "Table/" + fileName;
-            TextAsset ta = null;
-            ta = (TextAsset)Resources.Load(path, typeof(TextAsset));
+            TextAsset ta = (TextAsset)Resources.Load(path, typeof(TextAsset));
 
             data = AES.Decode(ta.text, AppSettings.Instance.CryptoIV, AppSettings.Instance.CryptoKey);
         }

@@ -55,8 +55,7 @@ public class Util
 	/// </summary>
 	public static string GetComma(long number)
 	{
-		string result = string.Empty;
-		result = number.ToString("#,0");
+		string result = number.ToString("#,0");
 		return result;
 	}
 
@@ -193,8 +192,7 @@ public class Util
 		byte[] bytes = Encoding.UTF8.GetBytes(input);
 		bytes = md5.ComputeHash(bytes);
 		StringBuilder stringBuilder = new StringBuilder();
-		byte[] hashBytes = bytes;
-		foreach (byte b in hashBytes)
+		foreach (byte b in bytes)
 		{
 			stringBuilder.Append(b.ToString("x2").ToLower());
 		}
@@ -327,8 +325,7 @@ public class Util
 			tackle.transform.parent = root3D.transform;
 			string emissionName = "_EmissionColor";
 			MeshRenderer[] meshRenderers = tackle.GetComponentsInChildren<MeshRenderer>();
-			MeshRenderer[] renderers = meshRenderers;
-			foreach (MeshRenderer meshRenderer in renderers)
+			foreach (MeshRenderer meshRenderer in meshRenderers)
 			{
 				// Reading materials gives this renderer its own instances, so the dark emission
 				// leaves shared assets unchanged.
@@ -536,8 +533,7 @@ public class Util
 		{
 			return string.Empty;
 		}
-		string result = string.Empty;
-		result = localTime.ToString("yy/MM/dd");
+		string result = localTime.ToString("yy/MM/dd");
 		return result;
 	}
 

@@ -863,8 +863,7 @@ public class ViewControllerManager : SingletonMonoBehaviour<ViewControllerManage
             // tag.
             m_uiTopController = null;
 
-			string prefabName = string.Empty;
-			prefabName = SCENE_INDICATOR;
+			string prefabName = SCENE_INDICATOR;
 			GameObject instance = Instantiate(Resources.Load("UI/" + prefabName), 
 			                                  Vector3.zero, Quaternion.identity) as GameObject;
 			// Indicators hang under the UICamera of "UirootCommon", not under the screen root.
@@ -920,8 +919,7 @@ public class ViewControllerManager : SingletonMonoBehaviour<ViewControllerManage
 	{
 		if (m_RequestIndicator == null)
 		{
-			string prefabName = string.Empty;
-			prefabName = SERVER_INDICATOR;
+			string prefabName = SERVER_INDICATOR;
 			GameObject instance = Instantiate(Resources.Load("UI/" + prefabName), 
 			                                  Vector3.zero, Quaternion.identity) as GameObject;
 			Transform parent = GameObject.FindGameObjectWithTag(UIROOT_COMMON_TAG).GetComponentInChildren<UICamera>().transform;

@@ -251,8 +251,7 @@ namespace RankingServer
                 return;
             }
 
-			S2C s2c = null;
-			s2c = m_protocolParser.fromJson(protocol, text);
+			S2C s2c = m_protocolParser.fromJson(protocol, text);
 
             // The callback receives whatever the parser returns; an unknown protocol is passed on
             // as it is.
