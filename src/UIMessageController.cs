@@ -210,23 +210,23 @@ public class UIMessageController : ViewController
 
 	private void GiftsCallBack(IDictionary json)
 	{
-		long num = (long)json["code"];
-		if (num == 1000L)
+		long code = (long)json["code"];
+		if (code == 1000L)
 		{
-			IList list = (IList)json["gifts"];
+			IList gifts = (IList)json["gifts"];
 			// The badge count is the server's list length, so it also drops to zero on an empty
 			// reply.
-			SingletonMonoBehaviour<AppController>.Instance.GiftCount = (long)list.Count;
+			SingletonMonoBehaviour<AppController>.Instance.GiftCount = (long)gifts.Count;
 			this.SetNewIcon();
 			this.m_giftDic.Clear();
-			if (list.Count > 0)
+			if (gifts.Count > 0)
 			{
 				this.m_uiAllGetButton.SetState(UIButtonColor.State.Normal, true);
 				this.m_uiAllGetButton.isEnabled = true;
-				for (int i = 0; i < list.Count; i++)
+				for (int i = 0; i < gifts.Count; i++)
 				{
-					IDictionary item = (IDictionary)list[i];
-					this.m_giftDic.Add(item);
+					IDictionary gift = (IDictionary)gifts[i];
+					this.m_giftDic.Add(gift);
 				}
 			}
 			else
@@ -261,80 +261,80 @@ public class UIMessageController : ViewController
 			Util.DestroyChildAll(this.m_giftBoxGrid.transform);
 			for (int i = 0; i < this.m_giftDic.Count; i++)
 			{
-				IDictionary dictionary = this.m_giftDic[i];
-				long idx = (long)dictionary["idx"];
-				string senderName = (string)dictionary["sender_name"];
-				string title = (string)dictionary["title"];
-				string itemType = (string)dictionary["item_type"];
-				long itemIdx = (long)dictionary["item_idx"];
-				long itemCount = (long)dictionary["item_count"];
-				long diffTime = (long)dictionary["diff_time"];
-				GameObject gameObject = NGUITools.AddChild(this.m_giftBoxGrid.gameObject, this.m_giftBoxPrefab);
-				UILabel componentInChildren = Util.GetComponentInChildren<UILabel>(gameObject, "Label(GiftTitle)");
-				UILabel componentInChildren2 = Util.GetComponentInChildren<UILabel>(gameObject, "Label(ItemName)");
-				UIButton componentInChildren3 = Util.GetComponentInChildren<UIButton>(gameObject, "Sprite(GetButton)");
-				UILabel componentInChildren4 = Util.GetComponentInChildren<UILabel>(gameObject, "Label(Get)");
-				UITexture componentInChildren5 = Util.GetComponentInChildren<UITexture>(gameObject, "Texture(Icon)");
-				UILabel componentInChildren6 = Util.GetComponentInChildren<UILabel>(gameObject, "Label(ItemCount)");
-				UILabel componentInChildren7 = Util.GetComponentInChildren<UILabel>(gameObject, "Label(TimeCount)");
-				UILabel componentInChildren8 = Util.GetComponentInChildren<UILabel>(gameObject, "Label(TimeName)");
-				componentInChildren4.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_message_02");
+				IDictionary gift = this.m_giftDic[i];
+				long idx = (long)gift["idx"];
+				string senderName = (string)gift["sender_name"];
+				string title = (string)gift["title"];
+				string itemType = (string)gift["item_type"];
+				long itemIdx = (long)gift["item_idx"];
+				long itemCount = (long)gift["item_count"];
+				long diffTime = (long)gift["diff_time"];
+				GameObject row = NGUITools.AddChild(this.m_giftBoxGrid.gameObject, this.m_giftBoxPrefab);
+				UILabel titleLabel = Util.GetComponentInChildren<UILabel>(row, "Label(GiftTitle)");
+				UILabel itemNameLabel = Util.GetComponentInChildren<UILabel>(row, "Label(ItemName)");
+				UIButton getButton = Util.GetComponentInChildren<UIButton>(row, "Sprite(GetButton)");
+				UILabel getLabel = Util.GetComponentInChildren<UILabel>(row, "Label(Get)");
+				UITexture icon = Util.GetComponentInChildren<UITexture>(row, "Texture(Icon)");
+				UILabel itemCountLabel = Util.GetComponentInChildren<UILabel>(row, "Label(ItemCount)");
+				UILabel timeCountLabel = Util.GetComponentInChildren<UILabel>(row, "Label(TimeCount)");
+				UILabel timeNameLabel = Util.GetComponentInChildren<UILabel>(row, "Label(TimeName)");
+				getLabel.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_message_02");
 				Texture2D mainTexture = SingletonMonoBehaviour<ResourceManager>.Instance.LoadItemIcon(itemType, itemIdx);
-				componentInChildren5.mainTexture = mainTexture;
-				componentInChildren6.text = "x  " + Util.GetComma(itemCount);
-				componentInChildren2.text = Util.GetItemName(itemType, itemIdx);
-				componentInChildren.text = this.SetRewardTitle(title, senderName);
+				icon.mainTexture = mainTexture;
+				itemCountLabel.text = "x  " + Util.GetComma(itemCount);
+				itemNameLabel.text = Util.GetItemName(itemType, itemIdx);
+				titleLabel.text = this.SetRewardTitle(title, senderName);
 				// Age in whole hours, rounded down. Example: diff_time 200000 s gives 55 h, which
 				// is over 24, so the label shows 55 / 24 = 2 with the "ingame_ui_message_06" unit.
 				// 7200 s gives 2 with the "ingame_ui_message_07" unit, and anything under an hour,
 				// zero or negative shows "1".
-				long num = 0L;
-				string text = string.Empty;
-				string text2 = SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_message_06");
+				long hours = 0L;
+				string timeCount = string.Empty;
+				string timeUnit = SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_message_06");
 				if (diffTime > 0L)
 				{
-					num = diffTime / 3600L;
+					hours = diffTime / 3600L;
 				}
 				// Exactly 24 hours stays in the hour branch and shows 24; the day branch starts at
 				// 25 hours.
-				if (num > 24L)
+				if (hours > 24L)
 				{
-					text = (num / 24L).ToString();
-					text2 = SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_message_06");
+					timeCount = (hours / 24L).ToString();
+					timeUnit = SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_message_06");
 				}
 				else
 				{
-					if (num > 0L)
+					if (hours > 0L)
 					{
-						text = num.ToString();
+						timeCount = hours.ToString();
 					}
 					else
 					{
-						text = "1";
+						timeCount = "1";
 					}
-					text2 = SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_message_07");
+					timeUnit = SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_message_07");
 				}
-				componentInChildren7.text = text;
-				componentInChildren8.text = text2;
-				EventDelegate.Add(componentInChildren3.onClick, new EventDelegate.Callback(this.OnGetGiftClick));
+				timeCountLabel.text = timeCount;
+				timeNameLabel.text = timeUnit;
+				EventDelegate.Add(getButton.onClick, new EventDelegate.Callback(this.OnGetGiftClick));
 				// The row's gift data is read back in OnGetGiftClick by walking up from the
 				// clicked button, so it must sit on the row root or one of the button's ancestors.
-				gameObject.AddComponent<UIMessageGiftData>();
-				UIMessageGiftData component = gameObject.GetComponent<UIMessageGiftData>();
-				component.m_giftIdx = idx;
-				component.m_itemName = Util.GetItemName(itemType, itemIdx);
-				component.m_itemCount = itemCount;
-				component.m_itemType = itemType;
-				component.m_itemIdx = itemIdx;
+				row.AddComponent<UIMessageGiftData>();
+				UIMessageGiftData giftData = row.GetComponent<UIMessageGiftData>();
+				giftData.m_giftIdx = idx;
+				giftData.m_itemName = Util.GetItemName(itemType, itemIdx);
+				giftData.m_itemCount = itemCount;
+				giftData.m_itemType = itemType;
+				giftData.m_itemIdx = itemIdx;
 				// The prefab must already carry UIMessageTimeController, since GetComponent is
 				// used here and not AddComponent. Its callback reruns SetMessageToggleStates,
 				// which refetches the open tab.
-				UIMessageTimeController component2 = gameObject.GetComponent<UIMessageTimeController>();
-				component2.m_hour = num;
-				component2.m_diffTime = diffTime;
-				component2.m_isCheckTimeUpdate = true;
-				component2.UpdateMessageTimeCallBack = new UIMessageTimeController.UpdateMessageGift(this.MessageTimeCallBack);
-				this.m_giftBoxGameObjectList.Add(gameObject);
+				UIMessageTimeController timeController = row.GetComponent<UIMessageTimeController>();
+				timeController.m_hour = hours;
+				timeController.m_diffTime = diffTime;
+				timeController.m_isCheckTimeUpdate = true;
+				timeController.UpdateMessageTimeCallBack = new UIMessageTimeController.UpdateMessageGift(this.MessageTimeCallBack);
+				this.m_giftBoxGameObjectList.Add(row);
 			}
 			this.m_giftBoxGrid.Reposition();
 			// The scroll view is snapped to the top only on the first build; later rebuilds keep
@@ -355,11 +355,11 @@ public class UIMessageController : ViewController
 			// Titles are sent as "key" or "key|argument". The key picks the localised title and
 			// the optional argument feeds some of them, such as the fish book index. Any unknown
 			// key keeps the default string read above.
-			string[] array = title.Split(new char[]
+			string[] parts = title.Split(new char[]
 			{
 				'|'
 			});
-			title = array[0];
+			title = parts[0];
 			if (title == UIMessageController.GiftStates.coupon_reward.ToString())
 			{
 				result = SingletonMonoBehaviour<TableManager>.Instance.GetString(title);
@@ -437,13 +437,13 @@ public class UIMessageController : ViewController
 			}
 			else if (title == UIMessageController.GiftStates.fish_book_reward.ToString())
 			{
-				// A fish_book_reward title with no "|" part makes array[1] throw; the catch below
+				// A fish_book_reward title with no "|" part makes parts[1] throw; the catch below
 				// logs it and the default title is returned.
-				if (!string.IsNullOrEmpty(array[1]))
+				if (!string.IsNullOrEmpty(parts[1]))
 				{
 					// A non-numeric argument throws in Convert.ToInt64 and ends in the same catch
 					// with the default title.
-					long idx = Convert.ToInt64(array[1]);
+					long idx = Convert.ToInt64(parts[1]);
 					TBFishBook fishBook = SingletonMonoBehaviour<TableManager>.Instance.GetFishBook(idx);
 					if (fishBook != null)
 					{
@@ -454,13 +454,13 @@ public class UIMessageController : ViewController
 					}
 				}
 			}
-			else if (title == UIMessageController.GiftStates.contest_rank_reward.ToString() && !string.IsNullOrEmpty(array[1]))
+			else if (title == UIMessageController.GiftStates.contest_rank_reward.ToString() && !string.IsNullOrEmpty(parts[1]))
 			{
 			}
 		}
-		catch (Exception value)
+		catch (Exception ex)
 		{
-			UnityEngine.Debug.LogError("Split Exception :" + value);
+			UnityEngine.Debug.LogError("Split Exception :" + ex);
 		}
 		return result;
 	}
@@ -472,10 +472,10 @@ public class UIMessageController : ViewController
 			long giftIdx = this.m_uiMessageGiftData.m_giftIdx;
 			for (int i = 0; i < this.m_giftBoxGameObjectList.Count; i++)
 			{
-				UIMessageGiftData component = this.m_giftBoxGameObjectList[i].GetComponent<UIMessageGiftData>();
+				UIMessageGiftData giftData = this.m_giftBoxGameObjectList[i].GetComponent<UIMessageGiftData>();
 				// Only the first row with a matching gift index is removed. Index-based removal is
 				// safe here because the loop breaks straight after RemoveAt.
-				if (component != null && component.m_giftIdx == giftIdx)
+				if (giftData != null && giftData.m_giftIdx == giftIdx)
 				{
 					UnityEngine.Object.DestroyImmediate(this.m_giftBoxGameObjectList[i]);
 					this.m_giftBoxGameObjectList.RemoveAt(i);
@@ -495,19 +495,19 @@ public class UIMessageController : ViewController
 
 	private void GiftReceiveAllCallBack(IDictionary json)
 	{
-		long num = (long)json["code"];
-		if (num == 1000L)
+		long code = (long)json["code"];
+		if (code == 1000L)
 		{
 			SingletonMonoBehaviour<SoundManager>.Instance.PlayOneShot("item_get");
-			string text = SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_message_05");
-			SingletonMonoBehaviour<ViewControllerManager>.Instance.ShowToast(text, Global.ToastType.toast_default, 1f, 0f, null, true, 0.1f, true, string.Empty);
+			string toast = SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_message_05");
+			SingletonMonoBehaviour<ViewControllerManager>.Instance.ShowToast(toast, Global.ToastType.toast_default, 1f, 0f, null, true, 0.1f, true, string.Empty);
 			// The claim-all reply and the single claim reply are both passed to RecvGiftReceiveAll
 			// to apply the received items.
 			SingletonMonoBehaviour<AppController>.Instance.RecvGiftReceiveAll(json);
 			SingletonMonoBehaviour<ViewControllerManager>.Instance.UpdateCash();
 			this.SetMessageToggleStates();
 		}
-		else if (num == 2041L)
+		else if (code == 2041L)
 		{
 			this.GoBagSizeExtend();
 		}
@@ -519,13 +519,13 @@ public class UIMessageController : ViewController
 
 	public void OnGetGiftClick()
 	{
-		Transform transform = UIButton.current.transform;
+		Transform buttonTransform = UIButton.current.transform;
 		// The search starts at the button's parent, so a UIMessageGiftData on the button object
 		// itself is never found.
-		UIMessageGiftData componentInParent = transform.parent.GetComponentInParent<UIMessageGiftData>();
+		UIMessageGiftData giftData = buttonTransform.parent.GetComponentInParent<UIMessageGiftData>();
 		// Remembered so that GiftReceiveCallBack can name the item in its toast and ResetGiftBox
 		// can drop the row.
-		this.m_uiMessageGiftData = componentInParent;
+		this.m_uiMessageGiftData = giftData;
 		if (this.m_uiMessageGiftData != null)
 		{
 			long uIdx = SingletonMonoBehaviour<AppController>.Instance.UIdx;
@@ -537,25 +537,25 @@ public class UIMessageController : ViewController
 
 	private void GiftReceiveCallBack(IDictionary json)
 	{
-		long num = (long)json["code"];
-		if (num == 1000L)
+		long code = (long)json["code"];
+		if (code == 1000L)
 		{
 			// Uses the last clicked row. A second claim started before this reply arrives replaces
 			// m_uiMessageGiftData, so the toast would describe the later gift.
 			long itemCount = this.m_uiMessageGiftData.m_itemCount;
 			string itemName = this.m_uiMessageGiftData.m_itemName;
-			string text = SingletonMonoBehaviour<TableManager>.Instance.GetString("bomulbox_ui_text_05", new object[]
+			string toast = SingletonMonoBehaviour<TableManager>.Instance.GetString("bomulbox_ui_text_05", new object[]
 			{
 				itemName,
 				Util.GetComma(itemCount)
 			});
-			SingletonMonoBehaviour<ViewControllerManager>.Instance.ShowToast(text, Global.ToastType.toast_default, 1f, 0f, null, true, 0.1f, true, string.Empty);
+			SingletonMonoBehaviour<ViewControllerManager>.Instance.ShowToast(toast, Global.ToastType.toast_default, 1f, 0f, null, true, 0.1f, true, string.Empty);
 			SingletonMonoBehaviour<AppController>.Instance.RecvGiftReceiveAll(json);
 			SingletonMonoBehaviour<ViewControllerManager>.Instance.UpdateCash();
 			this.SetMessageToggleStates();
 			SingletonMonoBehaviour<SoundManager>.Instance.PlayOneShot("item_get");
 		}
-		else if (num == 2041L)
+		else if (code == 2041L)
 		{
 			this.GoBagSizeExtend();
 		}
@@ -586,19 +586,19 @@ public class UIMessageController : ViewController
 
 	private void MessagesCallBack(IDictionary json)
 	{
-		long num = (long)json["code"];
-		if (num == 1000L)
+		long code = (long)json["code"];
+		if (code == 1000L)
 		{
-			IList list = (IList)json["messages"];
-			SingletonMonoBehaviour<AppController>.Instance.MessageCount = (long)list.Count;
+			IList messages = (IList)json["messages"];
+			SingletonMonoBehaviour<AppController>.Instance.MessageCount = (long)messages.Count;
 			this.SetNewIcon();
 			this.m_messageDic.Clear();
-			if (list.Count > 0)
+			if (messages.Count > 0)
 			{
-				for (int i = 0; i < list.Count; i++)
+				for (int i = 0; i < messages.Count; i++)
 				{
-					IDictionary item = (IDictionary)list[i];
-					this.m_messageDic.Add(item);
+					IDictionary message = (IDictionary)messages[i];
+					this.m_messageDic.Add(message);
 				}
 			}
 			else
@@ -631,78 +631,78 @@ public class UIMessageController : ViewController
 			Util.DestroyChildAll(this.m_requestBoxGrid.transform);
 			for (int i = 0; i < this.m_messageDic.Count; i++)
 			{
-				IDictionary dictionary = this.m_messageDic[i];
-				long idx = (long)dictionary["message_idx"];
-				long sender_idx = (long)dictionary["sender_idx"];
-				string senderName = (string)dictionary["sender_name"];
-				string profile = (string)dictionary["sender_img"];
-				string title = (string)dictionary["title"];
-				string message = (string)dictionary["message"];
-				string read = (string)dictionary["read"];
-				long diffTime = (long)dictionary["diff_time"];
+				IDictionary messageInfo = this.m_messageDic[i];
+				long idx = (long)messageInfo["message_idx"];
+				long sender_idx = (long)messageInfo["sender_idx"];
+				string senderName = (string)messageInfo["sender_name"];
+				string profile = (string)messageInfo["sender_img"];
+				string title = (string)messageInfo["title"];
+				string message = (string)messageInfo["message"];
+				string read = (string)messageInfo["read"];
+				long diffTime = (long)messageInfo["diff_time"];
 				// Only FRIEND_REQUEST messages get a row. Other titles are skipped, yet they still
 				// count in MessageCount and toward the badge.
 				if (title == "FRIEND_REQUEST")
 				{
-					GameObject gameObject = NGUITools.AddChild(this.m_requestBoxGrid.gameObject, this.m_messageFriendRequestPrefab);
-					UILabel componentInChildren = Util.GetComponentInChildren<UILabel>(gameObject, "Label(NameMessage)");
-					UILabel componentInChildren2 = Util.GetComponentInChildren<UILabel>(gameObject, "Label(Message)");
-					UILabel componentInChildren3 = Util.GetComponentInChildren<UILabel>(gameObject, "Label(TimeCount)");
-					UILabel componentInChildren4 = Util.GetComponentInChildren<UILabel>(gameObject, "Label(TimeName)");
-					UIButton componentInChildren5 = Util.GetComponentInChildren<UIButton>(gameObject, "Sprite(OkButton)");
-					UILabel componentInChildren6 = Util.GetComponentInChildren<UILabel>(gameObject, "Label(Ok)");
-					UIButton componentInChildren7 = Util.GetComponentInChildren<UIButton>(gameObject, "Sprite(RefuseButton)");
-					UILabel componentInChildren8 = Util.GetComponentInChildren<UILabel>(gameObject, "Label(Refuse)");
-					componentInChildren.text = "[ffff00]" + senderName + "[-]  " + SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_message_susin_04");
-					componentInChildren2.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_message_susin_05");
-					componentInChildren6.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_message_susin_06");
-					componentInChildren8.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_message_susin_07");
+					GameObject row = NGUITools.AddChild(this.m_requestBoxGrid.gameObject, this.m_messageFriendRequestPrefab);
+					UILabel nameMessageLabel = Util.GetComponentInChildren<UILabel>(row, "Label(NameMessage)");
+					UILabel messageLabel = Util.GetComponentInChildren<UILabel>(row, "Label(Message)");
+					UILabel timeCountLabel = Util.GetComponentInChildren<UILabel>(row, "Label(TimeCount)");
+					UILabel timeNameLabel = Util.GetComponentInChildren<UILabel>(row, "Label(TimeName)");
+					UIButton okButton = Util.GetComponentInChildren<UIButton>(row, "Sprite(OkButton)");
+					UILabel okLabel = Util.GetComponentInChildren<UILabel>(row, "Label(Ok)");
+					UIButton refuseButton = Util.GetComponentInChildren<UIButton>(row, "Sprite(RefuseButton)");
+					UILabel refuseLabel = Util.GetComponentInChildren<UILabel>(row, "Label(Refuse)");
+					nameMessageLabel.text = "[ffff00]" + senderName + "[-]  " + SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_message_susin_04");
+					messageLabel.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_message_susin_05");
+					okLabel.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_message_susin_06");
+					refuseLabel.text = SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_message_susin_07");
 					// Same hour and day rule as the gift rows: 90000 s is 25 h and shows 1 in day
 					// units, 3599 s or less shows "1" in hour units.
-					long num = 0L;
-					string text = string.Empty;
-					string text2 = SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_message_06");
+					long hours = 0L;
+					string timeCount = string.Empty;
+					string timeUnit = SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_message_06");
 					if (diffTime > 0L)
 					{
-						num = diffTime / 3600L;
+						hours = diffTime / 3600L;
 					}
-					if (num > 24L)
+					if (hours > 24L)
 					{
-						text = (num / 24L).ToString();
-						text2 = SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_message_06");
+						timeCount = (hours / 24L).ToString();
+						timeUnit = SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_message_06");
 					}
 					else
 					{
-						if (num > 0L)
+						if (hours > 0L)
 						{
-							text = num.ToString();
+							timeCount = hours.ToString();
 						}
 						else
 						{
-							text = "1";
+							timeCount = "1";
 						}
-						text2 = SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_message_07");
+						timeUnit = SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_message_07");
 					}
-					componentInChildren3.text = text;
-					componentInChildren4.text = text2;
-					EventDelegate.Add(componentInChildren5.onClick, new EventDelegate.Callback(this.OnFriendOkClick));
-					EventDelegate.Add(componentInChildren7.onClick, new EventDelegate.Callback(this.OnFriendRefuseClick));
-					gameObject.AddComponent<UIMessageRequestData>();
-					UIMessageRequestData component = gameObject.GetComponent<UIMessageRequestData>();
-					component.m_messageIdx = idx;
-					component.m_senderIdx = sender_idx;
-					component.m_senderName = senderName;
-					component.m_senderImg = profile;
-					component.m_title = title;
-					component.m_message = message;
-					component.m_read = read;
-					component.m_diffTime = diffTime;
-					UIMessageTimeController component2 = gameObject.GetComponent<UIMessageTimeController>();
-					component2.m_hour = num;
-					component2.m_diffTime = diffTime;
-					component2.m_isCheckTimeUpdate = true;
-					component2.UpdateMessageTimeCallBack = new UIMessageTimeController.UpdateMessageGift(this.MessageTimeCallBack);
-					this.m_requestBoxGameObjectList.Add(gameObject);
+					timeCountLabel.text = timeCount;
+					timeNameLabel.text = timeUnit;
+					EventDelegate.Add(okButton.onClick, new EventDelegate.Callback(this.OnFriendOkClick));
+					EventDelegate.Add(refuseButton.onClick, new EventDelegate.Callback(this.OnFriendRefuseClick));
+					row.AddComponent<UIMessageRequestData>();
+					UIMessageRequestData requestData = row.GetComponent<UIMessageRequestData>();
+					requestData.m_messageIdx = idx;
+					requestData.m_senderIdx = sender_idx;
+					requestData.m_senderName = senderName;
+					requestData.m_senderImg = profile;
+					requestData.m_title = title;
+					requestData.m_message = message;
+					requestData.m_read = read;
+					requestData.m_diffTime = diffTime;
+					UIMessageTimeController timeController = row.GetComponent<UIMessageTimeController>();
+					timeController.m_hour = hours;
+					timeController.m_diffTime = diffTime;
+					timeController.m_isCheckTimeUpdate = true;
+					timeController.UpdateMessageTimeCallBack = new UIMessageTimeController.UpdateMessageGift(this.MessageTimeCallBack);
+					this.m_requestBoxGameObjectList.Add(row);
 				}
 			}
 			this.m_requestBoxGrid.Reposition();
@@ -721,8 +721,8 @@ public class UIMessageController : ViewController
 			long messageIdx = this.m_uiMessageRequestData.m_messageIdx;
 			for (int i = 0; i < this.m_requestBoxGameObjectList.Count; i++)
 			{
-				UIMessageRequestData component = this.m_requestBoxGameObjectList[i].GetComponent<UIMessageRequestData>();
-				if (component != null && component.m_messageIdx == messageIdx)
+				UIMessageRequestData requestData = this.m_requestBoxGameObjectList[i].GetComponent<UIMessageRequestData>();
+				if (requestData != null && requestData.m_messageIdx == messageIdx)
 				{
 					UnityEngine.Object.DestroyImmediate(this.m_requestBoxGameObjectList[i]);
 					this.m_requestBoxGameObjectList.RemoveAt(i);
@@ -735,9 +735,9 @@ public class UIMessageController : ViewController
 
 	public void OnFriendOkClick()
 	{
-		Transform transform = UIButton.current.transform;
-		UIMessageRequestData componentInParent = transform.parent.GetComponentInParent<UIMessageRequestData>();
-		this.m_uiMessageRequestData = componentInParent;
+		Transform buttonTransform = UIButton.current.transform;
+		UIMessageRequestData requestData = buttonTransform.parent.GetComponentInParent<UIMessageRequestData>();
+		this.m_uiMessageRequestData = requestData;
 		if (this.m_uiMessageRequestData != null)
 		{
 			long uIdx = SingletonMonoBehaviour<AppController>.Instance.UIdx;
@@ -750,11 +750,11 @@ public class UIMessageController : ViewController
 
 	private void FriendAllowCallBack(IDictionary json)
 	{
-		long num = (long)json["code"];
-		if (num == 1000L)
+		long code = (long)json["code"];
+		if (code == 1000L)
 		{
-			string text = SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_message_pop_01");
-			SingletonMonoBehaviour<ViewControllerManager>.Instance.ShowToast(text, Global.ToastType.toast_default, 1f, 0f, null, true, 0.1f, true, string.Empty);
+			string toast = SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_message_pop_01");
+			SingletonMonoBehaviour<ViewControllerManager>.Instance.ShowToast(toast, Global.ToastType.toast_default, 1f, 0f, null, true, 0.1f, true, string.Empty);
 			this.SetMessageToggleStates();
 		}
 		else
@@ -765,9 +765,9 @@ public class UIMessageController : ViewController
 
 	public void OnFriendRefuseClick()
 	{
-		Transform transform = UIButton.current.transform;
-		UIMessageRequestData componentInParent = transform.parent.GetComponentInParent<UIMessageRequestData>();
-		this.m_uiMessageRequestData = componentInParent;
+		Transform buttonTransform = UIButton.current.transform;
+		UIMessageRequestData requestData = buttonTransform.parent.GetComponentInParent<UIMessageRequestData>();
+		this.m_uiMessageRequestData = requestData;
 		if (this.m_uiMessageRequestData != null)
 		{
 			long uIdx = SingletonMonoBehaviour<AppController>.Instance.UIdx;
@@ -780,8 +780,8 @@ public class UIMessageController : ViewController
 
 	private void FriendDenyCallBack(IDictionary json)
 	{
-		long num = (long)json["code"];
-		if (num == 1000L)
+		long code = (long)json["code"];
+		if (code == 1000L)
 		{
 			this.SetMessageToggleStates();
 		}
@@ -793,23 +793,23 @@ public class UIMessageController : ViewController
 
 	private void GoBagSizeExtend()
 	{
-		string text = SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_ready_05");
-		string text2 = SingletonMonoBehaviour<TableManager>.Instance.GetString("store_button_01_popup_06");
+		string title = SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_ready_05");
+		string message = SingletonMonoBehaviour<TableManager>.Instance.GetString("store_button_01_popup_06");
 		UIMessageBoxController.DelegateOk ok = delegate()
 		{
 			// Tells the view manager not to rebuild the views beneath when the bag screen opens;
 			// this screen reloads through CheckPopupCallBack instead.
 			SingletonMonoBehaviour<ViewControllerManager>.Instance.IsCheckDontCreateContents = true;
-			Dictionary<string, object> dictionary = new Dictionary<string, object>();
+			Dictionary<string, object> intent = new Dictionary<string, object>();
 			// Flags the bag screen that it was opened from the full-bag prompt here.
-			dictionary.Add("message_check_extend", true);
-			SingletonMonoBehaviour<ViewControllerManager>.Instance.CreateViewController("Panel(UIMyBag)", dictionary, new ViewController.OnIntentCallBack(this.CheckPopupCallBack));
+			intent.Add("message_check_extend", true);
+			SingletonMonoBehaviour<ViewControllerManager>.Instance.CreateViewController("Panel(UIMyBag)", intent, new ViewController.OnIntentCallBack(this.CheckPopupCallBack));
 		};
 		UIMessageBoxController.DelegateCancel cancel = delegate()
 		{
 			this.m_isCheckCreateContents = false;
 		};
-		SingletonMonoBehaviour<ViewControllerManager>.Instance.ShowMessageBox(text, text2, base.gameObject, ok, cancel, Global.MessageBoxType.message_default, 0L, 0L, "Panel(MessageBox)");
+		SingletonMonoBehaviour<ViewControllerManager>.Instance.ShowMessageBox(title, message, base.gameObject, ok, cancel, Global.MessageBoxType.message_default, 0L, 0L, "Panel(MessageBox)");
 	}
 
 	private void MessageTimeCallBack()
