@@ -113,8 +113,8 @@ public class UIFishingHoleController : ViewController
 
 	private void ShareCountCallBack(IDictionary json)
 	{
-		long num = (long)json["code"];
-		if (num == 1000)
+		long code = (long)json["code"];
+		if (code == 1000)
 		{
 			SingletonMonoBehaviour<AppController>.Instance.RecvShareCountCallBack(json);
 			return;
@@ -149,9 +149,9 @@ public class UIFishingHoleController : ViewController
 		// Adds another UIFishBookMapData each time this runs; GetComponent then returns the first
 		// one, which is the one updated here.
 		m_uiFishInfoButton.gameObject.AddComponent<UIFishBookMapData>();
-		UIFishBookMapData component = m_uiFishInfoButton.gameObject.GetComponent<UIFishBookMapData>();
-		component.m_mapIdx = m_uiWorldMapHoleData.m_mapIdx;
-		component.m_fishCount = m_mapcaughtFishCount;
+		UIFishBookMapData mapData = m_uiFishInfoButton.gameObject.GetComponent<UIFishBookMapData>();
+		mapData.m_mapIdx = m_uiWorldMapHoleData.m_mapIdx;
+		mapData.m_fishCount = m_mapcaughtFishCount;
 		// The reward list is built once per screen instance, since the rewards do not change with
 		// later CreateContents calls.
 		if (!m_isCheckBossRewardResetPosition)
@@ -164,81 +164,81 @@ public class UIFishingHoleController : ViewController
 	private void SetRewardItem()
 	{
 		Util.DestroyChildAll(m_bossRewardItemGrid.transform);
-		List<UIWorldMapHoleData.WorldMapReward> list = new List<UIWorldMapHoleData.WorldMapReward>();
-		list = m_uiWorldMapHoleData.m_rewardList;
-		for (int i = 0; i < list.Count; i++)
+		List<UIWorldMapHoleData.WorldMapReward> rewards = new List<UIWorldMapHoleData.WorldMapReward>();
+		rewards = m_uiWorldMapHoleData.m_rewardList;
+		for (int i = 0; i < rewards.Count; i++)
 		{
-			string worldMapRewardType = list[i].WorldMapRewardType;
-			long worldMapRewardIdx = list[i].WorldMapRewardIdx;
-			long worldMapRewardCount = list[i].WorldMapRewardCount;
+			string worldMapRewardType = rewards[i].WorldMapRewardType;
+			long worldMapRewardIdx = rewards[i].WorldMapRewardIdx;
+			long worldMapRewardCount = rewards[i].WorldMapRewardCount;
 			// Entries with no index, no count or no type are empty slots and get no row.
 			if (worldMapRewardIdx == 0 || worldMapRewardCount == 0 || string.IsNullOrEmpty(worldMapRewardType))
 			{
 				continue;
 			}
-			GameObject obj = NGUITools.AddChild(m_bossRewardItemGrid.gameObject, m_bossRewardItemPrefab);
-			UILabel componentInChildren = Util.GetComponentInChildren<UILabel>(obj, "Label(ItemValue)");
-			UITexture componentInChildren2 = Util.GetComponentInChildren<UITexture>(obj, "Texture(ItemIcon)");
-			GameObject gameObjectInChildren = Util.GetGameObjectInChildren(obj, "Tool");
-			UILabel componentInChildren3 = Util.GetComponentInChildren<UILabel>(obj, "Label(ToolRare)");
-			UILabel componentInChildren4 = Util.GetComponentInChildren<UILabel>(obj, "Label(ToolName)");
-			GameObject gameObjectInChildren2 = Util.GetGameObjectInChildren(obj, "Item");
-			UILabel componentInChildren5 = Util.GetComponentInChildren<UILabel>(obj, "Label(ItemName)");
-			gameObjectInChildren.SetActive(false);
-			gameObjectInChildren2.SetActive(false);
-			string empty = string.Empty;
-			string empty2 = string.Empty;
-			string empty3 = string.Empty;
-			componentInChildren.text = Util.GetComma(worldMapRewardCount);
-			componentInChildren2.mainTexture = SingletonMonoBehaviour<ResourceManager>.Instance.LoadItemIcon(worldMapRewardType, worldMapRewardIdx);
+			GameObject row = NGUITools.AddChild(m_bossRewardItemGrid.gameObject, m_bossRewardItemPrefab);
+			UILabel itemValueLabel = Util.GetComponentInChildren<UILabel>(row, "Label(ItemValue)");
+			UITexture itemIcon = Util.GetComponentInChildren<UITexture>(row, "Texture(ItemIcon)");
+			GameObject toolBlock = Util.GetGameObjectInChildren(row, "Tool");
+			UILabel toolRareLabel = Util.GetComponentInChildren<UILabel>(row, "Label(ToolRare)");
+			UILabel toolNameLabel = Util.GetComponentInChildren<UILabel>(row, "Label(ToolName)");
+			GameObject itemBlock = Util.GetGameObjectInChildren(row, "Item");
+			UILabel itemNameLabel = Util.GetComponentInChildren<UILabel>(row, "Label(ItemName)");
+			toolBlock.SetActive(false);
+			itemBlock.SetActive(false);
+			string toolName = string.Empty;
+			string itemName = string.Empty;
+			string toolRare = string.Empty;
+			itemValueLabel.text = Util.GetComma(worldMapRewardCount);
+			itemIcon.mainTexture = SingletonMonoBehaviour<ResourceManager>.Instance.LoadItemIcon(worldMapRewardType, worldMapRewardIdx);
 			// Rods, reels and lines show the "Tool" block with rarity and name; baits, tickets,
 			// boosts and currency show the "Item" block. Ground bait fills the name but activates
 			// neither block.
 			if (worldMapRewardType == Global.ItemType.rod.ToString())
 			{
-				gameObjectInChildren.SetActive(true);
+				toolBlock.SetActive(true);
 				TBRodEnchant rodEnchant = SingletonMonoBehaviour<TableManager>.Instance.GetRodEnchant(worldMapRewardIdx);
 				if (rodEnchant != null)
 				{
 					TBRod rod = SingletonMonoBehaviour<TableManager>.Instance.GetRod(rodEnchant.RodIdx);
 					if (rod != null)
 					{
-						empty = "+" + rodEnchant.Level + SingletonMonoBehaviour<TableManager>.Instance.GetString(rod.NameCode);
-						empty3 = Util.GetRare((int)rod.Rare);
+						toolName = "+" + rodEnchant.Level + SingletonMonoBehaviour<TableManager>.Instance.GetString(rod.NameCode);
+						toolRare = Util.GetRare((int)rod.Rare);
 					}
 				}
 			}
 			else if (worldMapRewardType == Global.ItemType.reel.ToString())
 			{
-				gameObjectInChildren.SetActive(true);
+				toolBlock.SetActive(true);
 				TBReelEnchant reelEnchant = SingletonMonoBehaviour<TableManager>.Instance.GetReelEnchant(worldMapRewardIdx);
 				if (reelEnchant != null)
 				{
 					TBReel reel = SingletonMonoBehaviour<TableManager>.Instance.GetReel(reelEnchant.ReelIdx);
 					if (reel != null)
 					{
-						empty = "+" + reelEnchant.Level + SingletonMonoBehaviour<TableManager>.Instance.GetString(reel.NameCode);
-						empty3 = Util.GetRare((int)reel.Rare);
+						toolName = "+" + reelEnchant.Level + SingletonMonoBehaviour<TableManager>.Instance.GetString(reel.NameCode);
+						toolRare = Util.GetRare((int)reel.Rare);
 					}
 				}
 			}
 			else if (worldMapRewardType == Global.ItemType.fish_line.ToString())
 			{
-				gameObjectInChildren.SetActive(true);
+				toolBlock.SetActive(true);
 				TBFishLine fishLine = SingletonMonoBehaviour<TableManager>.Instance.GetFishLine(worldMapRewardIdx);
 				if (fishLine != null)
 				{
-					empty = SingletonMonoBehaviour<TableManager>.Instance.GetString(fishLine.NameCode);
-					empty3 = Util.GetRare(fishLine.Rare);
+					toolName = SingletonMonoBehaviour<TableManager>.Instance.GetString(fishLine.NameCode);
+					toolRare = Util.GetRare(fishLine.Rare);
 				}
 			}
 			else if (worldMapRewardType == Global.ItemType.fish_bait.ToString())
 			{
-				gameObjectInChildren2.SetActive(true);
+				itemBlock.SetActive(true);
 				TBFishBait fishBait = SingletonMonoBehaviour<TableManager>.Instance.GetFishBait(worldMapRewardIdx);
 				if (fishBait != null)
 				{
-					empty2 = SingletonMonoBehaviour<TableManager>.Instance.GetString(fishBait.NameCode);
+					itemName = SingletonMonoBehaviour<TableManager>.Instance.GetString(fishBait.NameCode);
 				}
 			}
 			else if (worldMapRewardType == Global.ItemType.ground_bait.ToString())
@@ -246,42 +246,42 @@ public class UIFishingHoleController : ViewController
 				TBGroundBait groundBait = SingletonMonoBehaviour<TableManager>.Instance.GetGroundBait(worldMapRewardIdx);
 				if (groundBait != null)
 				{
-					empty2 = SingletonMonoBehaviour<TableManager>.Instance.GetString(groundBait.NameCode);
+					itemName = SingletonMonoBehaviour<TableManager>.Instance.GetString(groundBait.NameCode);
 				}
 			}
 			else if (worldMapRewardType == Global.ItemType.ticket.ToString())
 			{
-				gameObjectInChildren2.SetActive(true);
+				itemBlock.SetActive(true);
 				TBTicket ticket = SingletonMonoBehaviour<TableManager>.Instance.GetTicket(worldMapRewardIdx);
 				if (ticket != null)
 				{
 					// Type 6 tickets pass their Value into the string so the name can include it.
 					if (ticket.Type == 6)
 					{
-						empty2 = SingletonMonoBehaviour<TableManager>.Instance.GetString(ticket.NameCode, ticket.Value);
+						itemName = SingletonMonoBehaviour<TableManager>.Instance.GetString(ticket.NameCode, ticket.Value);
 					}
 					else
 					{
-						empty2 = SingletonMonoBehaviour<TableManager>.Instance.GetString(ticket.NameCode);
+						itemName = SingletonMonoBehaviour<TableManager>.Instance.GetString(ticket.NameCode);
 					}
 				}
 			}
 			else if (worldMapRewardType == Global.ItemType.boost.ToString())
 			{
-				gameObjectInChildren2.SetActive(true);
+				itemBlock.SetActive(true);
 			}
 			else if (worldMapRewardType == Global.ItemType.currency.ToString())
 			{
-				gameObjectInChildren2.SetActive(true);
+				itemBlock.SetActive(true);
 				TBCurrency currency = SingletonMonoBehaviour<TableManager>.Instance.GetCurrency(worldMapRewardIdx);
 				if (currency != null)
 				{
-					empty2 = SingletonMonoBehaviour<TableManager>.Instance.GetString(currency.NameCode);
+					itemName = SingletonMonoBehaviour<TableManager>.Instance.GetString(currency.NameCode);
 				}
 			}
-			componentInChildren3.text = empty3;
-			componentInChildren4.text = empty;
-			componentInChildren5.text = empty2;
+			toolRareLabel.text = toolRare;
+			toolNameLabel.text = toolName;
+			itemNameLabel.text = itemName;
 		}
 		m_bossRewardItemGrid.Reposition();
 		m_bossRewardItemPanel.GetComponent<UIScrollView>().ResetPosition();
@@ -298,14 +298,14 @@ public class UIFishingHoleController : ViewController
 
 	public void OnFishingInfoClick()
 	{
-		UIFishBookMapData componentInParent = UIButton.current.GetComponentInParent<UIFishBookMapData>();
-		if (componentInParent != null)
+		UIFishBookMapData mapData = UIButton.current.GetComponentInParent<UIFishBookMapData>();
+		if (mapData != null)
 		{
 			Dictionary<string, object> intent = new Dictionary<string, object>
 			{
 				{
 					"fishbookmap_data",
-					componentInParent
+					mapData
 				}
 			};
 			SingletonMonoBehaviour<ViewControllerManager>.Instance.CreateViewController("Panel(UIFishBookReward)", intent);
