@@ -367,7 +367,7 @@ public class IntroRootViewController : MonoBehaviour
         // 1009 goes to platform-link handling, and anything else goes to the default error
         // handler.
         long code = (long)json["code"];
-        if (code == 1000)
+        if (code == (long)NetTable.ResultInfo.success)
         {
             SingletonMonoBehaviour<AppController>.Instance.UIdx = (long)json["uidx"];
             SingletonMonoBehaviour<AppController>.Instance.AdmitCode = (string)json["admit_code"];

@@ -182,7 +182,7 @@ public class LobbyRootViewController : ViewController
 	private void LobbyCallBack(IDictionary json)
 	{
 		long code = (long)json["code"];
-		if (code == 1000)
+		if (code == (long)NetTable.ResultInfo.success)
 		{
 			if (SingletonMonoBehaviour<TutorialManager>.Instance.IsCheckTutorial && SingletonMonoBehaviour<TutorialManager>.Instance.m_tutorialStates == TutorialManager.TutorialStates.ChangeLobbyPoint)
 			{
@@ -265,7 +265,7 @@ public class LobbyRootViewController : ViewController
 	private void EnteredMapCallBack(IDictionary json)
 	{
 		long code = (long)json["code"];
-		if (code == 1000)
+		if (code == (long)NetTable.ResultInfo.success)
 		{
 			long enteredMapIdx = (long)json["entered_map_idx"];
 			SingletonMonoBehaviour<AppController>.Instance.ThrowCount = 0L;
@@ -402,7 +402,7 @@ public class LobbyRootViewController : ViewController
 	private void EventPackageCallBack(IDictionary json)
 	{
 		long code = (long)json["code"];
-		if (code == 1000)
+		if (code == (long)NetTable.ResultInfo.success)
 		{
 			IList packages = (IList)json["packages"];
 			m_eventPackageDic.Clear();

@@ -189,7 +189,7 @@ public class UICurrencyGoldController : UICurrencyBaseController
         // handler and the shop is left as it was.
         long resultCode = (long)json["code"];
 
-        if (resultCode == 1000)
+        if (resultCode == (long)NetTable.ResultInfo.success)
         {
             SetStoreGoldData(json);
 
@@ -444,7 +444,7 @@ public class UICurrencyGoldController : UICurrencyBaseController
     {
         long resultCode = (long)json["code"];
 
-        if (resultCode == 1000)
+        if (resultCode == (long)NetTable.ResultInfo.success)
         {
             // After a successful buy, the flag skips one reload, and the new balance comes from
             // the purchase response instead.

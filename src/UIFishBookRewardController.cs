@@ -83,7 +83,7 @@ public class UIFishBookRewardController : ViewController
 	private void FishBookMapCallBack(IDictionary json)
 	{
 		long code = (long)json["code"];
-		if (code == 1000)
+		if (code == (long)NetTable.ResultInfo.success)
 		{
 			SetFishBookMapData(json);
 			SetFishBookMap();
@@ -332,7 +332,7 @@ public class UIFishBookRewardController : ViewController
 	private void FishBookRewardCallBack(IDictionary json)
 	{
 		long code = (long)json["code"];
-		if (code == 1000)
+		if (code == (long)NetTable.ResultInfo.success)
 		{
 			string rewardType = (string)json["reward_type"];
 			long rewardIdx = (long)json["reward_idx"];

@@ -114,7 +114,7 @@ public class UIFishingHoleController : ViewController
 	private void ShareCountCallBack(IDictionary json)
 	{
 		long code = (long)json["code"];
-		if (code == 1000)
+		if (code == (long)NetTable.ResultInfo.success)
 		{
 			SingletonMonoBehaviour<AppController>.Instance.RecvShareCountCallBack(json);
 			return;

@@ -200,7 +200,7 @@ public class UIItemShopController : UICurrencyBaseController
 
         // The VIP request is started only after the regular offers are stored, so both lists are
         // current when the tab is drawn.
-        if (code == 1000)
+        if (code == (long)NetTable.ResultInfo.success)
         {
 			SetItemShopData(json);
 
@@ -227,7 +227,7 @@ public class UIItemShopController : UICurrencyBaseController
     {
         long code = (long)json["code"];
 
-        if (code == 1000)
+        if (code == (long)NetTable.ResultInfo.success)
         {
 			SetItemVipShopData(json);
 

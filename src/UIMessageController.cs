@@ -211,7 +211,7 @@ public class UIMessageController : ViewController
 	private void GiftsCallBack(IDictionary json)
 	{
 		long code = (long)json["code"];
-		if (code == 1000L)
+		if (code == (long)NetTable.ResultInfo.success)
 		{
 			IList gifts = (IList)json["gifts"];
 			// The badge count is the server's list length, so it also drops to zero on an empty
@@ -496,7 +496,7 @@ public class UIMessageController : ViewController
 	private void GiftReceiveAllCallBack(IDictionary json)
 	{
 		long code = (long)json["code"];
-		if (code == 1000L)
+		if (code == (long)NetTable.ResultInfo.success)
 		{
 			SingletonMonoBehaviour<SoundManager>.Instance.PlayOneShot("item_get");
 			string toast = SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_message_05");
@@ -538,7 +538,7 @@ public class UIMessageController : ViewController
 	private void GiftReceiveCallBack(IDictionary json)
 	{
 		long code = (long)json["code"];
-		if (code == 1000L)
+		if (code == (long)NetTable.ResultInfo.success)
 		{
 			// Uses the last clicked row. A second claim started before this reply arrives replaces
 			// m_uiMessageGiftData, so the toast would describe the later gift.
@@ -587,7 +587,7 @@ public class UIMessageController : ViewController
 	private void MessagesCallBack(IDictionary json)
 	{
 		long code = (long)json["code"];
-		if (code == 1000L)
+		if (code == (long)NetTable.ResultInfo.success)
 		{
 			IList messages = (IList)json["messages"];
 			SingletonMonoBehaviour<AppController>.Instance.MessageCount = (long)messages.Count;
@@ -751,7 +751,7 @@ public class UIMessageController : ViewController
 	private void FriendAllowCallBack(IDictionary json)
 	{
 		long code = (long)json["code"];
-		if (code == 1000L)
+		if (code == (long)NetTable.ResultInfo.success)
 		{
 			string toast = SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_message_pop_01");
 			SingletonMonoBehaviour<ViewControllerManager>.Instance.ShowToast(toast, Global.ToastType.toast_default, 1f, 0f, null, true, 0.1f, true, string.Empty);
@@ -781,7 +781,7 @@ public class UIMessageController : ViewController
 	private void FriendDenyCallBack(IDictionary json)
 	{
 		long code = (long)json["code"];
-		if (code == 1000L)
+		if (code == (long)NetTable.ResultInfo.success)
 		{
 			this.SetMessageToggleStates();
 		}

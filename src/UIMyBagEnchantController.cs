@@ -170,7 +170,7 @@ public class UIMyBagEnchantController : ViewController
 	private void ItemEnchantCallBack(IDictionary json)
 	{
 		long code = (long)json["code"];
-		if (code == 1000)
+		if (code == (long)NetTable.ResultInfo.success)
 		{
 			string enchantResult = (string)json["enchant"];
 			if (enchantResult == "s")
@@ -538,7 +538,7 @@ public class UIMyBagEnchantController : ViewController
 	private void ToolEnchantTicketCallBack(IDictionary json)
 	{
 		long code = (long)json["code"];
-		if (code == 1000)
+		if (code == (long)NetTable.ResultInfo.success)
 		{
 			m_enchantPremiumTicket = (long)json["premium"];
 			m_enchantMasterTicket = (long)json["master"];
