@@ -158,8 +158,8 @@ public class GameServer : SingletonMonoBehaviour<GameServer>
 
 	private void ReLoginCallBack(IDictionary json)
 	{
-		long num = (long)json["code"];
-		if (num != (long)NetTable.ResultInfo.success)
+		long code = (long)json["code"];
+		if (code != (long)NetTable.ResultInfo.success)
 		{
 			return;
 		}

@@ -19,9 +19,9 @@ internal class SmoothLookAt : MonoBehaviour
 		if (m_smooth)
 		{
 			Vector3 vector = m_target.position - base.transform.position;
-			float num = vector.magnitude;
+			float distance = vector.magnitude;
 			// Near-zero offsets are skipped because LookRotation needs a direction.
-			if (num > 0.001f)
+			if (distance > 0.001f)
 			{
 				Quaternion to = Quaternion.LookRotation(vector);
 				base.transform.rotation = Quaternion.Slerp(base.transform.rotation, to, Time.deltaTime * m_damping);
