@@ -285,12 +285,12 @@ public class AutoPlayController : StateBehaviour
 				// the store dialog shows over a stopped game.
 				ChangeState(States.Idle);
 				
-				if( code == 2005 )
+				if( code == (long)eServerError.ERR_NOT_ENOUGH_GOLD )
 				{
 					// Gold
 					CheckCurrency(code);
 				}
-				else if( code == 2006 )
+				else if( code == (long)eServerError.ERR_NOT_ENOUGH_CASH )
 				{
 					// Cash
 					CheckCurrency(code);
@@ -337,12 +337,12 @@ public class AutoPlayController : StateBehaviour
 
 				ChangeState(States.Idle);
 				
-				if( code == 2005 )
+				if( code == (long)eServerError.ERR_NOT_ENOUGH_GOLD )
 				{
 					// Gold
 					CheckCurrency(code);
 				}
-				else if( code == 2006 )
+				else if( code == (long)eServerError.ERR_NOT_ENOUGH_CASH )
 				{
 					// Cash
 					CheckCurrency(code);
@@ -364,12 +364,12 @@ public class AutoPlayController : StateBehaviour
 		// all.
 		string tempLinkCurrency = "Panel(UIGoldStore)";
 		
-		if(resultCode == 2005)
+		if(resultCode == (long)eServerError.ERR_NOT_ENOUGH_GOLD)
 		{
 			tempLinkCurrency = "Panel(UIGoldStore)";
 			curName = SingletonMonoBehaviour<TableManager>.Instance.GetString("name_item_currency_gold");
 		}
-		else if(resultCode == 2006)
+		else if(resultCode == (long)eServerError.ERR_NOT_ENOUGH_CASH)
 		{
 			tempLinkCurrency = "Panel(UICashStore)";
 			curName = SingletonMonoBehaviour<TableManager>.Instance.GetString("name_item_currency_cash");
@@ -388,13 +388,13 @@ public class AutoPlayController : StateBehaviour
 		{
 		};
 		
-		if(resultCode == 2005)
+		if(resultCode == (long)eServerError.ERR_NOT_ENOUGH_GOLD)
 		{
 			// The gold case uses the ads message box type, while the cash case uses the default
 			// one.
 			SingletonMonoBehaviour<ViewControllerManager>.Instance.ShowMessageBox(tempTitle, tempMsg, gameObject, okDele, cancelDele, Global.MessageBoxType.message_ads_gold, 0, 0, "Panel(MessageBox)");
 		}
-		else if(resultCode == 2006)
+		else if(resultCode == (long)eServerError.ERR_NOT_ENOUGH_CASH)
 		{
 			SingletonMonoBehaviour<ViewControllerManager>.Instance.ShowMessageBox(tempTitle, tempMsg, gameObject, okDele, cancelDele, Global.MessageBoxType.message_default, 0, 0, "Panel(MessageBox)");
 		}		

@@ -1141,7 +1141,7 @@ public class GameRootViewController : ViewStateController
                SingletonMonoBehaviour<AppController>.Instance.PlayMapIdx);
             }
         }
-        else if (result == 2013 || result == 2022 || result == 2033 || result == 2034 || result == 2035 || result == 2036)
+        else if (result == (long)eServerError.ERR_USER_ROD_NOT_ENOUGH || result == (long)eServerError.ERR_NOT_ENOUGH_HOOK || result == (long)eServerError.ERR_USER_REEL_NOT_ENOUGH || result == (long)eServerError.ERR_USER_FISH_LINE_NOT_ENOUGH || result == (long)eServerError.ERR_USER_FISH_BAIT_NOT_ENOUGH || result == (long)eServerError.ERR_USER_GROUND_BAIT_NOT_ENOUGH)
         {
             CheckServerStream(result);
         }
@@ -1222,7 +1222,7 @@ public class GameRootViewController : ViewStateController
                 SingletonMonoBehaviour<AppController>.Instance.ContestGroupIdx);
             }
         }
-        else if (result == 2013 || result == 2022 || result == 2033 || result == 2034 || result == 2035 || result == 2036)
+        else if (result == (long)eServerError.ERR_USER_ROD_NOT_ENOUGH || result == (long)eServerError.ERR_NOT_ENOUGH_HOOK || result == (long)eServerError.ERR_USER_REEL_NOT_ENOUGH || result == (long)eServerError.ERR_USER_FISH_LINE_NOT_ENOUGH || result == (long)eServerError.ERR_USER_FISH_BAIT_NOT_ENOUGH || result == (long)eServerError.ERR_USER_GROUND_BAIT_NOT_ENOUGH)
         {
             CheckServerStream(result);
         }

@@ -1007,7 +1007,7 @@ public class ResultSuccessController : ViewSegmentController
             {
                 AppController.Instance.IsAutoPlay = false;
             }
-            if (code == 2016)
+            if (code == (long)eServerError.ERR_USER_NOT_CAUGHT_FISH_YET)
             {
                 string key = "server_error_" + code.ToString();
                 string title = TableManager.Instance.GetString("ingame_ui_ready_05");

@@ -285,7 +285,7 @@ public class UIFriendFaceBookRewardPopupController : ViewController
 			string message				= SingletonMonoBehaviour<TableManager>.Instance.GetString("friend_ui_text_07");
 			SingletonMonoBehaviour<ViewControllerManager>.Instance.ShowToast(message);
 		}
-		else if(code == 2025)
+		else if(code == (long)eServerError.ERR_REWARD_ALREADY_PAID)
 		{
 			string title				= SingletonMonoBehaviour<TableManager>.Instance.GetString("ingame_ui_ready_05");
 			string message				= SingletonMonoBehaviour<TableManager>.Instance.GetString("facebook_reward_01");

@@ -507,7 +507,7 @@ public class UIMessageController : ViewController
 			SingletonMonoBehaviour<ViewControllerManager>.Instance.UpdateCash();
 			this.SetMessageToggleStates();
 		}
-		else if (code == 2041L)
+		else if (code == (long)eServerError.ERR_NOT_ENOUGH_BAG_SIZE)
 		{
 			this.GoBagSizeExtend();
 		}
@@ -555,7 +555,7 @@ public class UIMessageController : ViewController
 			this.SetMessageToggleStates();
 			SingletonMonoBehaviour<SoundManager>.Instance.PlayOneShot("item_get");
 		}
-		else if (code == 2041L)
+		else if (code == (long)eServerError.ERR_NOT_ENOUGH_BAG_SIZE)
 		{
 			this.GoBagSizeExtend();
 		}

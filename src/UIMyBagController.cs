@@ -1244,7 +1244,7 @@ public class UIMyBagController : ViewController
 			string str = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_slot_06", m_extendSize);
 			SingletonMonoBehaviour<ViewControllerManager>.Instance.ShowToast(str);
 		}
-		else if(code == 2088)
+		else if(code == (long)eServerError.ERR_CAN_NOT_MORE_EXTEND_BAG_SIZE)
 		{
 			// 최대값보다 크게 업데이트 시키고자 한다면 실패를 보여준다.
 			string str = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_slot_07", m_bagSize);

@@ -275,7 +275,7 @@ public class UIMyBagEnchantController : ViewController
 		{
 			// 2071 and 2072 are the codes that open the ticket shop offer. The ticket name shown
 			// depends on whichever of m_isCheckPro or m_isCheckLuxury is set at that moment.
-			if (code == 2071 || code == 2072)
+			if (code == (long)eServerError.ERR_NOT_ENOUGH_MASTER_ENCHANT_TICKET || code == (long)eServerError.ERR_NOT_ENOUGH_PREMIUM_ENCHANT_TICKET)
 			{
 				string title = SingletonMonoBehaviour<TableManager>.Instance.GetString("mybag_item_common_button_02");
 				string ticketName = string.Empty;

@@ -399,7 +399,7 @@ public class UIMyBagEvolutionController : ViewController
             
             StartCoroutine(coShowEvolutionEffect());
         }
-        else if (code == 2020)
+        else if (code == (long)eServerError.ERR_USER_MATERIAL_NOT_ENOUGH)
         {
             UIMessageBoxController.DelegateOk onOk = () =>
             {
@@ -410,7 +410,7 @@ public class UIMyBagEvolutionController : ViewController
             string message = TableManager.Instance.GetString("server_error_2020");
             ViewControllerManager.Instance.ShowMessageBox(title, message, gameObject, onOk, null, Global.MessageBoxType.message_default, 0, 0, "Panel(EvolutionMaterialMessageBox)");
         }
-        else if (code == 2074)
+        else if (code == (long)eServerError.ERR_CAN_NOT_EVOLVE_ITEM)
         {
             UIMessageBoxController.DelegateOk onOk = () =>
             {

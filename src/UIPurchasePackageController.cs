@@ -189,7 +189,7 @@ public class UIPurchasePackageController : ViewController
                 m_block.SetActive(true);
                 SingletonMonoBehaviour<PurchaseManager>.Instance.BuyProduct(m_storeIdx, CashBuyProductCallBack);
             }
-            else if (2041 == Code)  // 가방크기 부족
+            else if ((long)eServerError.ERR_NOT_ENOUGH_BAG_SIZE == Code)  // 가방크기 부족
             {
                 // 2041 means the bag is full, so the player is offered a bag upgrade instead of
                 // the purchase.

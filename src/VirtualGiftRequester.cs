@@ -44,7 +44,7 @@ public class VirtualGiftRequester
 		else
 		{
 			// 2041 sends the user to the bag upgrade prompt instead of the generic error handler.
-			if ( code == 2041 )
+			if ( code == (long)eServerError.ERR_NOT_ENOUGH_BAG_SIZE )
 			{
 				GoBagSizeExtend();
 			}
