@@ -45,7 +45,7 @@ public class UIWorldMapControllerNew : ViewController
         // shared error handler.
         if (code == (long)NetTable.ResultInfo.success)
         {
-            long mapIdx = (long)json["map_idx"];
+            long mapIdx = (long)json["canEnterMapIdx"];
 
             SingletonMonoBehaviour<AppController>.Instance.RecvFishingGo(json);
 
