@@ -50,14 +50,14 @@ public class UICurrencyBaseController : ViewController
 			
 			bool enable = true;
 
-			// Only Hours, Minutes and Seconds are shown, so days are dropped: 1 day 2 h 3 min
-			// shows as "02:03:00". Once the time has passed the label reads "00:00:00" and the
+			// Whole hours, minutes and seconds are shown, so 1 day 2 h 3 min shows as
+			// "26:03:00". Once the time has passed the label reads "00:00:00" and the
 			// button is enabled.
 			if( 0 < timeSpan.TotalSeconds ) 
 			{
 				second	= timeSpan.Seconds;
 				min		= timeSpan.Minutes;
-				hour	= timeSpan.Hours;
+				hour	= (int)timeSpan.TotalHours;
 				enable = false;
 			}
 

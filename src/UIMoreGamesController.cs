@@ -220,7 +220,7 @@ public class UIMoreGamesController : ViewController
 			{
 				second = timeSpan.Seconds;
 				min = timeSpan.Minutes;
-				hour = timeSpan.Hours;
+				hour = (int)timeSpan.TotalHours;
 				moreGames.isRemainTime = true;
 				moreGames.remainTime.text = string.Format("{0:d2}:{1:d2}:{2:d2}", hour, min, second);
 			}
