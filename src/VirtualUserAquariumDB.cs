@@ -48,7 +48,7 @@ public class VirtualUserAquariumDB: VirtualDB
 	/// </summary>
 	public static Aquarium createAquarium( long aquarium_idx )
 	{
-		TBAquarium tb = TableManager.Instance.GetAquarium( (int)aquarium_idx );
+		TBAquarium tb = TableManager.Instance.GetAquarium( aquarium_idx );
 		
 		Aquarium aquarium = new Aquarium();
 		aquarium.idx		=  VirtualDBManager.Instance.makeAquariumIdx();
