@@ -183,9 +183,13 @@ public class PvpMatchUserController : ViewSegmentController
 			string userImageUrl = SingletonMonoBehaviour<AppController>.Instance.PFImg;
 			// Match length sent to the opponent, which stores it as its limit time.
 			long playTime = 300;
-			// An empty user_data goes out here. The receiving side parses user_data as JSON and
-			// reads equipment keys from it.
-			string userData = string.Empty;
+			// The receiving side parses user_data as JSON and reads these equipment keys from it.
+			EquipTool equipRod = SingletonMonoBehaviour<AppController>.Instance.GetEquipTool(Global.ItemType.rod.ToString());
+			EquipTool equipReel = SingletonMonoBehaviour<AppController>.Instance.GetEquipTool(Global.ItemType.reel.ToString());
+			EquipItem equipFishLine = SingletonMonoBehaviour<AppController>.Instance.GetEquipItem(Global.ItemType.fish_line.ToString());
+			string userData = Json.Serialize(new Dictionary<string, object> {{ "rod_enchant_idx", equipRod.ItemIdx },
+																			{ "reel_enchant_idx", equipReel.ItemIdx },
+																			{ "fishline_idx", equipFishLine.ItemIdx }});
 
 			SingletonMonoBehaviour<ZenderexNetworkPacketManager>.Instance.SendPacketLocalUser(userIdx, userLevel, userName, userImageUrl, playTime, userData);
 		}
