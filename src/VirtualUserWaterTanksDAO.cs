@@ -705,9 +705,9 @@ public class VirtualUserWaterTanksDAO
 		// 성장 도구 처리
 		double currentMaxSecond = 0;
 		DateTime maxDate = DateTime.Parse (waterTank.max_date);
-		// This counts the seconds since max_date. It is positive only for a fish that is already
-		// full grown, and is 0 otherwise.
-		TimeSpan diffSecond = DateTime.Now - maxDate;
+		// This counts the seconds left until max_date. It is positive only for a fish that is still
+		// growing, and is 0 otherwise.
+		TimeSpan diffSecond = maxDate - DateTime.Now;
 		if (diffSecond.TotalSeconds > 0) {
 			currentMaxSecond = diffSecond.TotalSeconds;
 		} 
@@ -717,7 +717,7 @@ public class VirtualUserWaterTanksDAO
 		}
 
 		// The new max_date is now plus that span divided by the ticket value, rounded down. For
-		// example, 120 s past with value 4 gives now + 30 s, and a fish still growing gets
+		// example, 120 s left with value 4 gives now + 30 s, and a fish already full grown gets
 		// max_date = now.
 		double growValue = Math.Floor(currentMaxSecond / userItem.value);
 
