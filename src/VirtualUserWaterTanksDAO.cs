@@ -85,8 +85,8 @@ public class VirtualUserWaterTanksDAO
 			DateTime newMaxDate = DateTime.Parse (waterTank.max_date);
 
 			if (minMaxDateByWaterTanks.ContainsKey (waterTank.user_aquarium_idx)) {
-				// For each aquarium, this keeps the latest max_date among its growing fish.
-				if (newMaxDate > minMaxDateByWaterTanks [waterTank.user_aquarium_idx])
+				// For each aquarium, this keeps the earliest max_date among its growing fish.
+				if (newMaxDate < minMaxDateByWaterTanks [waterTank.user_aquarium_idx])
 				{
 					minMaxDateByWaterTanks [waterTank.user_aquarium_idx] = newMaxDate;
 				}
@@ -98,8 +98,8 @@ public class VirtualUserWaterTanksDAO
 
 		bool isFirst = true;
 		DateTime minMaxDate = new DateTime ();
-		// Picks the earliest of those per-aquarium latest dates. For example, if A is {10:00,
-		// 12:00} and B is {11:00}, the result is 11:00.
+		// Picks the earliest of those per-aquarium earliest dates. For example, if A is {10:00,
+		// 12:00} and B is {11:00}, the result is 10:00.
 		foreach (var minMaxDateByWaterTank in minMaxDateByWaterTanks) 
 		{
 			if (isFirst) {

@@ -54,6 +54,12 @@ public class DeviceTests
 		GameWorld.Boot();
 		IDictionary fish = CatchAFishIntoTheTank();
 		TimeSpan grown = TimeSpan.FromMinutes(TableManager.Instance.GetFishGrade((long)fish["fish_grade_idx"]).GrowTime);
+		// A second fish in the same tank grows an hour after the first; the next request (the lobby) stores it.
+		GameWorld.CatchIntoTank();
+		VirtualUserWaterTankDB tank = VirtualUserWaterTankDB.get();
+		tank.waterTanks[1].max_date = DateTime.Parse(tank.waterTanks[0].max_date).AddHours(1).ToString();
+		VirtualDB.update(tank);
+		GameWorld.Lobby();
 
 		_ = GameNotificationManager.Instance;
 		PlayerLoop.SendApplicationPause(true);
