@@ -193,13 +193,6 @@ public class VirtualUserItemInventoriesDAO {
     public void sellUserItem(int uidx, VirtualInventoryItem userItem, VirtualItemDAO item, out eServerError error) {
         error = eServerError.ERR_NONE;
 
-        // 유저 골드 추가
-        VirtualUserGameDB userGame = VirtualUserGameDB.get();
-        // Gold is credited for the whole stack before the row is looked up, so it is added even
-        // when the removal below fails.
-        userGame.gold += (item.sell_price * userItem.item_count);
-        VirtualDB.update(userGame);
-
         // 인벤토리에서 판매 아이템 제거하기
         VirtualUserItemInventoryDB userItemInventory = VirtualUserItemInventoryDB.get();
         VirtualInventoryItem userSoldItem = userItemInventory.items.Where( i => (i.idx == userItem.idx) ).FirstOrDefault();
@@ -210,6 +203,12 @@ public class VirtualUserItemInventoriesDAO {
         // The row is removed outright rather than marked deleted.
         userItemInventory.items.Remove(userSoldItem);
         VirtualDB.update(userItemInventory);
+
+        // 유저 골드 추가
+        VirtualUserGameDB userGame = VirtualUserGameDB.get();
+        // Gold is credited for the whole stack only once the row is removed.
+        userGame.gold += (item.sell_price * userItem.item_count);
+        VirtualDB.update(userGame);
     }
 
     public Ticket readTicketItemInfoByUserItemIdx(int uidx, long userItemIdx, out eServerError error) {
