@@ -240,8 +240,8 @@ public class UIRankingController : ViewController
 		unselectTabs();
 
 		m_curTabIndex = tabIndex;
-		// tabIndex must be below m_tabs.Count. The weekly handlers pass 0 to 2, so at least three
-		// tabs are needed.
+		// tabIndex must be below m_tabs.Count. The daily handler passes 0 and the weekly handlers 1
+		// to 3, so four tabs are needed.
 		Tab tab = m_tabs[tabIndex];
 		tab.select();
 
@@ -258,17 +258,17 @@ public class UIRankingController : ViewController
 
 	public void onClickWeekly1()
 	{
-		setTab(Ranking.eType.Weekly, 0);
+		setTab(Ranking.eType.Weekly, 1);
 	}
 
 	public void onClickWeekly2()
 	{
-		setTab(Ranking.eType.Weekly, 1);
+		setTab(Ranking.eType.Weekly, 2);
 	}
 
 	public void onClickWeekly3()
 	{
-		setTab(Ranking.eType.Weekly, 2);
+		setTab(Ranking.eType.Weekly, 3);
 	}
 
 	public void onClickDailyReward()
